@@ -1,0 +1,7 @@
+namespace ZALNERO.Common.MathTools
+{
+    /// <summary>
+    /// Maps a point of type T to a double.
+    /// </summary>
+    public delegate double GetValueDelegate<T>(T point);
+}

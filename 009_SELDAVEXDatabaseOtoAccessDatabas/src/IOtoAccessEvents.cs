@@ -1,0 +1,9 @@
+using System;
+
+namespace SELDAVEX.Database.OtoAccessDatabaseNext
+{
+    public interface IOtoAccessEvents
+    {
+        event Action Connected;
+    }
+}

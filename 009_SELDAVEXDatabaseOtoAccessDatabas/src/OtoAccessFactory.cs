@@ -1,0 +1,36 @@
+namespace SELDAVEX.Database.OtoAccessDatabaseNext
+{
+ using SELDAVEX.Common.DatabaseInterface;
+
+ public static class OtoAccessFactory
+ {
+  #region Public Properties
+
+  public static IDatabase Instance
+  {
+   get { return instance; }
+   set { instance = value; }
+  }
+
+  #endregion Public Properties
+
+  #region Public Methods
+
+  public static void Create(string uniqueSuiteId)
+  {
+   if (Instance == null)
+   {
+    // set the databasefactory instance to the newly create factory!
+    Instance = new OtoAccessDatabase(uniqueSuiteId);
+   }
+  }
+
+  #endregion Public Methods
+
+  #region Private Fields
+
+  private static IDatabase instance = null;
+
+  #endregion Private Fields
+ }
+}
