@@ -1,0 +1,5 @@
+namespace ZALNERO.Common.StandardCommunication
+{
+    /// <summary>The device was unplugged.</summary>
+    public delegate void SurpriseRemovedDelegate();
+}
