@@ -1,0 +1,111 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using OAESuiteOtoAccessProxy;
+using Xunit;
+
+namespace Tests.Plugin
+{
+    /// <summary>
+    /// The loader looks for the suite in the working directory, so these tests change it and run alone.
+    /// </summary>
+    [CollectionDefinition("WorkingDirectory", DisableParallelization = true)]
+    public class WorkingDirectoryCollection { }
+
+    [Collection("WorkingDirectory")]
+    public class ModuleLoaderTests : IDisposable
+    {
+        readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+        readonly string previous = Environment.CurrentDirectory;
+
+        public ModuleLoaderTests()
+        {
+            Environment.CurrentDirectory = this.folder;
+        }
+
+        public void Dispose()
+        {
+            Environment.CurrentDirectory = this.previous;
+            Directory.Delete(this.folder, true);
+        }
+
+        [Fact]
+        public void CreatesTheModuleWrapperForThePresentSuite()
+        {
+            File.WriteAllText("IAOAESuite.exe", "");
+            var loader = new ModuleLoader();
+            Assert.Equal("IAOAESuite.exe", loader.Module.ExePath);
+            Assert.Equal("IA OAE Suite", loader.Module.ModuleName);
+        }
+
+        [Fact]
+        public void ShowsNotFoundWithThePathWhenTheSuiteIsMissing()
+        {
+            string shown = null;
+            EventHandler close = (s, e) =>
+            {
+                var box = Application.OpenForms.Cast<Form>().FirstOrDefault();
+                if (box == null)
+                    return;
+                // The message box keeps its text in a field of its own; find the one that names the path.
+                shown = box.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)
+                    .Select(f => f.GetValue(box) as string).FirstOrDefault(t => t != null && t.Contains("IAOAESuite.exe")) ?? box.Text;
+                box.Close();
+            };
+            Application.Idle += close;
+            try
+            {
+                var loader = new ModuleLoader();
+                Assert.Null(loader.Module);
+            }
+            finally
+            {
+                Application.Idle -= close;
+            }
+            Assert.Equal("IA OAE Suite was not found: IAOAESuite.exe", shown);
+        }
+
+        [Fact]
+        public void ReadModulePathOfAMissingKeyIsEmpty()
+        {
+            Assert.Equal("", ModuleLoaderBase.ReadModulePath("SOFTWARE\\Evrovex\\No Such Module\\"));
+        }
+
+        [Fact]
+        public async Task ExampleHostListsThePluginAndStartsTheSuite()
+        {
+            // Stand-in suite: a script that notes its start and keeps running.
+            File.WriteAllText("IAOAESuite.exe", "#!/bin/sh\necho \"$@\" > started.txt\nexec sleep 60 > /dev/null 2>&1\n");
+            Process.Start("chmod", "+x IAOAESuite.exe").WaitForExit(10000);
+            string output = AppDomain.CurrentDomain.BaseDirectory;
+            var host = Process.Start(new ProcessStartInfo(Path.Combine(output, "OtoAccessExampleHost.exe"),
+                "\"" + Path.Combine(output, "OAESuiteOtoAccessProxy.dll") + "\" -otoaccess")
+                { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = this.folder });
+            int suite = 0;
+            try
+            {
+                var lines = Task.Run(() => new[] { host.StandardOutput.ReadLine(), host.StandardOutput.ReadLine() });
+                Assert.Same(lines, await Task.WhenAny(lines, Task.Delay(30000)));
+                string[] printed = await lines;
+                Assert.Equal("Module OAESuiteOtoAccessProxy.ModuleLoader: IA OAE Suite by IA, version 1.0.0.0", printed[0]);
+                Assert.StartsWith("Started IAOAESuite.exe as process ", printed[1]);
+                suite = int.Parse(printed[1].Split(' ').Last());
+                Assert.True(host.WaitForExit(30000));
+                Assert.Equal(0, host.ExitCode);
+                for (int i = 0; i < 100 && !File.Exists("started.txt"); i++)
+                    await Task.Delay(100);
+                Assert.Equal("-otoaccess", File.ReadAllText("started.txt").Trim());
+            }
+            finally
+            {
+                if (!host.HasExited)
+                    host.Kill();
+                if (suite != 0)
+                    try { Process.GetProcessById(suite).Kill(); } catch (ArgumentException) { }
+            }
+        }
+    }
+}
