@@ -88,7 +88,7 @@ namespace ZALNERO.Common.FirmwareUpdate.Libra
 
 		/// <summary>
 		/// Progress total in bytes. The main image always counts; an external region counts only
-		/// when its checksum does not match what Verify reports.
+		/// when it has data and its checksum does not match the one the device reports.
 		/// </summary>
 		public long CalculateChangedSize()
 		{
@@ -97,7 +97,7 @@ namespace ZALNERO.Common.FirmwareUpdate.Libra
 
 			return dataMain.Length + addressesSizes
 				.Combine(pidStruct.CrcStructs, dataExternal)
-				.Where(tuple => !Verify(tuple.Item1[0], tuple.Item2))
+				.Where(tuple => tuple.Item3 != null && !Verify(tuple.Item1[0], tuple.Item2))
 				.Sum(tuple => tuple.Item3.Length);
 		}
 		/// <summary>
@@ -365,7 +365,7 @@ namespace ZALNERO.Common.FirmwareUpdate.Libra
 			doneEvent.Set();
 			thread.Join();
 		}
-		private static bool Verify(uint address, CrcStruct crcStruct)
+		private bool Verify(uint address, CrcStruct crcStruct)
 		{
 			var tempAddress = address;
 			var parameters = new Parameters();
@@ -379,6 +379,8 @@ namespace ZALNERO.Common.FirmwareUpdate.Libra
 			parameters.Write((short)(external ? 1 : 0));
 			parameters.Write(tempAddress + 8);
 			parameters.Write((long)crcStruct.Size);
+			// The device replies with the memory flag and the CRC of that range.
+			communication.SendCommand((ushort)LibraHardware.Command.CalculateCrc, ref parameters);
 			parameters.Skip(2);
 
 			return (parameters.ReadUInt32() == crcStruct.Crc);
