@@ -1,0 +1,31 @@
+using System;
+using System.ComponentModel;
+
+namespace SELDAVEX.Common.DatabaseInterface
+{
+    /// <summary>The clinic (or company) the database belongs to.</summary>
+    public interface IClinic : IPropertyCollection, INotifyPropertyChanged
+    {
+        int Id { get; }
+        Guid UniqueId { get; set; }
+        DateTime CreateDate { get; set; }
+        DateTime UpdateDate { get; set; }
+        string Name { get; set; }
+        string Address { get; set; }
+        string Address2 { get; set; }
+        string ZipCode { get; set; }
+        string City { get; set; }
+        string State { get; set; }
+        string County { get; set; }
+        int CountryId { get; set; }
+        string Country { get; set; }
+        string Telephone { get; set; }
+        string Fax { get; set; }
+        string Email { get; set; }
+        string VatNo { get; set; }
+        string Remarks { get; set; }
+        string XmlInfo { get; set; }
+        IImage Image { get; set; }
+        void Save();
+    }
+}
