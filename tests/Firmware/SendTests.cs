@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
+using ZALNERO.Common.FirmwareUpdate.Interfaces;
 using ZALNERO.Common.FirmwareUpdate.Libra;
 using ZALNERO.Common.UsbCommunication;
 using static Tests.Firmware.FirmwareImages;
@@ -41,6 +42,18 @@ namespace Tests.Firmware
             Version mcu = hardware.McuUpgrade.FileFirmwareVersion, dsp = hardware.DspUpgrade[2].FileFirmwareVersion;
             Assert.Equal(new Version(device.HardwareMajor, 7, mcu.Build, mcu.Revision), again.HardwareMcuVersion);
             Assert.Equal(new Version(device.HardwareMajor, 5, dsp.Build, dsp.Revision), again.DspUpgrade[2].HardwareFirmwareVersion);
+        }
+
+        [Fact]
+        public void SendWithNothingLoadedReportsNoProgress()
+        {
+            IHardware hardware = LibraHardware.FindDevices().First();
+            var progress = new List<double>();
+            hardware.ProgressChanged += progress.Add;
+
+            hardware.Send();
+
+            Assert.All(progress, value => Assert.Equal(0, value));
         }
     }
 }

@@ -489,9 +489,9 @@ namespace ZALNERO.Common.FirmwareUpdate.Libra
 
 		void OnProgressChanged(double size)
 		{
-			// progress grows by each step's share of sum, so a sum of zero gives a non-finite
-			// value.
-			ProgressChanged(progress += size / sum);
+			// progress grows by each step's share of sum; with nothing to send (sum zero) it
+			// stays 0.
+			ProgressChanged(sum == 0 ? progress : progress += size / sum);
 		}
 		#endregion
 
