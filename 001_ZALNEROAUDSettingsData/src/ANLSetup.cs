@@ -89,7 +89,7 @@ namespace ZALNERO.AUD.SettingsData
         {
             // LoadSettings and GetSettingsAsXml call into this instance without a null check, so
             // it has to exist before either runs.
-            AudiometerKeyboardSettings = new AudiometerKeyboardSettings(TestType._ANLSetup);
+            AudiometerKeyboardSettings = new AudiometerKeyboardSettings(TestType.ANL);
         }
 
         /// <summary>
@@ -255,9 +255,11 @@ namespace ZALNERO.AUD.SettingsData
 
         public object Clone()
         {
-            // The copy shares the AudiometerKeyboardSettings object with the original. The
-            // remaining fields are strings or value types.
-            return MemberwiseClone() as ANLSetup;
+            // The copy gets its own AudiometerKeyboardSettings. The remaining fields are strings
+            // or value types.
+            var clone = MemberwiseClone() as ANLSetup;
+            clone.audiometerKeyboardSettings = (AudiometerKeyboardSettings)audiometerKeyboardSettings.Clone();
+            return clone;
         }
     }
 }

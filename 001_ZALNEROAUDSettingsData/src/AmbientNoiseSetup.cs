@@ -183,9 +183,12 @@ namespace ZALNERO.AUD.SettingsData
 
         public object Clone()
         {
-            // A memberwise copy shares the three AmbientNoiseLimits objects with the original, so
-            // changing a limit on the clone also changes the source.
-            return MemberwiseClone();
+            // Saved and loaded back, so the copy gets its own three AmbientNoiseLimits objects.
+            var clone = new AmbientNoiseSetup { ConductionTypes = ConductionTypes };
+            XmlElement root = new XmlDocument().CreateElement("tmp");
+            SaveSettings(root);
+            clone.LoadSettings(root);
+            return clone;
         }
     }
 }

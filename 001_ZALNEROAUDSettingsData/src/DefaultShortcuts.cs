@@ -1,5 +1,3 @@
-using ZALNERO.Common.AudiogramSuiteAndModuleInterface.SettingsData;
-using ZALNERO.Common.Logging;
 using System.Collections.Generic;
 using Enums = ZALNERO.AUD.AUDCommon.Enums;
 

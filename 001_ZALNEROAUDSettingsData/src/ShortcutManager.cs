@@ -71,9 +71,8 @@ namespace ZALNERO.AUD.SettingsData
         /// <returns>Returns Keys</returns>
         public Keys GetShortcutKey(TestType type, CommandIds command)
         {
-            // Reads the cache without building it, so GetShortcutDictionaryIds must have run for
-            // this type first; otherwise the indexer throws KeyNotFoundException.
-            foreach (var pair in dictionarysIds[type])
+            // Builds the cache for this type when it is not there yet.
+            foreach (var pair in GetShortcutDictionaryIds(type))
             {
                 if (pair.Value == command) return pair.Key;
             }

@@ -1,0 +1,10 @@
+namespace ZALNERO.AUD.AUDCommon.Enums
+{
+    /// <summary>
+    /// Intensity relative to a reference level.
+    /// </summary>
+    public enum IntensityLevels
+    {
+        Plus_five
+    }
+}
