@@ -1,0 +1,5 @@
+namespace ZALNERO.Common.GeneralHardware.Auxiliary.Calibration
+{
+    /// <summary>The measured microphone gain.</summary>
+    public delegate void MichrophoneResultDelegate(double gain);
+}

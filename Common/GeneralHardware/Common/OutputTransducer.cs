@@ -1,0 +1,13 @@
+namespace ZALNERO.Common.GeneralHardware.Common
+{
+    /// <summary>A transducer output of the hardware.</summary>
+    public enum OutputTransducer
+    {
+        ProbeMic,
+        Ipsi,
+        Contra,
+        ExternalLeft,
+        ExternalRight,
+        OwaProbe = ProbeMic,
+    }
+}

@@ -1,0 +1,5 @@
+namespace ZALNERO.Common.GeneralHardware
+{
+    /// <summary>The connection was established.</summary>
+    public delegate void ConnectionEstablishedDelegate();
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace ZALNERO.Common.GeneralHardware
+{
+    /// <summary>The units whose EEPROM failed on save.</summary>
+    [Flags]
+    public enum ErrorCodeSave
+    {
+        None = 0,
+        ProbeEeprom = 1,
+        ShoulderBoxEeprom = 2,
+        CableEeprom = 4,
+        Probe = ProbeEeprom,
+        ShoulderBox = ShoulderBoxEeprom,
+        Cable = CableEeprom,
+    }
+}

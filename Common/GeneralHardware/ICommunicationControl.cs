@@ -1,0 +1,11 @@
+using ZALNERO.Common.StandardCommunication;
+
+namespace ZALNERO.Common.GeneralHardware
+{
+    /// <summary>Access to the hardware's communication.</summary>
+    public interface ICommunicationControl
+    {
+        IStandardCommunication Communication { get; set; }
+        event CommunicationChangedDelegate CommunicationChangedDelegate;
+    }
+}

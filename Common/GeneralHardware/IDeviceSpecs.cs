@@ -1,0 +1,8 @@
+namespace ZALNERO.Common.GeneralHardware
+{
+    /// <summary>The specifications of the hardware.</summary>
+    public interface IDeviceSpecs
+    {
+        T GetSpecifications<T>();
+    }
+}

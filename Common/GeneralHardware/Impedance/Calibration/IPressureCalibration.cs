@@ -1,0 +1,7 @@
+namespace ZALNERO.Common.GeneralHardware.Impedance.Calibration
+{
+    /// <summary>Calibration of the pressure sensor.</summary>
+    public interface IPressureCalibration : IMeasurement
+    {
+    }
+}

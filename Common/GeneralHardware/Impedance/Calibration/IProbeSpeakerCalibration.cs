@@ -1,0 +1,16 @@
+namespace ZALNERO.Common.GeneralHardware.Impedance.Calibration
+{
+    /// <summary>Calibration of the impedance probe speaker and microphone.</summary>
+    public interface IProbeSpeakerCalibration : IMeasurement
+    {
+        Coupler Coupler { get; set; }
+        int Frequency { get; set; }
+        double CalibrationLevel { get; set; }
+        double CalibrationValue { get; set; }
+        event ProbeMichrophoneResultDelegate ProbeMichrophoneResult;
+        event ProbeMichrophoneGainOutOfRangeDelegate ProbeMichrophoneGainOutOfRange;
+        event CalibrationValueRangeChangedDelegate CalibrationValueRangeChanged;
+        void CalculateGain();
+        void UpdateConfiguration();
+    }
+}

@@ -1,0 +1,5 @@
+namespace ZALNERO.Common.GeneralHardware.Impedance.Calibration
+{
+    /// <summary>The measured microphone gain.</summary>
+    public delegate void ProbeMichrophoneResultDelegate(double gain);
+}

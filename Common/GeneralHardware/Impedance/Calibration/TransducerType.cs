@@ -1,0 +1,9 @@
+namespace ZALNERO.Common.GeneralHardware.Impedance.Calibration
+{
+    /// <summary>A kind of impedance transducer.</summary>
+    public enum TransducerType
+    {
+        Undefined,
+        OwaProbe,
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace ZALNERO.Common.GeneralHardware.Impedance
+{
+    /// <summary>Reads the maximal output levels.</summary>
+    public interface IMaximalReader
+    {
+        event NewMaximalsAvailableDelegate NewMaximalsAvailable;
+        IEnumerable<IMaximalInfo> GetMaximal(OutputType outputType);
+    }
+}

@@ -1,0 +1,5 @@
+namespace ZALNERO.Common.GeneralHardware.OAE.Calibration
+{
+    /// <summary>The measured microphone gain.</summary>
+    public delegate void MichrophoneResultDelegate(double gain);
+}

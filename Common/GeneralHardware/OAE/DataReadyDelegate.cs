@@ -1,0 +1,5 @@
+namespace ZALNERO.Common.GeneralHardware.OAE
+{
+    /// <summary>The spectrum and results of a DP test point.</summary>
+    public delegate void DataReadyDelegate(double[] x, double[] y, double avgNoise, double dpFrequency, double dpLevel, double level1, double level2, double f1, double f2, bool dpFound, bool resNoise, bool stableSignal, bool timeElapsed, int snRelation, string frequencyGuid, int rejectCount, int acceptCount, bool calibrating, double presentNoise, bool rejected, double simpleViewProgressIndicator, DPCriteria failedCriteria, int pressure, double unused, double reliability);
+}

@@ -1,0 +1,5 @@
+namespace ZALNERO.Common.GeneralHardware.OAE
+{
+    /// <summary>The level adjustment ended.</summary>
+    public delegate void EndLevelAdjustmentDelegate();
+}

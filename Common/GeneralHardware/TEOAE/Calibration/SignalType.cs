@@ -1,0 +1,9 @@
+namespace ZALNERO.Common.GeneralHardware.TEOAE.Calibration
+{
+    /// <summary>A TEOAE calibration signal.</summary>
+    public enum SignalType
+    {
+        Linear,
+        NonLinear,
+    }
+}

@@ -1,0 +1,5 @@
+namespace ZALNERO.Common.GeneralHardware.TEOAE
+{
+    /// <summary>New band status.</summary>
+    public delegate void OnTEBandDataDelegate(BandData data);
+}

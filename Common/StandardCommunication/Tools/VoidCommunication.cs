@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using System.IO;
+
+namespace ZALNERO.Common.StandardCommunication.Tools
+{
+    /// <summary>A link to no device: it finds none, cannot connect and refuses every command.</summary>
+    public class VoidCommunication : IStandardCommunication
+    {
+        public string HardwareTypeId { get { return ""; } }
+        public IList<long> FindDevices() { return new List<long>(); }
+        public bool Connect(long serial) { return false; }
+        public void Disconnect() { }
+        public bool Connected { get { return false; } }
+        public long Serial { get { return -1; } }
+        public void SendCommand(ushort command, ref Parameters parameters) { throw new DeviceNotFoundException(); }
+        public void SendCommand(ushort command, ref Parameters parameters, Stream sendData, int dataLength) { throw new DeviceNotFoundException(); }
+        public void SendCommand(ushort command, ref Parameters parameters, Stream receiveData) { throw new DeviceNotFoundException(); }
+        public void SetEventReceiver(ushort command, NewEventDelegate eventReciever) { }
+        public void SetEventReceiver(ushort command, NewRealtimeEventDelegate eventReciever) { }
+        public IEnumerable<ushort> GetKnownEvents() { return new ushort[0]; }
+        public NewEventDelegate GetEventReicever(ushort command) { return null; }
+        public NewRealtimeEventDelegate GetRealtimeEventReicever(ushort command) { return null; }
+        public void RemoveEventReceiver(ushort command) { }
+        public event SurpriseRemovedDelegate SurpriseRemoved { add { } remove { } }
+        public TimeoutHandlerDelegate TimeoutHandler { get; set; }
+        public UnknownEventDelegate UnknownEvent { get; set; }
+        public ProductInformation ProductInformation { get; } = new ProductInformation();
+        public int DataInSize { get { return 0; } }
+        public int DataOutSize { get { return 0; } }
+        public T GetInterface<T>() where T : class { return null; }
+    }
+}
