@@ -445,11 +445,12 @@ namespace ZALNERO.AUD.SettingsData
         }
 
         /// <summary>
-        /// Guid is not taken from the session, so it keeps its current value.
+        /// Takes the name from the session and the Guid from its protocol.
         /// </summary>
         public Protocol LoadSettings(SELDAVEX.Common.DatabaseInterface.ISession theSession)
         {
             this.protocolName = theSession.Name;
+            this.Guid = theSession.Protocol.UniqueId;
 
             XmlDocument doc = new XmlDocument();
             MemoryStream ms = new MemoryStream(theSession.Protocol.Settings);
