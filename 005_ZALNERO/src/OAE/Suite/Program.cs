@@ -258,7 +258,7 @@ namespace ZALNERO.OAE.Suite
             try
             {
                 //Prefix the executable with the application directory, because we need a fully qualified path
-                executable = Path.GetDirectoryName(Application.ExecutablePath) + "\\" + executable;
+                executable = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), executable);
                 // The window is hidden, and WaitForExit below blocks the caller until the server
                 // ends.
                 Process proc = new Process

@@ -1,0 +1,9 @@
+namespace ZALNERO.SuiteCommon.SuiteLogic
+{
+    /// <summary>
+    /// Creates the suite's instrument.
+    /// </summary>
+    public class HardwareCreator
+    {
+    }
+}

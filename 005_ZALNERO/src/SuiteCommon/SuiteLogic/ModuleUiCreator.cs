@@ -1,0 +1,9 @@
+namespace ZALNERO.SuiteCommon.SuiteLogic
+{
+    /// <summary>
+    /// Creates the user interface of the suite's modules.
+    /// </summary>
+    public class ModuleUiCreator
+    {
+    }
+}

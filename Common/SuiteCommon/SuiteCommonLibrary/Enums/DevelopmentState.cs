@@ -1,0 +1,23 @@
+namespace ZALNERO.SuiteCommon.SuiteCommonLibrary.Enums
+{
+    /// <summary>
+    /// Release stage of a suite.
+    /// </summary>
+    public enum DevelopmentState
+    {
+        /// <summary>Alpha.</summary>
+        Alpha,
+
+        /// <summary>Beta.</summary>
+        Beta,
+
+        /// <summary>Release candidate.</summary>
+        ReleaseCandidate,
+
+        /// <summary>Release candidate (short name).</summary>
+        RC = ReleaseCandidate,
+
+        /// <summary>Release.</summary>
+        Release
+    }
+}
