@@ -413,7 +413,7 @@ namespace ZALNERO.SuiteCommon.SuiteUi
 			var items= new SessionListItem[sessiondates.Count];
 			for (int i = 0; i < sessiondates.Count; i++)
 			{
-				items[i] = new SessionListItem(sessiondates[i]);
+				items[i] = new SessionListItem(sessiondates[i]) { Tag = i };
 			}
 			sessionList1.AddRange(sessiondates.ToArray());
 

@@ -1,0 +1,25 @@
+using System.Windows.Forms;
+
+namespace ZALNERO.Common.UI
+{
+    /// <summary>
+    /// The suite's message box.
+    /// </summary>
+    public static class MessageBox
+    {
+        public static DialogResult Show(string text)
+        {
+            return System.Windows.Forms.MessageBox.Show(text);
+        }
+
+        public static DialogResult Show(IWin32Window owner, string text, string caption)
+        {
+            return System.Windows.Forms.MessageBox.Show(owner, text, caption);
+        }
+
+        public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
+        {
+            return System.Windows.Forms.MessageBox.Show(owner, text, caption, buttons, icon);
+        }
+    }
+}
