@@ -18,7 +18,6 @@ using ZALNERO.Libra.Common.LibraHardware.Calibration;
 using ZALNERO.Libra.Common.LibraHardware.Impedance;
 using ZALNERO.Libra.Common.LibraHardware.TEOAE;
 using ZALNERO.Libra.Common.Simulated;
-using IHardwareUser = Seldavex.Common.HardwareTools.Auxillary.IHardwareUser;
 using IProbeStatusMonitor = ZALNERO.Common.GeneralHardware.Auxiliary.IProbeStatusMonitor;
 using MaximalReader = ZALNERO.Libra.Common.LibraHardware.Impedance.MaximalReader;
 using MeasurementGroup = ZALNERO.Common.GeneralHardware.MeasurementGroup;

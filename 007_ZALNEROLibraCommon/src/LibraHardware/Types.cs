@@ -247,6 +247,13 @@ namespace ZALNERO.Libra.Common.LibraHardware
         SendWriteMemory = 0x8006,
         SetComplexDPGramPointSpectrum = 0x8601,
         SetComplexDPIOPointSpectrum = 0x8602,
+        SetControlSelect = BootDsp,
+        SetTeoaeMaximalClickLevel = TEOAEClickLevel,
+        SetLicense = IsFunctionLicensed,
+        GetLicense = IsLicensed,
+        SetControlNoiseCheck = SetProbeStatusMonitor,
+        SetControlSigCheck = SetProbeCheckId,
+        TransducerCalibration = SetDpPuretoneLevelCalibration,
         
         
     }
@@ -431,6 +438,7 @@ namespace ZALNERO.Libra.Common.LibraHardware
         WideBandAbsorbanceResearchCalibData = 0x914A,
         WideBand3DTRawClickBulkData = 0x914B,
         WideBandCalibrationData = 0x9640,
+        WirelessEvent = 0x4000,
     }
 
     /// <summary>

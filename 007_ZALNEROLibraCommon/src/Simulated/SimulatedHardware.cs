@@ -23,6 +23,7 @@ using ZALNERO.Common.GeneralHardware.Impedance.Calibration;
 namespace ZALNERO.Libra.Common.Simulated
 {
 	using Seldavex.Common.HardwareTools.Auxillary;
+	using ProbeStatusMonitor = ZALNERO.Libra.Common.LibraHardware.Simulation.Impedance.ProbeStatusMonitor;
 
 	internal class SimulatedHardware : GenericHardware, ZALNERO.Common.GeneralHardware.IGeneralHardware,
 		ICommunicationControl, IBoot

@@ -4,7 +4,6 @@ using System.Xml;
 using ZALNERO.Common.GeneralHardware.Auxiliary;
 using ZALNERO.Common.GeneralHardware.Calibration;
 using ZALNERO.Common.GeneralHardware.Common.Calibration;
-using ZALNERO.Common.Licensing.LicenseTools;
 using ZALNERO.Common.StandardCommunication;
 using ZALNERO.Common.XmlTools;
 

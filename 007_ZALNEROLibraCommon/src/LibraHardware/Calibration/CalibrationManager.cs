@@ -8,7 +8,6 @@ using ZALNERO.Common.GeneralHardware.Auxiliary;
 using ZALNERO.Common.GeneralHardware.Impedance;
 using ZALNERO.Common.StandardCommunication;
 using ZALNERO.Libra.Common.LibraHardware.Calibration;
-using ZALNERO.Libra.Common.LibraHardware.Communication;
 
 namespace ZALNERO.Libra.Common.LibraHardware.Calibration
 {

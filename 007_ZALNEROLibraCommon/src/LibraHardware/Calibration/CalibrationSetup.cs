@@ -8,7 +8,6 @@ using ZALNERO.Common.GeneralHardware.Impedance.Calibration;
 using ZALNERO.Common.GeneralHardware.OAE.Calibration;
 using ZALNERO.Common.StandardCommunication;
 using ZALNERO.Libra.Common.LibraHardware.Calibration;
-using ZALNERO.Libra.Common.LibraHardware.Communication;
 using OutputTransducer = ZALNERO.Common.GeneralHardware.Impedance.Calibration.OutputTransducer;
 
 namespace ZALNERO.Libra.Common.LibraHardware.Calibration

@@ -4,7 +4,6 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
     using System.Collections.Generic;
     using ZALNERO.Common.GeneralHardware.OAE.Calibration;
     using ZALNERO.Common.StandardCommunication;
-    using ZALNERO.Libra.Common.LibraHardware.Tone.NewCommunication;
 
     /// <summary>
     /// Defines the DpoaeSetup type.

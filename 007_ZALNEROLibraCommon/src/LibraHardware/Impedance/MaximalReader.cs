@@ -5,6 +5,8 @@ using ZALNERO.Common.StandardCommunication;
 
 namespace ZALNERO.Libra.Common.LibraHardware.Impedance
 {
+	using ProbeStatus = ZALNERO.Common.GeneralHardware.Auxiliary.ProbeStatus;
+
 	class MaximalReader : IMaximalReader
 	{
 		/// <summary>

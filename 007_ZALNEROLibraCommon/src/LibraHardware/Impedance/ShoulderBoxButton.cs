@@ -19,7 +19,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Impedance
 		public void Connect()
 		{
 			hardware.Communication.SetEventReceiver(
-				(ushort)x99.ShoulderBoxButton,
+				(ushort)Events.ShoulderBoxPushButton,
 				Event_ShoulderBoxButtonPushed);
 		}
 

@@ -114,5 +114,24 @@ namespace ZALNERO.Libra.Common.LibraHardware.Oae
 
 			firstRun = true;
 		}
+
+		public override int MeasurementId
+		{
+			get { return 0; }
+		}
+
+		public override bool GetFeatureSupported(string name)
+		{
+			return false;
+		}
+
+		public override Type GetInterfaceType
+		{
+			get { return typeof(IMeasurement); }
+		}
+
+		protected override void Start(ZALNERO.Common.StandardCommunication.IStandardCommunication comm, bool commandLogMode)
+		{
+		}
 	}
 }

@@ -9,6 +9,8 @@ using ZALNERO.Common.StandardCommunication;
 
 namespace ZALNERO.Libra.Common.LibraHardware.TEOAE
 {
+    using ProbeStatus = ZALNERO.Common.GeneralHardware.TEOAE.TEProbeStatus;
+
     /// <summary>
     /// Sends TEOAE settings and commands to the device and hands device events to the application
     /// through a queue drained by a background worker.
@@ -287,6 +289,16 @@ namespace ZALNERO.Libra.Common.LibraHardware.TEOAE
         public override int MeasurementId
         {
             get { return 524289; }
+        }
+
+        public override bool GetFeatureSupported(string name)
+        {
+            return false;
+        }
+
+        public override Type GetInterfaceType
+        {
+            get { return typeof(ITEOAEMeasurement); }
         }
 
         public bool ForcedStart { get; set; }

@@ -4,7 +4,6 @@ namespace ZALNERO.Libra.Common.LibraHardware.Impedance.Calibration
     using ZALNERO.Common.GeneralHardware.Impedance.Calibration;
     using ZALNERO.Common.StandardCommunication;
     using ZALNERO.Libra.Common.LibraHardware.Calibration;
-    using ZALNERO.Libra.Common.LibraHardware.Tone.NewCommunication;
 
     /// <summary>
     /// Probe speaker calibration for impedance

@@ -6,7 +6,6 @@ namespace ZALNERO.Libra.Common.LibraHardware.Impedance.Calibration
     using ZALNERO.Common.GeneralHardware.Impedance;
     using ZALNERO.Common.GeneralHardware.Impedance.Calibration;
     using ZALNERO.Common.StandardCommunication;
-    using ZALNERO.Libra.Common.LibraHardware.Tone.NewCommunication;
 
     /// <summary>
     /// Steps through the cavity volumes in Cavities at 226 Hz, one cavity per Continue call, and

@@ -165,7 +165,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Oae.Calibration
 		/// </summary>
 		protected override void Start(IStandardCommunication comm, bool commandLogMode)
 		{
-			comm.SetEventReceiver((ushort)x99.MicrophoneGainMeasured, MicrophoneGainMeasured);
+			comm.SetEventReceiver((ushort)Events.MicrophoneGainDpoae, MicrophoneGainMeasured);
 
 			// Get calibration information for current setting
 			CalibrationInfo info = standard.GetCalibrationInfo(transducerType, output, Signal, Frequency);
@@ -208,7 +208,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Oae.Calibration
 		/// </summary>
 		protected override void Stop(IStandardCommunication comm)
 		{
-			comm.RemoveEventReceiver((ushort)x99.MicrophoneGainMeasured);
+			comm.RemoveEventReceiver((ushort)Events.MicrophoneGainDpoae);
 			if (!running || !comm.Connected)
 			{
 				return;

@@ -8,6 +8,8 @@ using ZALNERO.Libra.Common.Simulated;
 
 namespace ZALNERO.Libra.Common.LibraHardware.Simulation.Impedance
 {
+    using ProbeStatus = ZALNERO.Common.GeneralHardware.Auxiliary.ProbeStatus;
+
     /// <summary>
     /// Simulated probe monitor. While started, it reports ProbeOk every 100 ms and ProbeConnected
     /// once. ProbeConnected and ShoulderBoxConnected always return true.

@@ -1,0 +1,17 @@
+namespace ZALNERO.Libra.Common.LibraHardware.Auxiliary
+{
+    using ZALNERO.Common.GeneralHardware.Auxiliary;
+
+    /// <summary>
+    /// The microphone test of the Libra.
+    /// </summary>
+    internal class MicrophoneTest : IMicrophoneTest
+    {
+        private readonly LibraHardware hardware;
+
+        public MicrophoneTest(LibraHardware hardware)
+        {
+            this.hardware = hardware;
+        }
+    }
+}

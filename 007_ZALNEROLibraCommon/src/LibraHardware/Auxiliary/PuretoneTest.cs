@@ -1,0 +1,17 @@
+namespace ZALNERO.Libra.Common.LibraHardware.Auxiliary
+{
+    using ZALNERO.Common.GeneralHardware.Auxiliary;
+
+    /// <summary>
+    /// The pure-tone test of the Libra.
+    /// </summary>
+    internal class PuretoneTest : IPuretoneTest
+    {
+        private readonly LibraHardware hardware;
+
+        public PuretoneTest(LibraHardware hardware)
+        {
+            this.hardware = hardware;
+        }
+    }
+}

@@ -1,0 +1,69 @@
+namespace ZALNERO.Libra.Common.LibraHardware.Calibration
+{
+    using System;
+    using ZALNERO.Common.GeneralHardware.Impedance.Calibration;
+    using ZALNERO.Common.StandardCommunication;
+
+    /// <summary>
+    /// The impedance view of the calibration setup: the probe output and its transducer.
+    /// </summary>
+    internal class ImpedanceSetup : IImpedanceSetup
+    {
+        private readonly CalibrationSetup calibrationSetup;
+        private readonly IHardware hardware;
+
+        public ImpedanceSetup(CalibrationSetup calibrationSetup, IHardware hardware)
+        {
+            this.calibrationSetup = calibrationSetup;
+            this.hardware = hardware;
+        }
+
+        public TransducerType this[OutputTransducer output]
+        {
+            get
+            {
+                return this.calibrationSetup[ConvertTransducer(output)] == ZALNERO.Common.GeneralHardware.Common.TransducerType.OwaProbe
+                    ? TransducerType.OwaProbe
+                    : TransducerType.Undefined;
+            }
+        }
+
+        /// <summary>
+        /// Sends the transducer of the output to the hardware (SetTransducerType).
+        /// </summary>
+        public void Apply(OutputTransducer output)
+        {
+            Parameters parameters = default(Parameters);
+            parameters.Write<short>(ToHardwareOutput(output));
+            parameters.Write<short>(ToHardwareType(this[output]));
+            this.hardware.Communication.SendCommand((ushort)Command.SetTransducerType, ref parameters);
+        }
+
+        internal static HwTransducerType ConvertTransducerType(ZALNERO.Common.GeneralHardware.Common.TransducerType transducerType)
+        {
+            return transducerType == ZALNERO.Common.GeneralHardware.Common.TransducerType.OwaProbe ? HwTransducerType.OwaProbe : HwTransducerType.Undefined;
+        }
+
+        internal static HwTransducerType ToHardwareType(TransducerType transducerType)
+        {
+            return transducerType == TransducerType.OwaProbe ? HwTransducerType.OwaProbe : HwTransducerType.Undefined;
+        }
+
+        internal static HwOutputTransducer ToHardwareOutput(OutputTransducer output)
+        {
+            switch (output)
+            {
+                case OutputTransducer.Probe:
+                    return HwOutputTransducer.ProbeIpsi;
+                default:
+                    throw new NotSupportedException("Transducer not supported by impedance: " + output);
+            }
+        }
+
+        private static ZALNERO.Common.GeneralHardware.Common.OutputTransducer ConvertTransducer(OutputTransducer output)
+        {
+            ToHardwareOutput(output);
+            return ZALNERO.Common.GeneralHardware.Common.OutputTransducer.ProbeMic;
+        }
+    }
+}

@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ZALNERO.Common.GeneralHardware;
+using ZALNERO.Common.GeneralHardware.TEOAE;
+using ZALNERO.Libra.Common.Simulated;
+
+namespace ZALNERO.Libra.Common.LibraHardware.Simulation.TEOAE
+{
+    /// <summary>
+    /// Simulated TEOAE test. Every 100 ms of test time it adds 10 accepted sweeps, raises the
+    /// running status and the status of each band, and ends after TestDuration (seconds or
+    /// sweeps) with bulk data and the end result. The band signal grows by 1 dB a step over a 0 dB
+    /// noise; a band passes when it exceeds its SNR, the test when NoOfBandsToPass bands pass.
+    /// </summary>
+    internal class TeoaeMeasurement : ZALNERO.Libra.Common.Simulated.MeasurementBase, ITEOAEMeasurement
+    {
+        private const int StepTime = 100;
+        private const int SweepsPerStep = 10;
+        private readonly List<TEBandSettings> bandSettings = new List<TEBandSettings>();
+        private volatile bool paused;
+        private volatile int extraSteps;
+
+        public TeoaeMeasurement(SimulatedHardware hardware)
+            : base(hardware)
+        {
+        }
+
+        public event OnTEDataReadyDelegate onTEDataReady = data => { };
+        public event OnEndTestDelegate onTEEndTest = data => { };
+        public event OnTEOAEProbeDelegate onTEProbeStatus = status => { };
+        public event OnTEOAEBulkDataDelegate onTEBulkData = data => { };
+        public event OnTEOAESyncDelegate onTEOAESync = () => { };
+        public event OnTEBandDataDelegate onTEBandData = data => { };
+
+        public double RecordingWindowsStart { get; set; } = 4;
+        public double RecordingWindowsEnd { get; set; } = 18;
+        public double MaxRecordingWindowsEnd { get; } = 23;
+        public int TestIndex { get; set; }
+        public int MeasurementID { get; set; }
+        public StimulusPolarity StimulusPolarity { get; set; }
+        public StimulusType StimulusType { get; set; }
+        public int StimulusTolerance { get; set; }
+        public int Fmp { get; set; }
+        public int WaveReproducability { get; set; }
+        public double WaveReproducabilityStart { get; set; }
+        public double WaveReproducabilityEnd { get; set; }
+        public bool AmbPressure { get; set; }
+        public int TestDuration { get; set; }
+        public bool DurationAsSeconds { get; set; }
+        public int StimulusLevel { get; set; }
+        public int NoOfBandsToPass { get; set; }
+        public int Pressure { get; set; }
+        public int PressureTolerance { get; set; }
+        public int MinSweepCount { get; set; }
+        public ViewMode TEView { get; set; }
+        public bool PassReferEnabled { get; set; }
+        public bool StopCriteriaEnabled { get; set; }
+        public int MinTotalOAE { get; set; }
+        public int MinOAE { get; set; }
+        public MaskingSignal Masking { get; set; }
+        public int HiPassFilter { get; set; }
+        public bool ShowSNROnBar { get; set; }
+        public Ear EarSide { get; set; }
+        public int FFTSize { get { return 512; } }
+        public int SamplingRate { get { return 22050; } }
+        public int MaxNoiseLevel { get; set; }
+        public bool ForcedStart { get; set; }
+
+        public override int MeasurementId
+        {
+            get { return 524289; }
+        }
+
+        public override Type GetInterfaceType
+        {
+            get { return typeof(ITEOAEMeasurement); }
+        }
+
+        public override bool GetFeatureSupported(string name)
+        {
+            return false;
+        }
+
+        public void NewMaxNoiseLevel(int level) { MaxNoiseLevel = level; }
+        public void Extend() { extraSteps += Steps / 2; }
+        public void Pause() { paused = true; }
+        public void Resume() { paused = false; }
+        public void Activate() { }
+        public void DeActivate() { if (Running) Stop(); }
+        public void AddbandCriteria(TEBandSettings set) { bandSettings.Add(set); }
+        public List<TEBandSettings> GetBandCriteria() { return bandSettings; }
+        public void ClearCriteria() { bandSettings.Clear(); }
+        public void AdjustPressure(int pressure) { Pressure = pressure; }
+        public void StopStimulusStabilityCheck() { }
+        public bool ShallRunCavityCheck() { return false; }
+        public void DisableTimer() { }
+        public void Disconnect() { }
+
+        /// <summary>
+        /// The number of 100 ms steps TestDuration asks for.
+        /// </summary>
+        private int Steps
+        {
+            get { return Math.Max(1, DurationAsSeconds ? TestDuration * 1000 / StepTime : TestDuration / SweepsPerStep); }
+        }
+
+        protected override void DoMeasurement()
+        {
+            var data = new RunningData { stimLevel = StimulusLevel, noiselevel = 0 };
+            int passed = 0;
+            int step = 0;
+            extraSteps = 0;
+            while (step < Steps + extraSteps)
+            {
+                ResetStartTime();
+                if (!WaitForNextMeasurement(StepTime))
+                    break;
+                if (paused)
+                    continue;
+
+                step++;
+                data.time = step * StepTime / 1000.0;
+                data.accepted = step * SweepsPerStep;
+                data.waverepro = Math.Min(99, 50 + 5 * step);
+                data.totalOAEResponse = 10 + step;
+                onTEDataReady(data);
+
+                passed = 0;
+                foreach (var band in bandSettings)
+                {
+                    var bandData = new BandData { band = band.bandNumber, start = band.startFreq, end = band.stopFreq, signal = step, noise = 0 };
+                    bandData.pass = bandData.signal - bandData.noise > band.SNR;
+                    passed += bandData.pass ? 1 : 0;
+                    onTEBandData(bandData);
+                }
+            }
+
+            onTEBulkData(new BulkData { samplingRate = (short)SamplingRate, oaeList = new double[FFTSize / 2], noiseList = new double[FFTSize / 2] });
+            running = false;
+            hardware.RunningMeasurement = null;
+            onTEEndTest(new EndTestData
+            {
+                passresult = passed >= NoOfBandsToPass && bandSettings.Any() ? HardwarePassStatus.Pass : HardwarePassStatus.Refer,
+                acceptedSweeps = data.accepted,
+                reproducability = data.waverepro,
+                totalOAEResponse = data.totalOAEResponse,
+            });
+        }
+    }
+}
