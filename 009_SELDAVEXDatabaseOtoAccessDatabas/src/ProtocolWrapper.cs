@@ -9,7 +9,7 @@ namespace SELDAVEX.Database.OtoAccessDatabaseNext
 {
     [Serializable]
     [XmlRoot("Settings")]
-    public class ProtocolWrapper
+    public class ProtocolWrapper : IProtocol
     {
         #region Properties
         //
@@ -19,6 +19,8 @@ namespace SELDAVEX.Database.OtoAccessDatabaseNext
         // Returns:
         //     Protocol settings, as XML.
         public byte[] InnerSettings { get; set; }
+
+        byte[] IProtocol.Settings => InnerSettings;
 
         //
         // Summary:

@@ -25,7 +25,7 @@ namespace SELDAVEX.Database.OtoAccessDatabaseNext
     hastTable["name"] = clientGuid;
     hastTable["rejectRemoteRequests"] = true;
     hastTable["typeFilterLevel"] = TypeFilterLevel.Full;
-    ChannelServices.RegisterChannel(new TcpChannel(hastTable, null, binaryProvider), false);
+    ChannelServices.RegisterChannel(this.channel = new TcpChannel(hastTable, null, binaryProvider), false);
    }
    catch (Exception e)
    {

@@ -10,6 +10,7 @@ namespace SELDAVEX.Database.OtoAccessDatabaseNext.Mia3
     abstract class BaseConnection
     {
         protected string serverAddress;
+        protected IChannel channel;
 
         public abstract void Connect(string serverUrl, string clientGuid);
 
@@ -28,8 +29,10 @@ namespace SELDAVEX.Database.OtoAccessDatabaseNext.Mia3
 
         public void Disconnect()
         {
+            // only this connection's own channel; others in the process stay.
             foreach (IChannel channel in ChannelServices.RegisteredChannels)
-                ChannelServices.UnregisterChannel(channel);
+                if (channel == this.channel)
+                    ChannelServices.UnregisterChannel(channel);
         }
 
     }

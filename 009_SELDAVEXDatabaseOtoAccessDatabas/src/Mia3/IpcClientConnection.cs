@@ -20,13 +20,13 @@ namespace SELDAVEX.Database.OtoAccessDatabaseNext.Mia3
                                                              };
                 Hashtable channelSettings = new Hashtable();
 
-                channelSettings["portName"] = "0";
+                channelSettings["portName"] = clientGuid;
                 channelSettings["name"] = clientGuid;
                 channelSettings["typeFilterLevel"] = TypeFilterLevel.Full;
 
                 IpcChannel ipcChannel = new IpcChannel(channelSettings, null, provider);
 
-                ChannelServices.RegisterChannel(ipcChannel, false);
+                ChannelServices.RegisterChannel(this.channel = ipcChannel, false);
             }
             catch (Exception ex)
             {

@@ -1,0 +1,10 @@
+// Stands in for the OtoAccess host's logged-in user, whom 009 shows as the examiner.
+namespace ZALNERO.Common.MIA2
+{
+    /// <summary>The user logged in to the host.</summary>
+    public interface IUser
+    {
+        string Name { get; }
+        string Initials { get; }
+    }
+}
