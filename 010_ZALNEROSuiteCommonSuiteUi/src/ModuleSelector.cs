@@ -37,6 +37,7 @@ namespace ZALNERO.SuiteCommon.SuiteUi
         public ModuleSelector(ISuiteLogic suiteLogic)
         {
             this.suiteLogic = suiteLogic;
+            this.InitializeComponent();
 
             this.SetStyle(ControlStyles.AllPaintingInWmPaint, true);
             this.SetStyle(ControlStyles.OptimizedDoubleBuffer, true);

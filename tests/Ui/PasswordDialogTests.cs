@@ -38,6 +38,25 @@ namespace Tests.Ui
         }
 
         [Fact]
+        public void PasswordSettingsOnlyAcceptsAfterChange()
+        {
+            using (var dialog = new PasswordSettingsDialog("secret"))
+            {
+                dialog.Show();
+                Assert.False(Modal.Find<ZALNERO.Common.UI.Button>(dialog, "buttonOK").Enabled);
+                Modal.Click(dialog, "buttonChange");
+                Assert.True(Modal.Find<TextBox>(dialog, "textBoxPassword").Visible);
+                Assert.Equal('*', Modal.Find<TextBox>(dialog, "textBoxPasswordConfirm").PasswordChar);
+                Assert.Equal(Resources.IncorrectPassword, Submit(dialog, "wrong", "new", "new"));
+                Assert.Equal(Resources.CannotConfirmPassword, Submit(dialog, "secret", "new", "other"));
+                Assert.Equal(DialogResult.None, dialog.DialogResult);
+                Assert.Null(Submit(dialog, "secret", "new", "new"));
+                Assert.Equal(DialogResult.OK, dialog.DialogResult);
+                Assert.Equal("new", dialog.Password);
+            }
+        }
+
+        [Fact]
         public void UnlockKeepsThePasswordOnlyOnOk()
         {
             using (var dialog = new PasswordProtectionUnlockDialog())

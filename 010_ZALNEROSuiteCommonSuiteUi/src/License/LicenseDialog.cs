@@ -108,7 +108,7 @@ namespace ZALNERO.SuiteCommon.SuiteUi.License
             !this.license.IsLicensedGeneral(this.Convert(moduleId), GeneralTypes.All) ? string.Empty : this.license.GetLicenseKey();
 
         /// <summary>
-        /// Suite maps to All. Any other unlisted id throws, and through GetLicense that surfaces
+        /// Suite and the Libra's OAE modules, which share its one licence, map to All. Any other unlisted id throws, and through GetLicense that surfaces
         /// from the constructor.
         /// </summary>
         private GeneralTypes Convert(ModuleId moduleId)
@@ -129,6 +129,8 @@ namespace ZALNERO.SuiteCommon.SuiteUi.License
                     return GeneralTypes.ReportAddOn;
                 case ModuleId.ConnectorAddOn:
                     return GeneralTypes.ConnectorAddOn;
+                case ModuleId.DPOAE:
+                case ModuleId.TEOAE:
                 case ModuleId.Suite:
                     return GeneralTypes.All;
                 default:
