@@ -6,9 +6,9 @@ namespace ZALNERO.Common.GeneralHardware
     [Flags]
     public enum ConnectionType
     {
-        Offline = 0,
-        Serial = 1,
-        Usb = 2,
-        Wireless = 4,
+        Serial = 0,
+        Usb = 1,
+        Wireless = 2,
+        Offline = 4,
     }
 }

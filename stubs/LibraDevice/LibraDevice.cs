@@ -37,6 +37,8 @@ namespace ZALNERO.Common.UsbCommunication
             AddConnectionCommands();
             AddVersionCommands();
             AddFirmwareCommands();
+            AddCalibrationCommands();
+            AddLicenseCommands();
         }
 
         public long Serial { get; }

@@ -119,6 +119,13 @@ namespace ZALNERO.Common.UsbCommunication
             return this as T;
         }
 
+        /// <summary>The device was unplugged.</summary>
+        internal void OnSurpriseRemoved()
+        {
+            Connected = false;
+            SurpriseRemoved?.Invoke();
+        }
+
         /// <summary>Hands an event of the device to its receiver, else to <see cref="UnknownEvent"/>.</summary>
         internal void OnEvent(ushort command, Parameters parameters, Stream data, int dataLength)
         {

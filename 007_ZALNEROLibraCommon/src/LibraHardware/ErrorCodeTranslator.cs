@@ -27,12 +27,13 @@ namespace ZALNERO.Libra.Common.LibraHardware
 			EnumWrapper<ErrorInfo> errorInfo = new EnumWrapper<ErrorInfo>((ErrorInfo)((errorCode & 0xffff0000) / 0x0000ffff));
 
 			string errorTypeString = errorType.ToString();
-			if (errorInfo.ToString() == "")
-				(errorCode & 65535).ToString();
+			string errorInfoString = errorInfo.ToString();
+			if (errorInfoString == "")
+				errorInfoString = (errorCode >> 16).ToString();
 			if (errorTypeString == "")
-				errorTypeString = (errorCode & 0xffff0000).ToString();
+				errorTypeString = (errorCode & 65535).ToString();
 
-			return "Error code: 0x" + errorCode.ToString("x") + "\nError type: " + errorTypeString + "\nError info: " + errorInfo.ToString();
+			return "Error code: 0x" + errorCode.ToString("x") + "\nError type: " + errorTypeString + "\nError info: " + errorInfoString;
 		}
 	}
 }

@@ -87,6 +87,7 @@ namespace ZALNERO.Libra.Common.Simulated
 				this.serial = 1;
 				this.Communication.Connect(this.serial);
 				this.connected = true;
+				NotifyConnected();
 				return true;
 			}
 		}

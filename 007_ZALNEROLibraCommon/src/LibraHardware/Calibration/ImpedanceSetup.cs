@@ -2,7 +2,6 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
 {
     using System;
     using ZALNERO.Common.GeneralHardware.Impedance.Calibration;
-    using ZALNERO.Common.StandardCommunication;
 
     /// <summary>
     /// The impedance view of the calibration setup: the probe output and its transducer.
@@ -10,12 +9,10 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
     internal class ImpedanceSetup : IImpedanceSetup
     {
         private readonly CalibrationSetup calibrationSetup;
-        private readonly IHardware hardware;
 
         public ImpedanceSetup(CalibrationSetup calibrationSetup, IHardware hardware)
         {
             this.calibrationSetup = calibrationSetup;
-            this.hardware = hardware;
         }
 
         public TransducerType this[OutputTransducer output]
@@ -29,14 +26,10 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
         }
 
         /// <summary>
-        /// Sends the transducer of the output to the hardware (SetTransducerType).
+        /// The transducer setup is sent by CalibrationSetup.Apply; nothing is left to send here.
         /// </summary>
         public void Apply(OutputTransducer output)
         {
-            Parameters parameters = default(Parameters);
-            parameters.Write<short>(ToHardwareOutput(output));
-            parameters.Write<short>(ToHardwareType(this[output]));
-            this.hardware.Communication.SendCommand((ushort)Command.SetTransducerType, ref parameters);
         }
 
         internal static HwTransducerType ConvertTransducerType(ZALNERO.Common.GeneralHardware.Common.TransducerType transducerType)
