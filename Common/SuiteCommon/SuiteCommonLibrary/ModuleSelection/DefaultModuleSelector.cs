@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using System.Linq;
+using SELDAVEX.Common.DatabaseInterface;
+
 namespace ZALNERO.SuiteCommon.SuiteCommonLibrary.ModuleSelection
 {
     /// <summary>
@@ -5,5 +9,12 @@ namespace ZALNERO.SuiteCommon.SuiteCommonLibrary.ModuleSelection
     /// </summary>
     public class DefaultModuleSelector
     {
+        /// <summary>
+        /// Picks the first of the suite's modules.
+        /// </summary>
+        public ModuleId SelectModule(IEnumerable<ModuleId> moduleIds)
+        {
+            return moduleIds.First();
+        }
     }
 }

@@ -1,15 +1,28 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
 using System.Windows.Forms;
+using SELDAVEX.Common.DatabaseInterface;
+using SELDAVEX.Database.OtoAccessDatabaseNext;
+using ZALNERO.AUD.SettingsData;
+using ZALNERO.Common.DatabaseExtensions;
+using ZALNERO.Common.GeneralHardware;
+using ZALNERO.Common.StandardCommunication;
 using ZALNERO.OAE.Suite;
 using ZALNERO.OAE.Suite.Properties;
 using ZALNERO.SuiteCommon.SuiteCommonLibrary;
 using ZALNERO.SuiteCommon.SuiteCommonLibrary.Interfaces;
 using ZALNERO.SuiteCommon.SuiteCommonLibrary.ModuleSelection;
 using ZALNERO.SuiteCommon.SuiteLogic;
+using ZALNERO.SuiteCommon.SuiteUi;
+using ZALNERO.SuiteCommon.SuiteUi.PasswordProtection;
 
 namespace ZALNERO.Libra.Suite.UI
 {
     /// <summary>
-    /// The OAE suite's main window.
+    /// The OAE suite's main window: the instrument, the module tabs and pages, and, when started
+    /// for the OtoAccess database, the current patient's sessions.
     /// </summary>
     public class OAEMainForm : Form
     {
@@ -17,6 +30,28 @@ namespace ZALNERO.Libra.Suite.UI
         /// The suite's configuration.
         /// </summary>
         private readonly IConfiguration configuration;
+
+        private readonly DatabaseType databaseType;
+
+        private readonly ModuleCreator moduleCreator;
+
+        private readonly ModuleUiCreator moduleUiCreator;
+
+        private readonly DefaultModuleSelector moduleSelector;
+
+        private readonly Panel modulePanel = new Panel { Dock = DockStyle.Fill };
+
+        private readonly Label connectionLabel = new Label { Dock = DockStyle.Fill, TextAlign = System.Drawing.ContentAlignment.MiddleLeft };
+
+        private readonly SignalStrength signalStrength = new SignalStrength { Dock = DockStyle.Right };
+
+        private readonly ListBox testList = new ListBox { Dock = DockStyle.Top };
+
+        private List<ISession> sessions = new List<ISession>();
+
+        private ProtocolSettingsHolder protocolSettingsHolder = new ProtocolSettingsHolder(new Protocol[0]);
+
+        private string password = string.Empty;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="OAEMainForm"/> class.
@@ -32,7 +67,24 @@ namespace ZALNERO.Libra.Suite.UI
         public OAEMainForm(DatabaseType databaseType, string[] args, IConfiguration configuration, ModuleCreator moduleCreator, ModuleUiCreator moduleUiCreator,
                            HardwareCreator hardwareCreator, object reserved, DefaultModuleSelector moduleSelector)
         {
+            this.databaseType = databaseType;
             this.configuration = configuration;
+            this.moduleCreator = moduleCreator;
+            this.moduleUiCreator = moduleUiCreator;
+            this.moduleSelector = moduleSelector;
+            this.Text = configuration.SuiteName;
+            this.Icon = Resources.OAEIcon;
+            this.Size = new System.Drawing.Size(800, 600);
+
+            try
+            {
+                this.Hardware = hardwareCreator.CreateHardware();
+            }
+            catch (Exception e)
+            {
+                SuiteMessage.Show(this, configuration, e.Message, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                this.Closing = true;
+            }
         }
 
         /// <summary>
@@ -40,26 +92,227 @@ namespace ZALNERO.Libra.Suite.UI
         /// </summary>
         public new bool Closing { get; private set; }
 
+        /// <summary>Gets the instrument.</summary>
+        internal IGeneralHardware Hardware { get; }
+
+        /// <summary>Gets the suite logic: the modules and the selected one.</summary>
+        internal ISuiteLogic SuiteLogic { get; private set; }
+
+        /// <summary>Gets the patient database; null when the suite runs without one.</summary>
+        internal IDatabase Database { get; private set; }
+
+        /// <summary>Gets each module's page.</summary>
+        internal Dictionary<ModuleId, Control> Pages { get; } = new Dictionary<ModuleId, Control>();
+
+        /// <summary>Gets the current patient's sessions; null when the suite runs without a database.</summary>
+        internal SessionListControl SessionList { get; private set; }
+
         /// <summary>
-        /// Sets up the window before it is shown.
+        /// Sets up the window before it is shown: modules, instrument and database.
         /// </summary>
         public void Initialize()
         {
-            this.Text = this.configuration.SuiteName;
-            this.Icon = Resources.OAEIcon;
+            // The instrument and the database report from their own threads; the handle lets them reach this one.
+            this.CreateHandle();
+            this.SuiteLogic = new SuiteLogic(this.configuration);
+            foreach (ModuleId moduleId in this.configuration.AvailableModuleIds)
+            {
+                this.Pages[moduleId] = this.moduleUiCreator.CreateModuleUi(moduleId, () => this.moduleCreator.CreateModule(moduleId, this.Hardware), this.configuration);
+                this.Pages[moduleId].Dock = DockStyle.Fill;
+            }
+
+            this.SuiteLogic.PropertyChanged += this.OnSuiteLogicChanged;
+            this.Controls.Add(this.modulePanel);
+            this.Controls.Add(new ModuleSelector(this.SuiteLogic) { Dock = DockStyle.Left, Width = 24 });
+            var statusPanel = new Panel { Dock = DockStyle.Top, Height = 34 };
+            statusPanel.Controls.Add(this.connectionLabel);
+            statusPanel.Controls.Add(this.signalStrength);
+            this.Controls.Add(statusPanel);
+            this.MainMenuStrip = new MenuStrip();
+            this.Controls.Add(this.MainMenuStrip);
+            this.AddMenu("Settings", new ToolStripMenuItem("Protocols...", null, (s, e) => this.ShowProtocols()),
+                         new ToolStripMenuItem("Change password...", null, (s, e) => this.ChangePassword()));
+            this.AddMenu("Help", new ToolStripMenuItem("About...", null, (s, e) => this.ShowAbout()));
+            this.SuiteLogic.ChangeModule(this.moduleSelector.SelectModule(this.configuration.AvailableModuleIds));
+
+            this.Hardware.ConnectionEstablished += this.OnConnectionChanged;
+            this.Hardware.ConnectionLost += this.OnConnectionChanged;
+            try
+            {
+                if (!this.Hardware.Connect(this.Hardware.DetectedHardware.FirstOrDefault()))
+                {
+                    throw new DeviceNotFoundException();
+                }
+            }
+            catch (Exception e)
+            {
+                this.ShowError(e.Message);
+            }
+
+            this.OnConnectionChanged();
+
+            if (this.databaseType == DatabaseType.OtoAccess)
+            {
+                this.SessionList = new SessionListControl { Dock = DockStyle.Top };
+                this.SessionList.SelectedIndexChanged += (s, e) => this.OnSessionSelected();
+                this.SessionList.CheckedChanged += (s, e) => this.ShowCheckedTests();
+                this.Controls.Add(this.testList);
+                this.Controls.Add(this.SessionList);
+                this.Controls.SetChildIndex(this.MainMenuStrip, this.Controls.Count - 1);
+                OtoAccessFactory.Create(this.configuration.SuiteName);
+                this.Database = OtoAccessFactory.Instance;
+                ((IDatabaseLock)this.Database).CurrentClientChanged += this.OnCurrentClientChanged;
+                this.OnCurrentClientChanged();
+            }
         }
 
         /// <summary>
-        /// Brings the window to the front when a second start of the suite posts <see cref="NativeMethods.windowMessageOAE"/>.
+        /// Disconnects the instrument when the window closes.
+        /// </summary>
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            this.Hardware.ConnectionEstablished -= this.OnConnectionChanged;
+            this.Hardware.ConnectionLost -= this.OnConnectionChanged;
+            this.Hardware.Disconnect();
+            base.OnFormClosed(e);
+        }
+
+        /// <summary>
+        /// A second start of the suite posts <see cref="NativeMethods.windowMessageOAE"/> with its Noah action id in lParam:
+        /// the window comes to the front and acts on it.
         /// </summary>
         protected override void WndProc(ref Message m)
         {
             if (m.Msg == NativeMethods.windowMessageOAE)
             {
+                if (this.WindowState == FormWindowState.Minimized)
+                {
+                    this.WindowState = FormWindowState.Normal;
+                }
+
                 this.Activate();
             }
 
             base.WndProc(ref m);
+        }
+
+        private void AddMenu(string text, params ToolStripItem[] items)
+        {
+            this.MainMenuStrip.Items.Add(new ToolStripMenuItem(text, null, items));
+        }
+
+        private void ShowError(string text)
+        {
+            SuiteMessage.Show(this, this.configuration, text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+
+        private void OnSuiteLogicChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(ISuiteLogic.SelectedModule))
+            {
+                this.modulePanel.Controls.Clear();
+                this.modulePanel.Controls.Add(this.Pages[this.SuiteLogic.SelectedModule.ModuleId]);
+            }
+        }
+
+        private void OnConnectionChanged()
+        {
+            if (this.InvokeRequired)
+            {
+                this.BeginInvoke(new MethodInvoker(this.OnConnectionChanged));
+                return;
+            }
+
+            bool connected = this.Hardware.Connected;
+            this.connectionLabel.Text = connected ? this.Hardware.ProductName + " " + this.Hardware.Serial : "Not connected";
+            this.modulePanel.Enabled = connected;
+            this.signalStrength.SetHardware(connected ? this.Hardware : null);
+        }
+
+        /// <summary>
+        /// Reads the licences again after the about box changed one: a module the instrument is not licensed for is disabled.
+        /// </summary>
+        private void ReadLicenses()
+        {
+            var license = this.Hardware.GetInterface<ZALNERO.Common.License.ILicense>();
+            bool licensed = license == null || license.IsLicensedGeneral(ZALNERO.Common.License.Enumerators.GeneralTypes.All, ZALNERO.Common.License.Enumerators.GeneralTypes.All);
+            foreach (ModuleId moduleId in this.configuration.AvailableModuleIds)
+            {
+                this.SuiteLogic.SuiteSetting.GetModuleSetting(moduleId).IsEnabled = licensed;
+            }
+        }
+
+        private void ShowAbout()
+        {
+            using (var aboutBox = new SuiteAboutBox(new[] { this.Hardware }, this.configuration, this.ReadLicenses, true))
+            {
+                aboutBox.ShowDialog(this);
+            }
+        }
+
+        private void ShowProtocols()
+        {
+            if (this.password.Length > 0)
+            {
+                using (var unlock = new PasswordProtectionUnlockDialog())
+                {
+                    if (unlock.ShowDialog(this) != DialogResult.OK || unlock.Password != this.password)
+                    {
+                        return;
+                    }
+                }
+            }
+
+            using (var dialog = new ShowHideProtocolsDialog(this.protocolSettingsHolder))
+            {
+                dialog.ShowDialog(this);
+            }
+        }
+
+        private void ChangePassword()
+        {
+            using (var dialog = new ChangePasswordDialog(this.password))
+            {
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    this.password = dialog.Password;
+                }
+            }
+        }
+
+        private void OnCurrentClientChanged()
+        {
+            if (this.InvokeRequired)
+            {
+                this.BeginInvoke(new MethodInvoker(this.OnCurrentClientChanged));
+                return;
+            }
+
+            IPatient patient = this.Database.CurrentPatient;
+            this.sessions = patient?.Sessions.ToList() ?? new List<ISession>();
+            this.SessionList.SetSessions(this.sessions.Select(s => s.Name).ToList());
+            this.protocolSettingsHolder = new ProtocolSettingsHolder(this.sessions.Where(s => s.Protocol != null).Select(s => new Protocol().LoadSettings(s)));
+            this.OnSessionSelected();
+            this.ShowCheckedTests();
+        }
+
+        private void OnSessionSelected()
+        {
+            int index = this.SessionList.SelectedIndex;
+            if (this.Database.CurrentPatient != null && index >= 0 && index < this.sessions.Count)
+            {
+                this.Database.CurrentPatient.SelectedSession = this.sessions[index];
+            }
+        }
+
+        private void ShowCheckedTests()
+        {
+            this.testList.Items.Clear();
+            foreach (SessionListItem item in this.SessionList.GetActiveitems())
+            {
+                ISession session = this.sessions[Convert.ToInt32(item.Tag)];
+                this.testList.Items.AddRange(session.Tests.Select(t => session.Name + ": " + t.Name).ToArray());
+            }
         }
     }
 }
