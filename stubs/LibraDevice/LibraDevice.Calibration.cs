@@ -24,7 +24,7 @@ namespace ZALNERO.Common.UsbCommunication
 
         private const ushort ProbeShoulderBoxStatusEvent = 0x14F0, CalibrationDataSavedEvent = 0x14C0;
 
-        private readonly int[] serialNumbers = { 200001, 300001, 400001, 500001 };
+        private readonly int[] serialNumbers = { 20001, 30001, 400001, 500001 };
         private readonly uint[] calibrationDates = new uint[3];
         private readonly Dictionary<short, byte[]> calibrationBlocks = new Dictionary<short, byte[]>
         {
@@ -252,7 +252,7 @@ namespace ZALNERO.Common.UsbCommunication
         /// <summary>
         /// Output, frequency index, stimulus level, set flag, output level, gain flag, maximum, on/off (0.1 dB). A set
         /// stores the output level; the reply holds the stored level, the maximum and the gain: with the gain flag the
-        /// level asked for relative to 100 dB, else 0.
+        /// level asked for relative to 100 dB, else 0, also sent in the microphone-gain event.
         /// </summary>
         private Parameters DpoaeCalibration(Parameters request)
         {
@@ -266,6 +266,8 @@ namespace ZALNERO.Common.UsbCommunication
             if (set)
                 dpoaeCalibrations[key] = level;
             short gain = calculateGain ? (short)(level - 1000) : (short)0;
+            if (calculateGain)
+                RaiseLater(Event(0x14C5, gain));
             return Reply(output, index, dpoaeCalibrations.TryGetValue(key, out short stored) ? stored : (short)0, max, gain);
         }
     }

@@ -39,6 +39,9 @@ namespace ZALNERO.Common.UsbCommunication
             AddFirmwareCommands();
             AddCalibrationCommands();
             AddLicenseCommands();
+            AddOaeCommands();
+            AddTeoaeCommands();
+            AddProbeCommands();
         }
 
         public long Serial { get; }

@@ -81,6 +81,10 @@ namespace ZALNERO.Libra.Common.LibraHardware
 			{
 				return (T)(object)serialNumber;
 			}
+			else if (t == typeof(IImpedanceStandard))
+			{
+				return (T)(object)impedanceStandard;
+			}
 			else if (t.FullName.StartsWith("ZALNERO.Common.GeneralHardware.OAE") && oaeFactory != null)
 			{
 				return oaeFactory.GetInterface<T>();
@@ -118,6 +122,18 @@ namespace ZALNERO.Libra.Common.LibraHardware
 			else if (type == typeof(IVolumeTest))
 			{
 				return (T)(object)new VolumeTest(this);
+			}
+			else if (type == typeof(ZALNERO.Common.GeneralHardware.Impedance.Calibration.ITransducerCalibration))
+			{
+				return (T)(object)new ZALNERO.Libra.Common.LibraHardware.Impedance.Calibration.TransducerCalibration(this);
+			}
+			else if (type == typeof(IProbeSpeakerCalibration))
+			{
+				return (T)(object)new ZALNERO.Libra.Common.LibraHardware.Impedance.Calibration.ProbeSpeakerCalibration(this);
+			}
+			else if (type == typeof(IVolumeCalibration2))
+			{
+				return (T)(object)new ZALNERO.Libra.Common.LibraHardware.Impedance.Calibration.VolumeCalibration2(this);
 			}
 
 			// Remaining types are routed by namespace prefix; with no match the result is default.
@@ -198,6 +214,7 @@ namespace ZALNERO.Libra.Common.LibraHardware
 
 		protected readonly License license;
 		private readonly ISerialNumber serialNumber;
+		private readonly IImpedanceStandard impedanceStandard = new ImpedanceStandard();
 
 		protected void NotifyConnected()
 		{

@@ -39,6 +39,7 @@ namespace ZALNERO.Libra.Common.LibraHardware {
         private readonly ProbeStatusMonitor probeStatusMonitor;
         private readonly IPuretoneTest puretoneTest;
         private readonly SetTestEar setTestEar;
+        private readonly ShoulderBoxButton shoulderBoxButton;
         private readonly IStandardCommunication usbComm;
         private readonly VersionInfo versionInfo;
 
@@ -74,6 +75,7 @@ namespace ZALNERO.Libra.Common.LibraHardware {
             probeStatusMonitor = new ProbeStatusMonitor(this);
             maximalReader = new MaximalReader(this, probeStatusMonitor);
             setTestEar = new SetTestEar(this);
+            shoulderBoxButton = new ShoulderBoxButton(this);
 
             loggerManager = new LoggerManager(Properties.Resources.ResourceManager, this);
             loggerManager.Loggers += TraceLogger.LogAction;
@@ -160,6 +162,7 @@ namespace ZALNERO.Libra.Common.LibraHardware {
             foreach (var hwUser in hardwareUsers) {
                 hwUser.Connect(this);
             }
+            shoulderBoxButton.Connect();
 
             NotifyConnected();
 
@@ -264,6 +267,10 @@ namespace ZALNERO.Libra.Common.LibraHardware {
 
             if (typeof(T) == typeof(ISetTestEar)) {
                 return (T)(object)setTestEar;
+            }
+
+            if (typeof(T) == typeof(IShoulderBoxButton)) {
+                return (T)(object)shoulderBoxButton;
             }
 
             if (typeof(T) == typeof(ILoggerManager)) {

@@ -720,10 +720,10 @@ namespace ZALNERO.Libra.Common.LibraHardware.Oae
             base.Stop(comm);
             HasRun = true;
             Calibrating = false;
-            // Flushes so the file holds every spectrum written during the run.
+            // Closes the file, which then holds every spectrum written during the run.
             if (SaveRawDataToFile)
             {
-                    streamWriter.Flush();
+                    streamWriter.Close();
             }
         }
 
@@ -744,6 +744,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Oae
 
             if (SaveRawDataToFile)
             {
+                streamWriter?.Close();
                 if (File.Exists(RawDataFileName))
                 {
                     File.Delete(RawDataFileName);

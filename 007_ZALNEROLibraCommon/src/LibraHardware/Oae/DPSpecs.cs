@@ -51,9 +51,9 @@ namespace ZALNERO.Libra.Common.LibraHardware.Oae
         /// <returns></returns>
         public int GetMaximal(int frequency, int channel)
         {
-            // Returns the entry for the last table frequency strictly below the input. Example:
-            // 1000 uses the 750 entry (80), 10000 uses the 8000 entry (65), and 125 matches
-            // nothing and returns 0. Any channel other than 1 uses channel 2.
+            // Returns the entry for the last table frequency at or below the input. Example:
+            // 1000 uses the 1000 entry (80), 10000 uses the 10000 entry (65), and 1200 uses the
+            // 1000 entry. Any channel other than 1 uses channel 2.
             int maximal = 0;
             int size = maximalFrequencies.Length;
 
@@ -64,7 +64,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Oae
 
             for (int i = 0; i < size; i++)
             {
-                if (frequency > maximalFrequencies[i])
+                if (frequency >= maximalFrequencies[i])
                 {
                     maximal = channel == 1 ? channel1Maximals[i] : channel2Maximals[i];
                 }

@@ -309,6 +309,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.TEOAE
         /// </summary>
         public void Start()
         {
+            hardware.RunningMeasurement = this;
             TransferSettings(((LibraHardware)hardware).Communication, false);
             starttime = DateTime.Now;
         }

@@ -619,7 +619,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.DPOAE
 
             // Pass needs at least one DP together with mandatory points and noise, mandatory
             // points alone, or noise alone. Otherwise the result is Refer. After Stop, EndTest
-            // fires twice: PressReliability from Stop, then UserAborted here.
+            // reports UserAborted.
             if (!stopped && IsNoiseAboveMin(execpoints, resultList, noise) && IsMandatoryPointsCompleted(execpoints, resultList))
             {
                 if (MinNumberOfPassedTestPoints <= 0) //Force pass will give 95%
@@ -786,7 +786,6 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.DPOAE
             HasRun = true;
             running = false;
             stopped = true;
-            InvokeEndMeasurement(TestStatusType.PressReliability, 95);
         }
 
         private bool stopped, paused;
