@@ -406,6 +406,7 @@ namespace ZALNERO.SuiteCommon.SuiteUi
 			// sessionList1.Count; otherwise 0, unless sindex is given.
 			if (sessiondates.Count == sessionList1.Count - 1) selected = sessionList1.SelectedIndex;  // no  new sessions were added.
 			if (sindex >= 0) selected = sindex;
+			if (sessiondates.Count == 0) selected = -1; // an empty list has nothing to select
 
 			sessionList1.Clear();
 			comboBox1.Items.Clear();

@@ -15,7 +15,7 @@ namespace ZALNERO.Libra.Suite.UI
         /// <summary>
         /// The F2 frequencies (Hz) of the default DP-gram.
         /// </summary>
-        internal static readonly int[] DefaultPoints = { 2000, 3000, 4000, 6000 };
+        private static readonly int[] DefaultPoints = { 2000, 3000, 4000, 6000 };
 
         private readonly Func<IDpGramMeasurement> createMeasurement;
 
@@ -37,7 +37,7 @@ namespace ZALNERO.Libra.Suite.UI
         private void StartMeasurement()
         {
             this.measurement = this.createMeasurement();
-            this.measurement.L1 = 650;
+            this.measurement.L1 = 65;
             this.measurement.L1L2Relation = 10;
             this.measurement.F2F1Ratio = 1.22;
             this.measurement.MaxTestPointTime = 10;
@@ -45,7 +45,7 @@ namespace ZALNERO.Libra.Suite.UI
             this.Results.Items.Clear();
             foreach (int f2 in DefaultPoints)
             {
-                this.measurement.AddMeasurePoint(new DPGramPoint { FrequencyGuid = f2.ToString(), F2 = f2, Mandatory = true });
+                this.measurement.AddMeasurePoint(new DPGramPoint { FrequencyGuid = f2.ToString(), F2 = f2, SignalNoiseRelation = 6, Mandatory = true });
                 this.Results.Items.Add(f2 + " Hz");
             }
 

@@ -31,7 +31,7 @@ namespace ZALNERO.Libra.Suite.UI
         /// <summary>
         /// Gets the list of the results as they arrive.
         /// </summary>
-        internal ListBox Results { get; } = new ListBox { Dock = DockStyle.Fill };
+        public ListBox Results { get; } = new ListBox { Dock = DockStyle.Fill };
 
         /// <summary>
         /// Adds a button that runs the action when clicked; an error goes to the user as the module's message.

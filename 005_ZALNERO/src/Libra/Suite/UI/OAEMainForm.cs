@@ -45,8 +45,6 @@ namespace ZALNERO.Libra.Suite.UI
 
         private readonly SignalStrength signalStrength = new SignalStrength { Dock = DockStyle.Right };
 
-        private readonly ListBox testList = new ListBox { Dock = DockStyle.Top };
-
         private List<ISession> sessions = new List<ISession>();
 
         private ProtocolSettingsHolder protocolSettingsHolder = new ProtocolSettingsHolder(new Protocol[0]);
@@ -93,19 +91,22 @@ namespace ZALNERO.Libra.Suite.UI
         public new bool Closing { get; private set; }
 
         /// <summary>Gets the instrument.</summary>
-        internal IGeneralHardware Hardware { get; }
+        public IGeneralHardware Hardware { get; }
 
         /// <summary>Gets the suite logic: the modules and the selected one.</summary>
-        internal ISuiteLogic SuiteLogic { get; private set; }
+        public ISuiteLogic SuiteLogic { get; private set; }
 
         /// <summary>Gets the patient database; null when the suite runs without one.</summary>
-        internal IDatabase Database { get; private set; }
+        public IDatabase Database { get; private set; }
 
         /// <summary>Gets each module's page.</summary>
-        internal Dictionary<ModuleId, Control> Pages { get; } = new Dictionary<ModuleId, Control>();
+        public Dictionary<ModuleId, Control> Pages { get; } = new Dictionary<ModuleId, Control>();
+
+        /// <summary>Gets the tests of the checked sessions.</summary>
+        public ListBox TestList { get; } = new ListBox { Dock = DockStyle.Top };
 
         /// <summary>Gets the current patient's sessions; null when the suite runs without a database.</summary>
-        internal SessionListControl SessionList { get; private set; }
+        public SessionListControl SessionList { get; private set; }
 
         /// <summary>
         /// Sets up the window before it is shown: modules, instrument and database.
@@ -156,7 +157,7 @@ namespace ZALNERO.Libra.Suite.UI
                 this.SessionList = new SessionListControl { Dock = DockStyle.Top };
                 this.SessionList.SelectedIndexChanged += (s, e) => this.OnSessionSelected();
                 this.SessionList.CheckedChanged += (s, e) => this.ShowCheckedTests();
-                this.Controls.Add(this.testList);
+                this.Controls.Add(this.TestList);
                 this.Controls.Add(this.SessionList);
                 this.Controls.SetChildIndex(this.MainMenuStrip, this.Controls.Count - 1);
                 OtoAccessFactory.Create(this.configuration.SuiteName);
@@ -307,11 +308,11 @@ namespace ZALNERO.Libra.Suite.UI
 
         private void ShowCheckedTests()
         {
-            this.testList.Items.Clear();
+            this.TestList.Items.Clear();
             foreach (SessionListItem item in this.SessionList.GetActiveitems())
             {
                 ISession session = this.sessions[Convert.ToInt32(item.Tag)];
-                this.testList.Items.AddRange(session.Tests.Select(t => session.Name + ": " + t.Name).ToArray());
+                this.TestList.Items.AddRange(session.Tests.Select(t => session.Name + ": " + t.Name).ToArray());
             }
         }
     }

@@ -1,0 +1,198 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Windows.Forms;
+using SELDAVEX.Common.DatabaseInterface;
+using SELDAVEX.Database.OtoAccessDatabaseNext;
+using Tests.Ui;
+using Xunit;
+using ZALNERO.Common.Logic.Tools;
+using ZALNERO.Libra.Suite.UI;
+using ZALNERO.SuiteCommon.SuiteCommonLibrary;
+using ZALNERO.SuiteCommon.SuiteCommonLibrary.ModuleSelection;
+using ZALNERO.SuiteCommon.SuiteLogic;
+using ZALNERO.SuiteCommon.SuiteUi;
+
+namespace Tests.Suite
+{
+    /// <summary>The suite's main form, built and run as Program.Main does it, on the Libra stand-in.</summary>
+    [Collection("WinForms")]
+    public class MainFormTests
+    {
+        /// <summary>Builds the form as Main does, runs the test on the shown form, then closes it and cleans up as Main does.</summary>
+        internal static void Run(Action<OAEMainForm> test, params string[] args)
+        {
+            var form = new OAEMainForm(Tools.GetDatabaseType(args), args, new global::OAEConfiguration.OAEConfiguration(), new ModuleCreator(),
+                                       new ModuleUiCreator(), new HardwareCreator(), null, new DefaultModuleSelector());
+            Assert.False(form.Closing);
+            List<string> messages = Modal.Run(() =>
+            {
+                try
+                {
+                    form.Initialize();
+                    form.Show();
+                    test(form);
+                }
+                finally
+                {
+                    form.Close();
+                    AutoDispose.Cleanup();
+                }
+            }, f => f == form);
+            Assert.Empty(messages);
+            Assert.False(form.Hardware.Connected);
+        }
+
+        /// <summary>Pumps the message loop until the condition holds (at most 10 s).</summary>
+        internal static void WaitFor(Func<bool> condition)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                Assert.True(watch.ElapsedMilliseconds < 10000, "timed out");
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+        }
+
+        private static void ClickRow(ModuleSelector selector, int row)
+        {
+            typeof(ModuleSelector).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(selector, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, row * 53 + 20, 0) });
+        }
+
+        private static bool Shows(OAEMainForm form, ModuleId moduleId) => form.Pages[moduleId].Parent != null && form.Pages[moduleId].Visible;
+
+        [Fact]
+        public void StartConnectsTheStandInAndListsTheModules()
+        {
+            Run(form =>
+            {
+                Assert.True(form.Hardware.Connected);
+                ModuleSelector selector = form.Controls.OfType<ModuleSelector>().Single();
+                Assert.Equal(new[] { ModuleId.DPOAE, ModuleId.TEOAE }, ((List<ModuleId>)typeof(ModuleSelector).GetField("moduleIds", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(selector)).ToArray());
+                Assert.Equal(ModuleId.DPOAE, form.SuiteLogic.SelectedModule.ModuleId);
+                Assert.True(Shows(form, ModuleId.DPOAE));
+            });
+        }
+
+        [Fact]
+        public void ChangingModuleShowsItsPageAndTheDpGramRunsToItsEnd()
+        {
+            Run(form =>
+            {
+                ModuleSelector selector = form.Controls.OfType<ModuleSelector>().Single();
+                ClickRow(selector, 1);
+                Assert.True(Shows(form, ModuleId.TEOAE));
+                Assert.False(Shows(form, ModuleId.DPOAE));
+                ClickRow(selector, 0);
+                Assert.True(Shows(form, ModuleId.DPOAE));
+
+                var page = (DpGramPage)form.Pages[ModuleId.DPOAE];
+                page.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().First(b => b.Text == "Start").PerformClick();
+                WaitFor(() => page.Results.Items.Count == 5);
+                string[] lines = page.Results.Items.Cast<string>().ToArray();
+                Assert.Equal("End: Pass", lines[4]);
+                Assert.Equal(new[] { "2000", "3000", "4000", "6000" }, lines.Take(4).Select(l => l.Split(' ')[0]));
+                Assert.All(lines.Take(4), l => Assert.EndsWith("DP found", l));
+            });
+        }
+
+        [Fact]
+        public void AboutBoxOpensFromTheMenu()
+        {
+            Run(form =>
+            {
+                var opened = new List<Form>();
+                Modal.Run(() => ((ToolStripMenuItem)form.MainMenuStrip.Items.Cast<ToolStripMenuItem>().Single(i => i.Text == "Help").DropDownItems[0]).PerformClick(),
+                          f => { opened.Add(f); f.Close(); return true; });
+                Assert.IsType<SuiteAboutBox>(opened.Single());
+            });
+        }
+
+        /// <summary>The stand-in OtoAccess server on a free port, for one test; its console drives the client lock.</summary>
+        private sealed class Server : IDisposable
+        {
+            private readonly Process process;
+            private readonly List<string> output = new List<string>();
+
+            public Server()
+            {
+                var listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                string port = ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
+                listener.Stop();
+                Environment.SetEnvironmentVariable("OTOACCESS_PORT", port);
+                var info = new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OtoAccessServer.exe"))
+                {
+                    UseShellExecute = false,
+                    RedirectStandardInput = true,
+                    RedirectStandardOutput = true,
+                };
+                info.EnvironmentVariables["OTOACCESS_PORT"] = port;
+                this.process = Process.Start(info);
+                this.process.OutputDataReceived += (s, e) => { lock (this.output) this.output.Add(e.Data); };
+                this.process.BeginOutputReadLine();
+                this.WaitForLine("serving");
+                OtoAccessFactory.Instance = null;
+            }
+
+            public void Send(string line, string answer)
+            {
+                this.process.StandardInput.WriteLine(line);
+                this.WaitForLine(answer);
+            }
+
+            private void WaitForLine(string start) => WaitFor(() => { lock (this.output) return this.output.Remove(this.output.FirstOrDefault(l => l != null && l.StartsWith(start))); });
+
+            public void Dispose()
+            {
+                this.process.Kill();
+                this.process.Dispose();
+                Environment.SetEnvironmentVariable("OTOACCESS_PORT", null);
+            }
+        }
+
+        [Fact]
+        public void WithTheDatabaseSwitchTheServersPatientsSessionsAreListed()
+        {
+            using (new Server())
+            {
+                Run(form =>
+                {
+                    WaitFor(() => form.SessionList.GetItemCount() == 2);
+                    Assert.Equal("John", form.Database.CurrentPatient.FirstName);
+                    form.SessionList.SelectedIndex = 1;
+                    Assert.Equal("TEOAE 2024-06-01", form.Database.CurrentPatient.SelectedSession.Name);
+                    form.SessionList.SetItemCheck(0, true);
+                    Assert.Equal(new[] { "DPOAE 2024-06-01: DP-gram right" }, form.TestList.Items.Cast<string>());
+                }, "-otoaccess");
+            }
+        }
+
+        [Fact]
+        public void ClosingReleasesTheDatabaseLockThroughAutoDisposeCleanup()
+        {
+            using (var server = new Server())
+            {
+                IDatabase database = null;
+                Run(form =>
+                {
+                    database = form.Database;
+                    WaitFor(() => database.CurrentPatient != null);
+                    server.Send("client 2", "current client: 2");
+                    WaitFor(() => database.CurrentPatient?.FirstName == "Mary");
+                }, "-otoaccess");
+
+                server.Send("client 1", "current client: 1");
+                System.Threading.Thread.Sleep(300);
+                Assert.Equal("Mary", database.CurrentPatient.FirstName);
+            }
+        }
+    }
+}
