@@ -8,6 +8,8 @@ using SELDAVEX.Database.OtoAccessDatabaseNext;
 using ZALNERO.AUD.SettingsData;
 using ZALNERO.Common.DatabaseExtensions;
 using ZALNERO.Common.GeneralHardware;
+using ZALNERO.Common.License;
+using ZALNERO.Common.License.Enumerators;
 using ZALNERO.Common.StandardCommunication;
 using ZALNERO.OAE.Suite;
 using ZALNERO.OAE.Suite.Properties;
@@ -130,7 +132,6 @@ namespace ZALNERO.Libra.Suite.UI
             statusPanel.Controls.Add(this.signalStrength);
             this.Controls.Add(statusPanel);
             this.MainMenuStrip = new MenuStrip();
-            this.Controls.Add(this.MainMenuStrip);
             this.AddMenu("Settings", new ToolStripMenuItem("Protocols...", null, (s, e) => this.ShowProtocols()),
                          new ToolStripMenuItem("Change password...", null, (s, e) => this.ChangePassword()));
             this.AddMenu("Help", new ToolStripMenuItem("About...", null, (s, e) => this.ShowAbout()));
@@ -159,12 +160,13 @@ namespace ZALNERO.Libra.Suite.UI
                 this.SessionList.CheckedChanged += (s, e) => this.ShowCheckedTests();
                 this.Controls.Add(this.TestList);
                 this.Controls.Add(this.SessionList);
-                this.Controls.SetChildIndex(this.MainMenuStrip, this.Controls.Count - 1);
                 OtoAccessFactory.Create(this.configuration.SuiteName);
                 this.Database = OtoAccessFactory.Instance;
                 ((IDatabaseLock)this.Database).CurrentClientChanged += this.OnCurrentClientChanged;
                 this.OnCurrentClientChanged();
             }
+
+            this.Controls.Add(this.MainMenuStrip);
         }
 
         /// <summary>
@@ -231,12 +233,12 @@ namespace ZALNERO.Libra.Suite.UI
         }
 
         /// <summary>
-        /// Reads the licences again after the about box changed one: a module the instrument is not licensed for is disabled.
+        /// Reads the licences again after the about box changed one: the Libra's OAE modules share its one licence, and
+        /// without it they are disabled.
         /// </summary>
         private void ReadLicenses()
         {
-            var license = this.Hardware.GetInterface<ZALNERO.Common.License.ILicense>();
-            bool licensed = license == null || license.IsLicensedGeneral(ZALNERO.Common.License.Enumerators.GeneralTypes.All, ZALNERO.Common.License.Enumerators.GeneralTypes.All);
+            bool licensed = this.Hardware.GetInterface<ILicense>().IsLicensedGeneral(GeneralTypes.All, GeneralTypes.All);
             foreach (ModuleId moduleId in this.configuration.AvailableModuleIds)
             {
                 this.SuiteLogic.SuiteSetting.GetModuleSetting(moduleId).IsEnabled = licensed;
