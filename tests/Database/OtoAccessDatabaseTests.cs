@@ -1,0 +1,217 @@
+using System;
+using System.Linq;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Ipc;
+using System.Text;
+using System.Threading;
+using SELDAVEX.Common.DatabaseInterface;
+using SELDAVEX.Database.OtoAccessDatabaseNext;
+using Xunit;
+using ZALNERO.Common.DatabaseExtensions;
+using static Tests.Database.OtoAccessServerProcess;
+
+namespace Tests.Database
+{
+    /// <summary>The suite's database, made by the factory, against a stand-in server on a free TCP port.</summary>
+    public sealed class OtoAccessFixture : IDisposable
+    {
+        public readonly int Port = FreePort();
+        public OtoAccessServerProcess Server;
+        public readonly IDatabase Database;
+
+        public OtoAccessFixture()
+        {
+            this.Server = new OtoAccessServerProcess(this.Port);
+            Environment.SetEnvironmentVariable("OTOACCESS_PORT", this.Port.ToString());
+            OtoAccessFactory.Instance = null;
+            OtoAccessFactory.Create("OAESuiteTests");
+            this.Database = OtoAccessFactory.Instance;
+            Until(() => this.Database.CurrentPatient != null);
+        }
+
+        public void Dispose() => this.Server.Dispose();
+    }
+
+    /// <summary>A second suite in its own AppDomain, with its own remoting channels, as another process would have.</summary>
+    public class SecondSuite : MarshalByRefObject
+    {
+        public int Connections;
+
+        public void Start()
+        {
+            OtoAccessFactory.Create("SecondSuite");
+            ((IOtoAccessEvents)OtoAccessFactory.Instance).Connected += () => this.Connections++;
+        }
+
+        public string PatientName => OtoAccessFactory.Instance.CurrentPatient?.FirstName;
+    }
+
+    public class OtoAccessDatabaseTests : IClassFixture<OtoAccessFixture>
+    {
+        private readonly OtoAccessFixture fixture;
+        private readonly IDatabase database;
+
+        public OtoAccessDatabaseTests(OtoAccessFixture fixture)
+        {
+            this.fixture = fixture;
+            this.database = fixture.Database;
+        }
+
+        private void Select(int client)
+        {
+            this.fixture.Server.Send("client " + client);
+            this.fixture.Server.Expect("current client: " + client);
+        }
+
+        [Fact]
+        public void ReconnectsWhenTheServerComesBackAndKeepsOtherChannels()
+        {
+            var databaseLock = (IDatabaseLock)this.database;
+            int connected = 0;
+            ((IOtoAccessEvents)this.database).Connected += () => connected++;
+            var other = new IpcClientChannel("other channel", new BinaryClientFormatterSinkProvider());
+            ChannelServices.RegisterChannel(other, false);
+            try
+            {
+                this.fixture.Server.Dispose();
+                Until(() => !databaseLock.IsClientLocked);
+                Thread.Sleep(300);
+                Assert.Contains(other, ChannelServices.RegisteredChannels);
+
+                this.fixture.Server = new OtoAccessServerProcess(this.fixture.Port);
+                Until(() => connected == 1 && databaseLock.IsClientLocked && this.database.CurrentPatient != null);
+            }
+            finally
+            {
+                ChannelServices.UnregisterChannel(other);
+            }
+        }
+
+        [Fact]
+        public void ClientChangesReachTheSuiteWhichCanCancelThem()
+        {
+            var databaseLock = (IDatabaseLock)this.database;
+            Select(1);
+            int changed = 0;
+            CurrentClientChangedDelegate onChanged = () => changed++;
+            CurrentClientChangingDelegate cancel = (ref bool c) => c = true;
+            databaseLock.CurrentClientChanged += onChanged;
+            databaseLock.CurrentClientClosing += cancel;
+            try
+            {
+                this.fixture.Server.Send("client 2");
+                this.fixture.Server.Expect("change cancelled");
+                Assert.Equal(0, changed);
+                Assert.True(databaseLock.IsClientLocked);
+
+                databaseLock.CurrentClientClosing -= cancel;
+                Select(2);
+                Assert.Equal(1, changed);
+                Assert.Equal("Mary", this.database.CurrentPatient.FirstName);
+
+                this.fixture.Server.Send("client");
+                this.fixture.Server.Expect("current client: none");
+                Assert.False(databaseLock.IsClientLocked);
+                Assert.Null(this.database.CurrentPatient);
+            }
+            finally
+            {
+                databaseLock.CurrentClientChanged -= onChanged;
+                databaseLock.CurrentClientClosing -= cancel;
+                Select(1);
+            }
+        }
+
+        [Fact]
+        public void PatientWritesThroughAndGetsItsSessionsFromTheServer()
+        {
+            Select(1);
+            IPatient patient = this.database.CurrentPatient;
+            Assert.Equal("John", patient.FirstName);
+            Assert.Equal(new DateTime(1980, 5, 17), patient.BirthDate);
+            Assert.Equal(Gender.Male, patient.Gender);
+            Assert.Equal("170580-1234", patient["Id"]);
+            Assert.Equal(new[] { 1, 2 }, patient.Sessions.Select(s => s.Id).OrderBy(i => i));
+
+            patient.LastName = "Dole";
+            this.fixture.Server.Expect("client 1 saved: John Dole");
+            int changed = 0;
+            patient.SessionsChanged += () => changed++;
+            ISession created = patient.GetInstance<ISession>();
+            Assert.Equal(1, changed);
+
+            Select(1);
+            patient = this.database.CurrentPatient;
+            Assert.Equal("Dole", patient.LastName);
+            Assert.Contains(created.Id, patient.Sessions.Select(s => s.Id));
+        }
+
+        [Fact]
+        public void SessionProtocolAndTestRoundTripThroughTheServer()
+        {
+            Select(1);
+            ISession session = this.database.CurrentPatient.Sessions.Single(s => s.Id == 1);
+            Assert.Equal("DPOAE Screening", session.Protocol.Name);
+            Assert.Equal("<Protocol><Settings /></Protocol>", Encoding.UTF8.GetString(session.Protocol.Settings));
+            ITest test = session.Tests.Single();
+            Assert.Equal("DP-gram right", test.Name);
+            Assert.Equal(new byte[] { 1, 2, 3, 4 }, test.Data);
+
+            test.Name = "DP-gram left";
+            test.Settings = "<DpoaeSetup Ear=\"Left\" />";
+            test.Data = new byte[] { 9, 8, 7 };
+            ITest stored = session.Tests.Single();
+            Assert.Equal("DP-gram left", stored.Name);
+            Assert.Equal("<DpoaeSetup Ear=\"Left\" />", stored.Settings);
+            Assert.Equal(new byte[] { 9, 8, 7 }, stored.Data);
+        }
+
+        [Fact]
+        public void ClinicAndExaminerComeFromTheServer()
+        {
+            IClinic clinic = this.database.CurrentClinic;
+            Assert.Equal(1, clinic.Id);
+            Assert.Equal("Riverside Hearing Clinic", clinic.Name);
+            Assert.Equal("555-0101", clinic.Fax);
+            Assert.Equal(new DateTime(2020, 1, 15), clinic.CreateDate);
+            Assert.Equal("Ann Examiner", this.database.CurrentExaminer.Name);
+            Assert.Equal("AE", this.database.CurrentExaminer.Initials);
+        }
+
+        [Fact]
+        public void TwoSuitesKeepTheirOwnIpcLinks()
+        {
+            int port = FreePort();
+            AppDomain domain = AppDomain.CreateDomain("second suite", null, AppDomain.CurrentDomain.SetupInformation);
+            using (var server = new OtoAccessServerProcess(port, ipc: true))
+            {
+                try
+                {
+                    Environment.SetEnvironmentVariable("OTOACCESS_PORT", port.ToString());
+                    Environment.SetEnvironmentVariable("OTOACCESS_IPC", "1");
+                    OtoAccessFactory.Instance = null;
+                    OtoAccessFactory.Create("OAESuiteTests");
+                    IDatabase first = OtoAccessFactory.Instance;
+                    int connected = 0;
+                    ((IOtoAccessEvents)first).Connected += () => connected++;
+                    var second = (SecondSuite)domain.CreateInstanceAndUnwrap(typeof(SecondSuite).Assembly.FullName, typeof(SecondSuite).FullName);
+                    second.Start();
+                    Until(() => first.CurrentPatient != null && second.PatientName != null);
+
+                    server.Send("client 2");
+                    server.Expect("current client: 2");
+                    Until(() => first.CurrentPatient?.FirstName == "Mary" && second.PatientName == "Mary");
+                    Thread.Sleep(500);
+                    Assert.Equal(1, connected);
+                    Assert.Equal(1, second.Connections);
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("OTOACCESS_IPC", null);
+                    OtoAccessFactory.Instance = this.database;
+                    AppDomain.Unload(domain);
+                }
+            }
+        }
+    }
+}
