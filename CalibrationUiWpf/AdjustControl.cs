@@ -1,0 +1,87 @@
+namespace Seldavex.Common.CalibrationUiWpf
+{
+    using System;
+    using System.Globalization;
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Controls.Primitives;
+
+    /// <summary>
+    /// Adjusts a calibration value with a slider and minus/plus buttons.
+    /// </summary>
+    public class AdjustControl : UserControl
+    {
+        private readonly Slider slider = new Slider { Minimum = -10, Maximum = 10, MinWidth = 150, VerticalAlignment = VerticalAlignment.Center };
+
+        private readonly TextBlock text = new TextBlock { MinWidth = 50, VerticalAlignment = VerticalAlignment.Center, TextAlignment = TextAlignment.Right };
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="AdjustControl"/> class.
+        /// </summary>
+        public AdjustControl()
+        {
+            var minus = new RepeatButton { Content = "-", MinWidth = 25 };
+            var plus = new RepeatButton { Content = "+", MinWidth = 25 };
+            minus.Click += (sender, e) => this.Value = Math.Max(this.Minimum, this.Value - this.Step);
+            plus.Click += (sender, e) => this.Value = Math.Min(this.Maximum, this.Value + this.Step);
+            this.slider.ValueChanged += (sender, e) =>
+            {
+                this.text.Text = this.slider.Value.ToString("0.0", CultureInfo.CurrentCulture);
+                this.ValueChanged?.Invoke(this, EventArgs.Empty);
+            };
+            var panel = new StackPanel { Orientation = Orientation.Horizontal };
+            panel.Children.Add(minus);
+            panel.Children.Add(this.slider);
+            panel.Children.Add(plus);
+            panel.Children.Add(this.text);
+            this.Content = panel;
+            this.text.Text = this.slider.Value.ToString("0.0", CultureInfo.CurrentCulture);
+        }
+
+        /// <summary>
+        /// Occurs when the value changed.
+        /// </summary>
+        public event EventHandler ValueChanged;
+
+        /// <summary>
+        /// Gets or sets the value.
+        /// </summary>
+        /// <exception cref="ArgumentOutOfRangeException">The value is outside Minimum..Maximum.</exception>
+        public double Value
+        {
+            get { return this.slider.Value; }
+            set
+            {
+                if (value < this.Minimum || value > this.Maximum)
+                {
+                    throw new ArgumentOutOfRangeException(nameof(value), value, null);
+                }
+
+                this.slider.Value = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the smallest value.
+        /// </summary>
+        public double Minimum
+        {
+            get { return this.slider.Minimum; }
+            set { this.slider.Minimum = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the largest value.
+        /// </summary>
+        public double Maximum
+        {
+            get { return this.slider.Maximum; }
+            set { this.slider.Maximum = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the change of one minus/plus click.
+        /// </summary>
+        public double Step { get; set; } = 0.1;
+    }
+}
