@@ -30,6 +30,12 @@ namespace ZALNERO.Common.CommonTools.CollectionTools
                 action(tuple.Item1, tuple.Item2, tuple.Item3);
         }
 
+        /// <summary>The items that are not null.</summary>
+        public static IEnumerable<T> AllNotNull<T>(this IEnumerable<T> items) where T : class
+        {
+            return items.Where(item => item != null);
+        }
+
         /// <summary>Adds each item to <paramref name="list"/>.</summary>
         public static void AddRange(this IList list, IEnumerable items)
         {
