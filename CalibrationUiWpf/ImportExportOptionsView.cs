@@ -4,8 +4,6 @@ namespace Seldavex.Common.CalibrationUiWpf
     using System.Windows;
     using System.Windows.Controls;
 
-    using Seldavex.Common.CalibrationUiWpf.Properties;
-
     using ZALNERO.Common.GeneralHardware;
 
     /// <summary>
@@ -24,7 +22,7 @@ namespace Seldavex.Common.CalibrationUiWpf
             this.checkBoxes = options.Select(
                 option => new CheckBox
                 {
-                    Content = Resources.ResourceManager.GetString("ImportExportOption_" + option) ?? option.ToString(),
+                    Content = Properties.Resources.ResourceManager.GetString("ImportExportOption_" + option) ?? option.ToString(),
                     Tag = option,
                     IsChecked = true,
                     Margin = new Thickness(3)

@@ -132,6 +132,24 @@ namespace Seldavex.Common.CalibrationUiWpf.Properties {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to TeoaeCalibration.
+        /// </summary>
+        public static string TeoaeCalibration {
+            get {
+                return ResourceManager.GetString("TeoaeCalibration", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to TransducerCalibration.
+        /// </summary>
+        public static string TransducerCalibration {
+            get {
+                return ResourceManager.GetString("TransducerCalibration", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to ValidationErrorWhileSavingCalibration.
         /// </summary>
         public static string ValidationErrorWhileSavingCalibration {
