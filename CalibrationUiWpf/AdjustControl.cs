@@ -22,8 +22,8 @@ namespace Seldavex.Common.CalibrationUiWpf
         {
             var minus = new RepeatButton { Content = "-", MinWidth = 25 };
             var plus = new RepeatButton { Content = "+", MinWidth = 25 };
-            minus.Click += (sender, e) => this.Value = Math.Max(this.Minimum, this.Value - this.Step);
-            plus.Click += (sender, e) => this.Value = Math.Min(this.Maximum, this.Value + this.Step);
+            minus.Click += (sender, e) => this.SetLimited(this.Value - this.Step);
+            plus.Click += (sender, e) => this.SetLimited(this.Value + this.Step);
             this.slider.ValueChanged += (sender, e) =>
             {
                 this.text.Text = this.slider.Value.ToString("0.0", CultureInfo.CurrentCulture);
@@ -59,6 +59,14 @@ namespace Seldavex.Common.CalibrationUiWpf
 
                 this.slider.Value = value;
             }
+        }
+
+        /// <summary>
+        /// Sets the value, limited to Minimum..Maximum.
+        /// </summary>
+        public void SetLimited(double value)
+        {
+            this.Value = Math.Max(this.Minimum, Math.Min(this.Maximum, value));
         }
 
         /// <summary>

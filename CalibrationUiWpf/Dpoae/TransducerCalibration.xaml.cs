@@ -103,9 +103,7 @@ namespace Seldavex.Common.CalibrationUiWpf.Dpoae
         /// <inheritdoc />
         public void AdjustChange(int step)
         {
-            this.adjustControlCalibration.Value = Math.Max(
-                this.adjustControlCalibration.Minimum,
-                Math.Min(this.adjustControlCalibration.Maximum, this.adjustControlCalibration.Value + (0.1 * step)));
+            this.adjustControlCalibration.SetLimited(this.adjustControlCalibration.Value + (0.1 * step));
         }
 
         /// <inheritdoc />
@@ -127,9 +125,7 @@ namespace Seldavex.Common.CalibrationUiWpf.Dpoae
             this.labelCalibrationLevel.Content = string.Format(this.calibrationLevelText, this.measurement.CalibrationLevel);
             this.labelStoredMic.Content = string.Format(this.storedMicFormat, this.measurement.Gain);
             this.updating = true;
-            this.adjustControlCalibration.Value = Math.Max(
-                this.adjustControlCalibration.Minimum,
-                Math.Min(this.adjustControlCalibration.Maximum, this.measurement.CalibrationValue));
+            this.adjustControlCalibration.SetLimited(this.measurement.CalibrationValue);
             this.updating = false;
         }
 

@@ -85,9 +85,7 @@ namespace Seldavex.Common.CalibrationUiWpf.Teoae
         /// <inheritdoc />
         public void AdjustChange(int step)
         {
-            this.adjustControlCalibration.Value = Math.Max(
-                this.adjustControlCalibration.Minimum,
-                Math.Min(this.adjustControlCalibration.Maximum, this.adjustControlCalibration.Value + (0.1 * step)));
+            this.adjustControlCalibration.SetLimited(this.adjustControlCalibration.Value + (0.1 * step));
         }
 
         /// <inheritdoc />
@@ -114,9 +112,7 @@ namespace Seldavex.Common.CalibrationUiWpf.Teoae
             this.measurement.Start();
             this.labelStoredMic.Content = string.Format(this.storedMicFormat, this.measurement.Gain);
             this.updating = true;
-            this.adjustControlCalibration.Value = Math.Max(
-                this.adjustControlCalibration.Minimum,
-                Math.Min(this.adjustControlCalibration.Maximum, this.measurement.CalibrationValue));
+            this.adjustControlCalibration.SetLimited(this.measurement.CalibrationValue);
             this.updating = false;
         }
 

@@ -186,7 +186,7 @@ namespace Seldavex.TitanPlatform.CalibrationLyra
                                 Properties.Resources.ErrorSaving,
                                 MessageBoxButton.OKCancel,
                                 MessageBoxImage.Error)
-                            == MessageBoxResult.Yes)
+                            == MessageBoxResult.OK)
                         {
                             this.Save();
                         }

@@ -292,8 +292,13 @@ namespace Seldavex.TitanPlatform.CalibrationLibra.General
         /// <param name="gain">The gain.</param>
         private void measurement_ProbeMichrophoneResult(double gain)
         {
-            this.ValuesChanged();
-            this.meterControlMicLevel.Value = gain;
+            // Raised on the device's event thread, so the controls are updated through the dispatcher.
+            this.Dispatcher.BeginInvoke(
+                () =>
+                {
+                    this.ValuesChanged();
+                    this.meterControlMicLevel.Value = gain;
+                });
         }
 
         /// <summary>

@@ -48,26 +48,27 @@ namespace Seldavex.TitanPlatform.CalibrationLyra.ViewModels
         }
 
         /// <summary>
-        /// The old control is deactivated before any check, so even a cancelled switch leaves it
-        /// inactive.
+        /// A switch refused while disconnected leaves the old control active; otherwise the old
+        /// control is deactivated before the new one is activated.
         /// </summary>
         private void OnSelecting(MainMenuItem oldItem, MainMenuItem newItem, CancelEventArgs cancelEventArgs)
         {
-            ((ICalibrationControl)oldItem?.Tag)?.Deactivate();
-
             var calibrationControl = newItem?.Tag as ICalibrationControl;
-            // Group headers carry a group rather than a control in Tag, so selecting one does
-            // nothing and is not cancelled.
-            if (calibrationControl == null)
-                return;
 
             // While disconnected, only the main control may be chosen and the switch is cancelled
             // for all others.
-            if (!Hardware.Connected && !(calibrationControl is MainControl))
+            if (calibrationControl != null && !Hardware.Connected && !(calibrationControl is MainControl))
             {
                 cancelEventArgs.Cancel = true;
                 return;
             }
+
+            (oldItem?.Tag as ICalibrationControl)?.Deactivate();
+
+            // Group headers carry a group rather than a control in Tag, so selecting one does
+            // nothing and is not cancelled.
+            if (calibrationControl == null)
+                return;
 
             try
             {
