@@ -85,6 +85,24 @@ namespace Seldavex.EclipsePlatform.CalibrationEclipseOae.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Error saving.
+        /// </summary>
+        internal static string ErrorSaving {
+            get {
+                return ResourceManager.GetString("ErrorSaving", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Writing the calibration to the hardware failed. Press OK to try again..
+        /// </summary>
+        internal static string ErrorSavingFailed {
+            get {
+                return ResourceManager.GetString("ErrorSavingFailed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to TEOAE.
         /// </summary>
         internal static string Teoae {

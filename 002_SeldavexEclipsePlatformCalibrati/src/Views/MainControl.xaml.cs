@@ -48,7 +48,7 @@ namespace Seldavex.EclipsePlatform.CalibrationEclipseOae.Views
 			// SetConnectionActive follows every change of IsConnected and is what enables the
 			// controls and fetches the calibration interfaces.
 			hardwareModel.SubscribeInvoked(() => hardwareModel.IsConnected, SetConnectionActive, true);
-			this.hardwareModel.Hardware.ConnectionLost -= OnConnectionLost;
+			this.hardwareModel.Hardware.ConnectionLost += OnConnectionLost;
 		}
 
 		internal MainView MainView
@@ -112,7 +112,7 @@ namespace Seldavex.EclipsePlatform.CalibrationEclipseOae.Views
 				{
 					// OK starts the whole save again with a new dialog and task; Cancel gives up
 					// without saving.
-					if (MessageBoxMaster.Show("ErrorSavingFailed", "ErrorSaving", System.Windows.MessageBoxButton.OKCancel, System.Windows.MessageBoxImage.Error) == System.Windows.MessageBoxResult.OK)
+					if (MessageBoxMaster.Show(Properties.Resources.ErrorSavingFailed, Properties.Resources.ErrorSaving, System.Windows.MessageBoxButton.OKCancel, System.Windows.MessageBoxImage.Error) == System.Windows.MessageBoxResult.OK)
 					{
 						Save();
 					}
