@@ -16,6 +16,8 @@ namespace SELDAVEX.Common.UI
         internal MessageDialog(Window window)
         {
             this.window = window;
+            // A dialog closed with its owner before it was shown must not be shown any more.
+            window.Closed += (sender, e) => this.closed = true;
         }
 
         /// <inheritdoc />
