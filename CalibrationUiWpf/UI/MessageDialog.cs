@@ -23,8 +23,8 @@ namespace SELDAVEX.Common.UI
         /// <inheritdoc />
         public void Show()
         {
-            // Queued, so a worker that shows the dialog is not blocked while it is open.
-            this.window.Dispatcher.BeginInvoke(
+            // Modal: the caller goes on when the work closed the dialog; a worker's message boxes show on top of it.
+            this.window.Dispatcher.Invoke(
                 () =>
                 {
                     if (!this.closed)

@@ -6,7 +6,7 @@ namespace SELDAVEX.Common.UI.Contracts
     public interface IMessageDialog
     {
         /// <summary>
-        /// Shows the dialog; may be called from any thread.
+        /// Shows the dialog and returns when it is closed; may be called from any thread.
         /// </summary>
         void Show();
 

@@ -119,10 +119,8 @@ namespace Seldavex.TitanPlatform.CalibrationLyra
                 switch (MessageBoxMaster.Show(Seldavex.Common.CalibrationUiWpf.Properties.Resources.SaveChanges, Seldavex.Common.CalibrationUiWpf.Properties.Resources.SaveChangesHeader, MessageBoxButton.YesNoCancel))
                 {
                     case MessageBoxResult.Yes:
-                        // The save runs on a worker; the window stays open until it is done and is closed again then.
-                        e.Cancel = true;
                         this.mainViewModel.MainControl.Save();
-                        return;
+                        break;
                     case MessageBoxResult.No:
                         this.mainViewModel.MainControl.Reload();
                         break;
