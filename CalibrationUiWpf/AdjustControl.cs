@@ -7,11 +7,12 @@ namespace Seldavex.Common.CalibrationUiWpf
     using System.Windows.Controls.Primitives;
 
     /// <summary>
-    /// Adjusts a calibration value with a slider and minus/plus buttons.
+    /// Adjusts a calibration value with a slider and minus/plus buttons; the range is 0..40 dB unless set
+    /// (the Libra's click monitor starts at 30 dB).
     /// </summary>
     public class AdjustControl : UserControl
     {
-        private readonly Slider slider = new Slider { Minimum = -10, Maximum = 10, MinWidth = 150, VerticalAlignment = VerticalAlignment.Center };
+        private readonly Slider slider = new Slider { Minimum = 0, Maximum = 40, MinWidth = 150, VerticalAlignment = VerticalAlignment.Center };
 
         private readonly TextBlock text = new TextBlock { MinWidth = 50, VerticalAlignment = VerticalAlignment.Center, TextAlignment = TextAlignment.Right };
 

@@ -23,6 +23,7 @@ namespace ZALNERO.Common.CommonTools.MvvmTools
             string name = ((MemberExpression)property.Body).Member.Name;
             Func<T> getValue = property.Compile();
             SynchronizationContext context = SynchronizationContext.Current;
+            int threadId = Thread.CurrentThread.ManagedThreadId;
             source.PropertyChanged += (sender, e) =>
             {
                 if (e.PropertyName != name && !string.IsNullOrEmpty(e.PropertyName))
@@ -30,7 +31,7 @@ namespace ZALNERO.Common.CommonTools.MvvmTools
                     return;
                 }
 
-                if (context == null || context == SynchronizationContext.Current)
+                if (context == null || Thread.CurrentThread.ManagedThreadId == threadId)
                 {
                     handler(getValue());
                 }
