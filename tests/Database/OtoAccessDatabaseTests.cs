@@ -46,7 +46,12 @@ namespace Tests.Database
         public string PatientName => OtoAccessFactory.Instance.CurrentPatient?.FirstName;
     }
 
-    public class OtoAccessDatabaseTests : IClassFixture<OtoAccessFixture>
+    /// <summary>The tests that share one stand-in server and the factory's database, run one at a time.</summary>
+    [CollectionDefinition("OtoAccess")]
+    public class OtoAccessCollection : ICollectionFixture<OtoAccessFixture> { }
+
+    [Collection("OtoAccess")]
+    public class OtoAccessDatabaseTests
     {
         private readonly OtoAccessFixture fixture;
         private readonly IDatabase database;

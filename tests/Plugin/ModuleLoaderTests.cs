@@ -77,14 +77,12 @@ namespace Tests.Plugin
         [Fact]
         public async Task ExampleHostListsThePluginAndStartsTheSuite()
         {
-            // Stand-in suite: a script that notes its start and keeps running.
-            File.WriteAllText("IAOAESuite.exe", "#!/bin/sh\necho \"$@\" > started.txt\nexec sleep 60 > /dev/null 2>&1\n");
-            Process.Start("chmod", "+x IAOAESuite.exe").WaitForExit(10000);
+            // The host runs in the tests' output folder, where the suite is built beside the plug-in.
             string output = AppDomain.CurrentDomain.BaseDirectory;
             var host = Process.Start(new ProcessStartInfo(Path.Combine(output, "OtoAccessExampleHost.exe"),
                 "\"" + Path.Combine(output, "OAESuiteOtoAccessProxy.dll") + "\" -otoaccess")
-                { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = this.folder });
-            int suite = 0;
+                { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = output });
+            Process suite = null;
             try
             {
                 var lines = Task.Run(() => new[] { host.StandardOutput.ReadLine(), host.StandardOutput.ReadLine() });
@@ -92,19 +90,24 @@ namespace Tests.Plugin
                 string[] printed = await lines;
                 Assert.Equal("Module OAESuiteOtoAccessProxy.ModuleLoader: IA OAE Suite by IA, version 1.0.0.0", printed[0]);
                 Assert.StartsWith("Started IAOAESuite.exe as process ", printed[1]);
-                suite = int.Parse(printed[1].Split(' ').Last());
+                suite = Process.GetProcessById(int.Parse(printed[1].Split(' ').Last()));
+                // Under Mono the suite runs as "mono .../IAOAESuite.exe -otoaccess"; wait until the exec has happened.
+                string command = "";
+                for (int i = 0; i < 500 && !command.Contains("IAOAESuite.exe"); i++)
+                {
+                    await Task.Delay(20);
+                    command = File.ReadAllText("/proc/" + suite.Id + "/cmdline").Replace('\0', ' ');
+                }
+                Assert.EndsWith(" " + Path.Combine(output, "IAOAESuite.exe") + " -otoaccess", command.TrimEnd());
                 Assert.True(host.WaitForExit(30000));
                 Assert.Equal(0, host.ExitCode);
-                for (int i = 0; i < 100 && !File.Exists("started.txt"); i++)
-                    await Task.Delay(100);
-                Assert.Equal("-otoaccess", File.ReadAllText("started.txt").Trim());
             }
             finally
             {
                 if (!host.HasExited)
                     host.Kill();
-                if (suite != 0)
-                    try { Process.GetProcessById(suite).Kill(); } catch (ArgumentException) { }
+                try { suite?.Kill(); } catch (InvalidOperationException) { }
+                suite?.WaitForExit(5000);
             }
         }
     }

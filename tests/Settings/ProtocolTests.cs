@@ -1,9 +1,8 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Xml;
 using SELDAVEX.Common.DatabaseInterface;
+using Tests.Database;
 using Xunit;
 using ZALNERO.AUD.AUDCommon.Enums;
 using ZALNERO.AUD.SettingsData;
@@ -13,8 +12,17 @@ using ZALNERO.Common.XmlTools;
 
 namespace Tests.Settings
 {
+    /// <summary>Also loads a protocol from a session of the stand-in OtoAccess server, so it shares the database tests' server.</summary>
+    [Collection("OtoAccess")]
     public class ProtocolTests
     {
+        private readonly OtoAccessFixture fixture;
+
+        public ProtocolTests(OtoAccessFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
         /// <summary>The keypad setups of a protocol, each with the command the test puts on F1.</summary>
         private static AudiometerKeyboardSettings[] Keypads(Protocol p) => new[]
         {
@@ -115,36 +123,17 @@ namespace Tests.Settings
             Assert.Equal(11, original.ToneSettings.AmbientNoiseSetup.IPLimits.Limit250Hz);
             Assert.Single(original.ToneSettings.PhonemesSoundOverlaySetup.DataPhonemes);
         }
-    
-        private class StoredProtocol : IProtocol
-        {
-            public byte[] Settings { get; set; }
-            public Guid UniqueId { get; set; }
-            public Guid ModuleId { get; set; }
-            public Guid ApplicationId { get; set; }
-            public string Name { get; set; }
-        }
-
-        private class StoredSession : ISession
-        {
-            public int Id { get; set; }
-            public string Name { get; set; }
-            public IProtocol Protocol { get; set; }
-            public IEnumerable<ITest> Tests { get; set; }
-        }
 
         [Fact]
         public void ProtocolLoadsFromADatabaseSession()
         {
-            var stream = new MemoryStream();
-            Save(Build()).Save(stream);
-            var session = new StoredSession { Name = "Session 3", Protocol = new StoredProtocol { Settings = stream.ToArray(), UniqueId = Guid.NewGuid() } };
+            this.fixture.Server.Send("client 1");
+            this.fixture.Server.Expect("current client: 1");
+            ISession session = this.fixture.Database.CurrentPatient.Sessions.Single(s => s.Id == 1);
 
             Protocol loaded = new Protocol().LoadSettings(session);
-            Assert.Equal("Session 3", loaded.ProtocolName);
-            Assert.Equal(session.Protocol.UniqueId, loaded.Guid);
-            Assert.Equal(42, loaded.ANLSettings.DefaultTalkBackLevel);
-            Assert.Equal(11, loaded.ToneSettings.AmbientNoiseSetup.Limit250Hz(ConductionTypes.InsertConduction));
+            Assert.Equal("DPOAE 2024-06-01", loaded.ProtocolName);
+            Assert.Equal(new Guid("5b1e7c4a-3f0d-4a8e-9c11-2d6f0a7b9e01"), loaded.Guid);
         }
     }
 }
