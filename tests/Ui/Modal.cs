@@ -3,58 +3,60 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using Xunit;
 
 namespace Tests.Ui
 {
-    /// <summary>Every test that opens WinForms windows joins this collection, so they run one at a time.</summary>
-    [CollectionDefinition("WinForms", DisableParallelization = true)]
-    public class WinFormsCollection
-    {
-    }
-
     /// <summary>
-    /// Runs code that opens modal windows: a timer hands each new window to a handler (which
-    /// must close it), and closes message boxes itself, recording "caption|text".
+    /// Runs code that opens modal windows. Timers hand each new window to the handler once; a
+    /// message box is then recorded as "caption|text" and closed, any other window is closed by
+    /// the handler (or by the timeout).
     /// </summary>
     public static class Modal
     {
-        public static List<string> Run(Action action, Func<Form, bool> handle = null, int timeoutMs = 10000)
+        public static List<string> Run(Action action, Action<Form> handle = null, int timeoutMs = 10000)
         {
             var messages = new List<string>();
             var handled = new HashSet<Form>(Application.OpenForms.Cast<Form>());
             var started = DateTime.Now;
-            var timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
+            // Two timers: a handler that opens a message box blocks its own timer until it returns.
+            var boxes = new Timer { Interval = 50 };
+            var windows = new Timer { Interval = 50 };
+            EventHandler tick = (s, e) =>
             {
                 foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => !handled.Contains(f)).ToArray())
                 {
                     FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    if ((text != null) != (s == boxes))
+                    {
+                        continue;
+                    }
+
+                    handled.Add(form);
+                    handle?.Invoke(form);
                     if (text != null)
                     {
                         messages.Add(form.Text + "|" + text.GetValue(form));
-                        handled.Add(form);
                         form.Close();
-                    }
-                    else if (handle == null || (DateTime.Now - started).TotalMilliseconds > timeoutMs)
-                    {
-                        handled.Add(form);
-                        form.Close();
-                    }
-                    else if (handle(form))
-                    {
-                        handled.Add(form);
                     }
                 }
+
+                if ((DateTime.Now - started).TotalMilliseconds > timeoutMs)
+                {
+                    Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList().ForEach(f => f.Close());
+                }
             };
-            timer.Start();
+            boxes.Tick += tick;
+            windows.Tick += tick;
+            boxes.Start();
+            windows.Start();
             try
             {
                 action();
             }
             finally
             {
-                timer.Dispose();
+                boxes.Dispose();
+                windows.Dispose();
             }
 
             return messages;

@@ -7,7 +7,7 @@ using TextBox = ZALNERO.Common.UI.TextBox;
 
 namespace Tests.Ui
 {
-    [Collection("WinForms")]
+    [Collection("LibraDevice")]
     public class PasswordDialogTests
     {
         /// <summary>Types the three fields, presses OK and returns the message shown, or null.</summary>

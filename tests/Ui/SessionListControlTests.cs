@@ -6,7 +6,7 @@ using ZALNERO.SuiteCommon.SuiteUi;
 
 namespace Tests.Ui
 {
-    [Collection("WinForms")]
+    [Collection("LibraDevice")]
     public class SessionListControlTests
     {
         [Fact]

@@ -108,7 +108,7 @@ namespace ZALNERO.SuiteCommon.SuiteUi.License
             !this.license.IsLicensedGeneral(this.Convert(moduleId), GeneralTypes.All) ? string.Empty : this.license.GetLicenseKey();
 
         /// <summary>
-        /// Suite and the Libra's OAE modules, which share its one licence, map to All. Any other unlisted id throws, and through GetLicense that surfaces
+        /// Suite, DPOAE and TEOAE (the Libra's one licence) map to All. Other ids throw, and through GetLicense that surfaces
         /// from the constructor.
         /// </summary>
         private GeneralTypes Convert(ModuleId moduleId)
