@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using Seldavex.Common.HardwareTools.Auxillary;
 using Xunit;
 using ZALNERO.Common.GeneralHardware;
 using ZALNERO.Common.GeneralHardware.Auxiliary;
@@ -10,6 +13,7 @@ using ZALNERO.Common.GeneralHardware.HardwareCalibration;
 using ZALNERO.Common.GeneralHardware.OAE.Calibration;
 using ZALNERO.Common.License;
 using ZALNERO.Common.License.Enumerators;
+using ZALNERO.Common.StandardCommunication.Tools;
 using ZALNERO.Common.UsbCommunication;
 using ZALNERO.Libra.Common.LibraHardware;
 using CommonTransducerType = ZALNERO.Common.GeneralHardware.Common.TransducerType;
@@ -83,8 +87,8 @@ namespace Tests.Device
             {
                 ISerialNumber serials = hardware.GetInterface<ISerialNumber>();
                 string mainboard = serials.GetSerialNumber(UnitType.Mainboard);
-                serials.SetSerialNumber(UnitType.ProbeSet, "123456");
-                Assert.Equal("123456", serials.GetSerialNumber(UnitType.ProbeSet));
+                serials.SetSerialNumber(UnitType.ProbeSet, "12345");
+                Assert.Equal("12345", serials.GetSerialNumber(UnitType.ProbeSet));
                 Assert.Equal(mainboard, serials.GetSerialNumber(UnitType.Mainboard));
                 Assert.Equal(new[] { UnitType.ProbeSet, UnitType.Mainboard }, serials.GetUnitList().ToArray());
             });
@@ -190,6 +194,40 @@ namespace Tests.Device
                 Assert.False(license.IsLicensedGeneral(GeneralTypes.All, GeneralTypes.All));
                 Assert.False(license.SetLicenseKey("0123456789ABCDEF0123456789ABCDEF"));
                 Assert.True(hardware.GetInterface<HardwareId>().CanChangeLicense());
+            });
+        }
+
+        [Fact]
+        public void BootRunsTheActionsOfTheGroupByPriorityAndLoggingTracesTheCommands()
+        {
+            WithLibra(hardware =>
+            {
+                IBoot boot = hardware.GetInterface<IBoot>();
+                var actions = new List<string>();
+                boot.RegisterDspBooted(MeasurementGroup.OAE, BootPriority.Low, () => actions.Add("low"));
+                boot.RegisterDspBooted(MeasurementGroup.TEOAE, BootPriority.High, () => actions.Add("teoae"));
+                boot.RegisterDspBooted(MeasurementGroup.OAE, BootPriority.High, () => actions.Add("high"));
+                boot.Boot(MeasurementGroup.OAE);
+                boot.Reset();
+                Assert.Equal(new[] { "high", "low", "high", "low" }, actions);
+                Assert.Equal(MeasurementGroup.OAE, boot.BootedModuleId);
+                Assert.Equal(2500, Device.MaximalClickLevel);
+
+                var log = new StringWriter();
+                var listener = new TextWriterTraceListener(log);
+                Trace.Listeners.Add(listener);
+                try
+                {
+                    hardware.GetInterface<ILoggerManager>().EnableLogging = true;
+                    hardware.GetInterface<ISerialNumber>().GetSerialNumber(UnitType.Mainboard);
+                    hardware.GetInterface<ILoggerManager>().EnableLogging = false;
+                    hardware.GetInterface<ISerialNumber>().GetSerialNumber(UnitType.ProbeSet);
+                }
+                finally
+                {
+                    Trace.Listeners.Remove(listener);
+                }
+                Assert.Equal("0x07D2: " + Environment.NewLine, log.ToString());
             });
         }
 
