@@ -15,11 +15,14 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
             this.calibrationSetup = calibrationSetup;
         }
 
+        /// <summary>
+        /// Probe, the only impedance output, is the probe microphone output of the setup.
+        /// </summary>
         public TransducerType this[OutputTransducer output]
         {
             get
             {
-                return this.calibrationSetup[ConvertTransducer(output)] == ZALNERO.Common.GeneralHardware.Common.TransducerType.OwaProbe
+                return this.calibrationSetup[ZALNERO.Common.GeneralHardware.Common.OutputTransducer.ProbeMic] == ZALNERO.Common.GeneralHardware.Common.TransducerType.OwaProbe
                     ? TransducerType.OwaProbe
                     : TransducerType.Undefined;
             }
@@ -51,12 +54,6 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
                 default:
                     throw new NotSupportedException("Transducer not supported by impedance: " + output);
             }
-        }
-
-        private static ZALNERO.Common.GeneralHardware.Common.OutputTransducer ConvertTransducer(OutputTransducer output)
-        {
-            ToHardwareOutput(output);
-            return ZALNERO.Common.GeneralHardware.Common.OutputTransducer.ProbeMic;
         }
     }
 }
