@@ -17,7 +17,7 @@ namespace ZALNERO.Common.UsbCommunication
         /// <summary>Test status codes of the done events: pass, refer, aborted by the user.</summary>
         public const short DpPass = 2, DpRefer = 3, DpUserAborted = 4;
 
-        private const int StepTime = 20;
+        private const int StepTime = 50;
         private const double BinWidth = 5.383;
         private const short NoiseFloor = -100;
 

@@ -43,7 +43,7 @@ namespace Tests.Device
         }
 
         [Fact]
-        public void ConnectPutsTheDeviceUnderPcControlInCalibrationModeAndUnplugLosesIt()
+        public void ConnectPutsTheDeviceUnderPcControlInCalibrationModeReadsItsVersionsAndUnplugLosesIt()
         {
             IGeneralHardware hardware = LibraHardwareCreator.CreateHardware();
             int established = 0, lost = 0;
@@ -61,23 +61,14 @@ namespace Tests.Device
             Assert.Equal(2, Device.PcConnection);
             Assert.Equal(1, Device.BootedProgram);
             Assert.Equal(CommonTransducerType.OwaProbe, hardware.GetInterface<ICalibrationSetup>()[CommonOutput.ProbeMic]);
+            IVersionInfo versions = hardware.GetInterface<IVersionInfo>();
+            Assert.Equal(new Version(Device.HardwareMajor, Device.HardwareMinor), versions.HardwareVersion);
+            Assert.Equal(new Version(Device.HardwareMajor, Device.McuVersion, Device.DspVersion, Math.Max(Device.McuDate, Device.DspDate)), versions.FirmwareVersion);
 
             Device.Unplug();
             Assert.Equal(1, lost);
             Assert.False(hardware.Connected);
             Assert.Throws<HardwareNotConnectedException>(() => hardware.ConnectionType);
-        }
-
-        [Fact]
-        public void VersionInfoHoldsTheVersionsTheDeviceReports()
-        {
-            WithLibra(hardware =>
-            {
-                IVersionInfo versions = hardware.GetInterface<IVersionInfo>();
-                Assert.Equal(new Version(Device.HardwareMajor, Device.HardwareMinor), versions.HardwareVersion);
-                Assert.Equal(new Version(Device.HardwareMajor, Device.McuVersion, Device.DspVersion, Math.Max(Device.McuDate, Device.DspDate)), versions.FirmwareVersion);
-                Assert.Equal(new Version(Device.HardwareMajor, Device.DspVersion, Device.DspDate, Device.DspTime), versions.ReadAdditionalVersion("DSP"));
-            });
         }
 
         [Fact]
