@@ -40,7 +40,7 @@ namespace Tests.Device
         }
 
         [Fact]
-        public void SimulatedDpTestsReplayTheRecordedSpectraToPassOrRefer()
+        public void SimulatedDpTestsReplayTheRecordedSpectraToPassReferOrAbort()
         {
             IDpGramMeasurement pass = Simulation().CreateMeasurement<IDpGramMeasurement>();
             IDpGramMeasurement refer = Simulation().CreateMeasurement<IDpGramMeasurement>();
@@ -68,6 +68,15 @@ namespace Tests.Device
             Assert.Equal(new[] { (int)TestStatusType.Refer }, runs[1].Result.Item1);
             Assert.Equal(new[] { (int)TestStatusType.Pass }, runs[2].Result.Item1);
             Assert.All(runs, run => Assert.True(run.Result.Item2 > 5));
+
+            var aborted = new List<int>();
+            var ended = new ManualResetEvent(false);
+            MeasurementTests.Record(pass, ended, aborted);
+            pass.Start();
+            pass.Stop();
+            Assert.True(ended.WaitOne(5000));
+            Thread.Sleep(500);
+            Assert.Equal(new[] { (int)TestStatusType.UserAborted }, aborted);
         }
 
         [Fact]
