@@ -198,9 +198,10 @@ namespace Tests.Device
                 boot.RegisterDspBooted(MeasurementGroup.OAE, BootPriority.Low, () => actions.Add("low"));
                 boot.RegisterDspBooted(MeasurementGroup.TEOAE, BootPriority.High, () => actions.Add("teoae"));
                 boot.RegisterDspBooted(MeasurementGroup.OAE, BootPriority.High, () => actions.Add("high"));
+                boot.DspReset += () => actions.Add("reset");
                 boot.Boot(MeasurementGroup.OAE);
                 boot.Reset();
-                Assert.Equal(new[] { "high", "low", "high", "low" }, actions);
+                Assert.Equal(new[] { "high", "low", "reset", "high", "low" }, actions);
                 Assert.Equal(MeasurementGroup.OAE, boot.BootedModuleId);
                 Assert.Equal(2500, Device.MaximalClickLevel);
 

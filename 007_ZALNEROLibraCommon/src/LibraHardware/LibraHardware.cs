@@ -323,6 +323,7 @@ namespace ZALNERO.Libra.Common.LibraHardware {
         /// resets the dsp bootcode
         /// </summary>
         public void Reset() {
+            DspReset();
             var oldGroup = BootedModuleId;
             // Clearing the booted id first makes Boot run even when the same group is loaded
             // again.
