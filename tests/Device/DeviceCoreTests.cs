@@ -213,13 +213,14 @@ namespace Tests.Device
                     hardware.GetInterface<ILoggerManager>().EnableLogging = true;
                     hardware.GetInterface<ISerialNumber>().GetSerialNumber(UnitType.Mainboard);
                     hardware.GetInterface<ILoggerManager>().EnableLogging = false;
-                    hardware.GetInterface<ISerialNumber>().GetSerialNumber(UnitType.ProbeSet);
+                    DateTime date = hardware.GetInterface<ICalibrationInformation>().LastCalibrationDate;
                 }
                 finally
                 {
                     Trace.Listeners.Remove(listener);
                 }
-                Assert.Equal("0x07D2: " + Environment.NewLine, log.ToString());
+                Assert.Contains("0x07D2: " + Environment.NewLine, log.ToString());
+                Assert.DoesNotContain("0x07D3", log.ToString());
             });
         }
 
