@@ -13,7 +13,7 @@ namespace ZALNERO.Common.UsbCommunication
 {
     public sealed partial class LibraDevice
     {
-        /// <summary>Units with a serial number and a calibration block: probe set, shoulder box, mainboard, preamp.</summary>
+        /// <summary>The unit numbers of the units with a calibration block.</summary>
         public const short ProbeSetUnit = 0, MainboardUnit = 2;
 
         /// <summary>EEPROM error flags of a save: probe 1, shoulder box 2, cable 4.</summary>
