@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
 using SELDAVEX.Common.DatabaseInterface;
 using SELDAVEX.Database.OtoAccessDatabaseNext;
+using Tests.Database;
 using Tests.Ui;
 using Xunit;
 using ZALNERO.Common.Logic.Tools;
@@ -20,8 +18,14 @@ using ZALNERO.SuiteCommon.SuiteUi;
 
 namespace Tests.Suite
 {
+    /// <summary>The suite's windows, the Libra stand-in and the factory's database, alone: no other test runs meanwhile.</summary>
+    [CollectionDefinition("Suite", DisableParallelization = true)]
+    public class SuiteCollection
+    {
+    }
+
     /// <summary>The suite's main form, built and run as Program.Main does it, on the Libra stand-in.</summary>
-    [Collection("WinForms")]
+    [Collection("Suite")]
     public class MainFormTests
     {
         /// <summary>Builds the form as Main does, runs the test on the shown form, then closes it and cleans up as Main does.</summary>
@@ -43,7 +47,7 @@ namespace Tests.Suite
                     form.Close();
                     AutoDispose.Cleanup();
                 }
-            }, f => f == form);
+            });
             Assert.Empty(messages);
             Assert.False(form.Hardware.Connected);
         }
@@ -110,50 +114,20 @@ namespace Tests.Suite
             {
                 var opened = new List<Form>();
                 Modal.Run(() => ((ToolStripMenuItem)form.MainMenuStrip.Items.Cast<ToolStripMenuItem>().Single(i => i.Text == "Help").DropDownItems[0]).PerformClick(),
-                          f => { opened.Add(f); f.Close(); return true; });
+                          f => { opened.Add(f); f.Close(); });
                 Assert.IsType<SuiteAboutBox>(opened.Single());
             });
         }
 
-        /// <summary>The stand-in OtoAccess server on a free port, for one test; its console drives the client lock.</summary>
-        private sealed class Server : IDisposable
+        /// <summary>Runs the test with the stand-in OtoAccess server on a free port, which the suite's database then uses.</summary>
+        private static void WithServer(Action<OtoAccessServerProcess> test)
         {
-            private readonly Process process;
-            private readonly List<string> output = new List<string>();
-
-            public Server()
+            int port = OtoAccessServerProcess.FreePort();
+            using (var server = new OtoAccessServerProcess(port))
             {
-                var listener = new TcpListener(IPAddress.Loopback, 0);
-                listener.Start();
-                string port = ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
-                listener.Stop();
-                Environment.SetEnvironmentVariable("OTOACCESS_PORT", port);
-                var info = new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OtoAccessServer.exe"))
-                {
-                    UseShellExecute = false,
-                    RedirectStandardInput = true,
-                    RedirectStandardOutput = true,
-                };
-                info.EnvironmentVariables["OTOACCESS_PORT"] = port;
-                this.process = Process.Start(info);
-                this.process.OutputDataReceived += (s, e) => { lock (this.output) this.output.Add(e.Data); };
-                this.process.BeginOutputReadLine();
-                this.WaitForLine("serving");
+                Environment.SetEnvironmentVariable("OTOACCESS_PORT", port.ToString());
                 OtoAccessFactory.Instance = null;
-            }
-
-            public void Send(string line, string answer)
-            {
-                this.process.StandardInput.WriteLine(line);
-                this.WaitForLine(answer);
-            }
-
-            private void WaitForLine(string start) => WaitFor(() => { lock (this.output) return this.output.Remove(this.output.FirstOrDefault(l => l != null && l.StartsWith(start))); });
-
-            public void Dispose()
-            {
-                this.process.Kill();
-                this.process.Dispose();
+                test(server);
                 Environment.SetEnvironmentVariable("OTOACCESS_PORT", null);
             }
         }
@@ -161,7 +135,7 @@ namespace Tests.Suite
         [Fact]
         public void WithTheDatabaseSwitchTheServersPatientsSessionsAreListed()
         {
-            using (new Server())
+            WithServer(server =>
             {
                 Run(form =>
                 {
@@ -172,27 +146,29 @@ namespace Tests.Suite
                     form.SessionList.SetItemCheck(0, true);
                     Assert.Equal(new[] { "DPOAE 2024-06-01: DP-gram right" }, form.TestList.Items.Cast<string>());
                 }, "-otoaccess");
-            }
+            });
         }
 
         [Fact]
         public void ClosingReleasesTheDatabaseLockThroughAutoDisposeCleanup()
         {
-            using (var server = new Server())
+            WithServer(server =>
             {
                 IDatabase database = null;
                 Run(form =>
                 {
                     database = form.Database;
                     WaitFor(() => database.CurrentPatient != null);
-                    server.Send("client 2", "current client: 2");
+                    server.Send("client 2");
+                    server.Expect("current client: 2");
                     WaitFor(() => database.CurrentPatient?.FirstName == "Mary");
                 }, "-otoaccess");
 
-                server.Send("client 1", "current client: 1");
+                server.Send("client 1");
+                server.Expect("current client: 1");
                 System.Threading.Thread.Sleep(300);
                 Assert.Equal("Mary", database.CurrentPatient.FirstName);
-            }
+            });
         }
     }
 }
