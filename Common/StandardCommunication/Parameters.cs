@@ -76,24 +76,20 @@ namespace ZALNERO.Common.StandardCommunication
         public void Write(long value) { WriteBytes(BitConverter.GetBytes(value), 0, 8); }
         public void Write(float value) { WriteBytes(BitConverter.GetBytes(value), 0, 4); }
 
-        /// <summary>Converts <paramref name="value"/> (a number or an enum) to <typeparamref name="T"/> and writes it.</summary>
+        /// <summary>
+        /// Converts <paramref name="value"/> (a number or an enum) to <typeparamref name="T"/> and writes it; an integer
+        /// type keeps the low bytes of the rounded value, as a field of that size on the device does.
+        /// </summary>
         public void Write<T>(object value) where T : struct
         {
             if (value is Enum)
                 value = Convert.ChangeType(value, Enum.GetUnderlyingType(value.GetType()));
-            object converted = typeof(T) == typeof(float) || typeof(T) == typeof(double)
-                ? Convert.ChangeType(value, typeof(T))
-                : Convert.ChangeType(Math.Round(Convert.ToDouble(value)) , typeof(T));
-            int size = Marshal.SizeOf(typeof(T));
-            var bytes = new byte[8];
-            switch (size)
-            {
-                case 1: bytes[0] = unchecked((byte)Convert.ToInt64(converted)); break;
-                case 2: bytes = typeof(T) == typeof(ushort) ? BitConverter.GetBytes((ushort)converted) : BitConverter.GetBytes((short)converted); break;
-                case 4: bytes = converted is float ? BitConverter.GetBytes((float)converted) : BitConverter.GetBytes(unchecked((uint)Convert.ToInt64(converted))); break;
-                default: bytes = converted is double ? BitConverter.GetBytes((double)converted) : BitConverter.GetBytes(Convert.ToInt64(converted)); break;
-            }
-            WriteBytes(bytes, 0, size);
+            if (typeof(T) == typeof(float))
+                Write(Convert.ToSingle(value));
+            else if (typeof(T) == typeof(double))
+                WriteBytes(BitConverter.GetBytes(Convert.ToDouble(value)), 0, 8);
+            else
+                WriteBytes(BitConverter.GetBytes(Convert.ToInt64(value)), 0, Marshal.SizeOf(typeof(T)));
         }
 
         /// <summary>Writes each value as a 16-bit integer.</summary>
