@@ -15,6 +15,7 @@ using ZALNERO.SuiteCommon.SuiteCommonLibrary;
 using ZALNERO.SuiteCommon.SuiteCommonLibrary.ModuleSelection;
 using ZALNERO.SuiteCommon.SuiteLogic;
 using ZALNERO.SuiteCommon.SuiteUi;
+using ZALNERO.SuiteCommon.SuiteUi.PasswordProtection;
 
 namespace Tests.Suite
 {
@@ -147,6 +148,46 @@ namespace Tests.Suite
                     Assert.Equal(new[] { "DPOAE 2024-06-01: DP-gram right" }, form.TestList.Items.Cast<string>());
                 }, "-otoaccess");
             });
+        }
+
+        [Fact]
+        public void ProtocolsOfTheSessionsOpenFromTheMenuBehindThePassword()
+        {
+            WithServer(server => Run(form =>
+            {
+                WaitFor(() => form.SessionList.GetItemCount() == 2);
+                ToolStripItemCollection settings = form.MainMenuStrip.Items.Cast<ToolStripMenuItem>().Single(i => i.Text == "Settings").DropDownItems;
+                string typed = null;
+                var opened = new List<string>();
+                List<string> shown = null;
+                Action<Form> handle = f =>
+                {
+                    opened.Add(f.GetType().Name);
+                    if (f is ShowHideProtocolsDialog)
+                    {
+                        shown = Modal.Find<ListView>(f, "listViewShownProtocols").Items.Cast<ListViewItem>().Select(i => i.Text).ToList();
+                        f.Close();
+                        return;
+                    }
+
+                    foreach (string name in new[] { "textBoxPassword", "textBoxPasswordConfirm" }.Where(n => f.Controls.Find(n, true).Length > 0))
+                    {
+                        Modal.Find<ZALNERO.Common.UI.TextBox>(f, name).Text = typed;
+                    }
+
+                    Modal.Click(f, f is ChangePasswordDialog ? "buttonOK" : "OKbutton");
+                };
+
+                typed = "pw";
+                Modal.Run(() => settings[1].PerformClick(), handle);
+                typed = "wrong";
+                Modal.Run(() => settings[0].PerformClick(), handle);
+                Assert.Null(shown);
+                typed = "pw";
+                Modal.Run(() => settings[0].PerformClick(), handle);
+                Assert.Equal(new[] { "ChangePasswordDialog", "PasswordProtectionUnlockDialog", "PasswordProtectionUnlockDialog", "ShowHideProtocolsDialog" }, opened);
+                Assert.Equal(new[] { "DPOAE 2024-06-01" }, shown);
+            }, "-otoaccess"));
         }
 
         [Fact]
