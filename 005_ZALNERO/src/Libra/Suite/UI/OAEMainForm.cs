@@ -170,13 +170,18 @@ namespace ZALNERO.Libra.Suite.UI
         }
 
         /// <summary>
-        /// Disconnects the instrument when the window closes.
+        /// Disconnects the instrument when the window closes and stops following the database.
         /// </summary>
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
             this.Hardware.ConnectionEstablished -= this.OnConnectionChanged;
             this.Hardware.ConnectionLost -= this.OnConnectionChanged;
             this.Hardware.Disconnect();
+            if (this.Database != null)
+            {
+                ((IDatabaseLock)this.Database).CurrentClientChanged -= this.OnCurrentClientChanged;
+            }
+
             base.OnFormClosed(e);
         }
 
