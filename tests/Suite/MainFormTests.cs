@@ -9,6 +9,7 @@ using SELDAVEX.Database.OtoAccessDatabaseNext;
 using Tests.Database;
 using Tests.Ui;
 using Xunit;
+using ZALNERO.Common.GeneralHardware;
 using ZALNERO.Common.Logic.Tools;
 using ZALNERO.Libra.Suite.UI;
 using ZALNERO.SuiteCommon.SuiteCommonLibrary;
@@ -65,47 +66,50 @@ namespace Tests.Suite
             }
         }
 
-        private static void ClickRow(ModuleSelector selector, int row)
-        {
-            typeof(ModuleSelector).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(selector, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, row * 53 + 20, 0) });
-        }
-
         private static bool Shows(OAEMainForm form, ModuleId moduleId) => form.Pages[moduleId].Parent != null && form.Pages[moduleId].Visible;
 
         [Fact]
-        public void StartConnectsTheStandInAndListsTheModules()
+        public void StartConnectsTheStandInAndKeepsItsUnlicensedModulesClosed()
         {
             Run(form =>
             {
                 Assert.True(form.Hardware.Connected);
-                ModuleSelector selector = form.Controls.OfType<ModuleSelector>().Single();
-                Assert.Equal(new[] { ModuleId.DPOAE, ModuleId.TEOAE }, ((List<ModuleId>)typeof(ModuleSelector).GetField("moduleIds", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(selector)).ToArray());
+                Assert.Equal(new[] { ModuleId.DPOAE, ModuleId.TEOAE }, form.SuiteLogic.Configuration.AvailableModuleIds);
                 Assert.Equal(ModuleId.DPOAE, form.SuiteLogic.SelectedModule.ModuleId);
                 Assert.True(Shows(form, ModuleId.DPOAE));
+
+                // The stand-in refuses every licence: no module tab, and the page can't be used.
+                ModuleSelector selector = form.Controls.OfType<ModuleSelector>().Single();
+                Assert.Empty((List<ModuleId>)typeof(ModuleSelector).GetField("moduleIds", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(selector));
+                Assert.False(form.Pages[ModuleId.DPOAE].Parent.Enabled);
+                form.SuiteLogic.ChangeModule(ModuleId.TEOAE);
+                Assert.True(Shows(form, ModuleId.TEOAE));
+                Assert.False(Shows(form, ModuleId.DPOAE));
             });
         }
 
         [Fact]
-        public void ChangingModuleShowsItsPageAndTheDpGramRunsToItsEnd()
+        public void TheDpoaePageRunsADpGramToItsEndOnTheStandIn()
         {
-            Run(form =>
+            IGeneralHardware hardware = new HardwareCreator().CreateHardware();
+            Assert.True(hardware.Connect(hardware.DetectedHardware.First()));
+            var page = (DpGramPage)new ModuleUiCreator().CreateModuleUi(ModuleId.DPOAE, () => new ModuleCreator().CreateModule(ModuleId.DPOAE, hardware),
+                                                                        new global::OAEConfiguration.OAEConfiguration());
+            try
             {
-                ModuleSelector selector = form.Controls.OfType<ModuleSelector>().Single();
-                ClickRow(selector, 1);
-                Assert.True(Shows(form, ModuleId.TEOAE));
-                Assert.False(Shows(form, ModuleId.DPOAE));
-                ClickRow(selector, 0);
-                Assert.True(Shows(form, ModuleId.DPOAE));
-
-                var page = (DpGramPage)form.Pages[ModuleId.DPOAE];
+                page.CreateControl();
                 page.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().First(b => b.Text == "Start").PerformClick();
                 WaitFor(() => page.Results.Items.Count == 5);
                 string[] lines = page.Results.Items.Cast<string>().ToArray();
                 Assert.Equal("End: Pass", lines[4]);
                 Assert.Equal(new[] { "2000", "3000", "4000", "6000" }, lines.Take(4).Select(l => l.Split(' ')[0]));
                 Assert.All(lines.Take(4), l => Assert.EndsWith("DP found", l));
-            });
+            }
+            finally
+            {
+                hardware.Disconnect();
+                page.Dispose();
+            }
         }
 
         [Fact]

@@ -233,21 +233,23 @@ namespace ZALNERO.Libra.Suite.UI
 
             bool connected = this.Hardware.Connected;
             this.connectionLabel.Text = connected ? this.Hardware.ProductName + " " + this.Hardware.Serial : "Not connected";
-            this.modulePanel.Enabled = connected;
             this.signalStrength.SetHardware(connected ? this.Hardware : null);
+            this.ReadLicenses();
         }
 
         /// <summary>
-        /// Reads the licences again after the about box changed one: the Libra's OAE modules share its one licence, and
-        /// without it they are disabled.
+        /// Reads the licences of the connected instrument, and again after the about box changed one: the Libra's OAE
+        /// modules share its one licence, and without it they are disabled.
         /// </summary>
         private void ReadLicenses()
         {
-            bool licensed = this.Hardware.GetInterface<ILicense>().IsLicensedGeneral(GeneralTypes.All, GeneralTypes.All);
+            bool licensed = this.Hardware.Connected && this.Hardware.GetInterface<ILicense>().IsLicensedGeneral(GeneralTypes.All, GeneralTypes.All);
             foreach (ModuleId moduleId in this.configuration.AvailableModuleIds)
             {
                 this.SuiteLogic.SuiteSetting.GetModuleSetting(moduleId).IsEnabled = licensed;
             }
+
+            this.modulePanel.Enabled = licensed;
         }
 
         private void ShowAbout()
