@@ -233,7 +233,7 @@ namespace Tests.Device
         }
 
         [Fact]
-        public void SimulatedHardwareConnectsAndItsLinkCountsAsLicensed()
+        public void SimulatedHardwareConnectsAnswersFromItsStateAndItsLinkCountsAsLicensed()
         {
             IGeneralHardware hardware = LibraHardwareCreator.CreateSimulatedHardware();
             int established = 0;
@@ -244,7 +244,11 @@ namespace Tests.Device
             Assert.Equal("Simulation", hardware.ProductName);
             Assert.True(hardware.GetInterface<ILicense>().IsLicensedGeneral(GeneralTypes.ConnectorIA, GeneralTypes.All));
             Assert.Equal("", hardware.GetInterface<ILicense>().GetLicenseKey());
+            Assert.Equal(CommonTransducerType.OwaProbe, hardware.GetInterface<ICalibrationSetup>()[CommonOutput.ProbeMic]);
             hardware.GetInterface<ICalibrationManager>().Save();
+            Assert.InRange(hardware.GetInterface<ICalibrationInformation>().LastCalibrationDate, DateTime.Now.AddSeconds(-3), DateTime.Now);
+            hardware.GetInterface<ISerialNumber>().SetSerialNumber(UnitType.Mainboard, "777");
+            Assert.Equal("777", hardware.GetInterface<ISerialNumber>().GetSerialNumber(UnitType.Mainboard));
             hardware.Disconnect();
         }
     }
