@@ -6,14 +6,15 @@ namespace ZALNERO.AUD.SettingsData {
     /// </summary>
     public static partial class DefaultShortcuts {
         /// <summary>
-        /// The tone test works with the Common set and adds no keys of its own.
+        /// No file names keys of the tone test's own (the comments that tell where a key is
+        /// shared never name a tone set), so it has none.
         /// </summary>
         private static List<ShortcutKey> GetDefaultToneShortcuts() {
             return new List<ShortcutKey>();
         }
 
         /// <summary>
-        /// The speech test works with the Common set and adds no keys of its own.
+        /// No file names keys of the speech test's own, so it has none.
         /// </summary>
         private static List<ShortcutKey> GetDefaultSpeechShortcuts() {
             return new List<ShortcutKey>();

@@ -54,6 +54,7 @@ namespace OtoAccessServer
             }
             if (line == null)
                 Thread.Sleep(Timeout.Infinite);
+            ChannelServices.UnregisterChannel(channel);
         }
     }
 }

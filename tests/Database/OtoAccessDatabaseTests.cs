@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
@@ -32,18 +34,21 @@ namespace Tests.Database
         public void Dispose() => this.Server.Dispose();
     }
 
-    /// <summary>A second suite in its own AppDomain, with its own remoting channels, as another process would have.</summary>
-    public class SecondSuite : MarshalByRefObject
+    /// <summary>A suite in an AppDomain of its own, with its own remoting channels, as another process would have.</summary>
+    public class SuiteDomain : MarshalByRefObject
     {
         public int Connections;
 
         public void Start()
         {
-            OtoAccessFactory.Create("SecondSuite");
+            OtoAccessFactory.Create("OAESuiteTests");
             ((IOtoAccessEvents)OtoAccessFactory.Instance).Connected += () => this.Connections++;
         }
 
         public string PatientName => OtoAccessFactory.Instance.CurrentPatient?.FirstName;
+
+        /// <summary>The names of its IPC channels, which are also the names of their sockets.</summary>
+        public string[] IpcNames => ChannelServices.RegisteredChannels.OfType<IpcChannel>().Select(c => c.ChannelName).ToArray();
     }
 
     /// <summary>The tests that share one stand-in server and the factory's database, run one at a time.</summary>
@@ -187,35 +192,36 @@ namespace Tests.Database
         public void TwoSuitesKeepTheirOwnIpcLinks()
         {
             int port = FreePort();
-            AppDomain domain = AppDomain.CreateDomain("second suite", null, AppDomain.CurrentDomain.SetupInformation);
-            using (var server = new OtoAccessServerProcess(port, ipc: true))
+            AppDomain[] domains = { AppDomain.CreateDomain("first suite", null, AppDomain.CurrentDomain.SetupInformation), AppDomain.CreateDomain("second suite", null, AppDomain.CurrentDomain.SetupInformation) };
+            var sockets = new List<string>();
+            Environment.SetEnvironmentVariable("OTOACCESS_PORT", port.ToString());
+            Environment.SetEnvironmentVariable("OTOACCESS_IPC", "1");
+            try
             {
-                try
+                using (var server = new OtoAccessServerProcess(port, ipc: true))
                 {
-                    Environment.SetEnvironmentVariable("OTOACCESS_PORT", port.ToString());
-                    Environment.SetEnvironmentVariable("OTOACCESS_IPC", "1");
-                    OtoAccessFactory.Instance = null;
-                    OtoAccessFactory.Create("OAESuiteTests");
-                    IDatabase first = OtoAccessFactory.Instance;
-                    int connected = 0;
-                    ((IOtoAccessEvents)first).Connected += () => connected++;
-                    var second = (SecondSuite)domain.CreateInstanceAndUnwrap(typeof(SecondSuite).Assembly.FullName, typeof(SecondSuite).FullName);
-                    second.Start();
-                    Until(() => first.CurrentPatient != null && second.PatientName != null);
+                    SuiteDomain[] suites = domains.Select(d => (SuiteDomain)d.CreateInstanceAndUnwrap(typeof(SuiteDomain).Assembly.FullName, typeof(SuiteDomain).FullName)).ToArray();
+                    foreach (SuiteDomain suite in suites)
+                        suite.Start();
+                    Until(() => suites.All(s => s.PatientName != null));
+                    sockets.AddRange(suites.SelectMany(s => s.IpcNames));
 
                     server.Send("client 2");
                     server.Expect("current client: 2");
-                    Until(() => first.CurrentPatient?.FirstName == "Mary" && second.PatientName == "Mary");
+                    Until(() => suites.All(s => s.PatientName == "Mary"));
                     Thread.Sleep(500);
-                    Assert.Equal(1, connected);
-                    Assert.Equal(1, second.Connections);
+                    Assert.All(suites, s => Assert.Equal(1, s.Connections));
                 }
-                finally
-                {
-                    Environment.SetEnvironmentVariable("OTOACCESS_IPC", null);
-                    OtoAccessFactory.Instance = this.database;
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("OTOACCESS_PORT", this.fixture.Port.ToString());
+                Environment.SetEnvironmentVariable("OTOACCESS_IPC", null);
+                foreach (AppDomain domain in domains)
                     AppDomain.Unload(domain);
-                }
+                // A suite's channel may still be registered when its domain goes, which leaves its socket.
+                foreach (string name in sockets)
+                    File.Delete(Path.Combine(Path.GetTempPath(), name));
             }
         }
     }

@@ -59,10 +59,12 @@ namespace Tests.Database
             throw new TimeoutException("server did not print " + start);
         }
 
+        /// <summary>Quits the server, which closes its channel (and IPC socket); kills it if it has not stopped in 5 s.</summary>
         public void Dispose()
         {
-            try { this.process.Kill(); } catch (InvalidOperationException) { }
-            this.process.WaitForExit(5000);
+            this.Send("quit");
+            if (!this.process.WaitForExit(5000))
+                this.process.Kill();
             this.process.Dispose();
         }
     }

@@ -10,7 +10,7 @@ namespace Tests.Firmware
     internal static class FirmwareImages
     {
         internal static readonly DateTime Date = new DateTime(2024, 5, 6, 7, 8, 9);
-        static readonly Random random = new Random();
+        static readonly Random random = new Random(1);
 
         internal static byte[] RandomBytes(int count)
         {

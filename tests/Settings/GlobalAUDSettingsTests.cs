@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Xunit;
 using ZALNERO.AUD.SettingsData;
 
@@ -14,8 +15,9 @@ namespace Tests.Settings
             // MONO_IOMAP=all maps its backslashes); a file that was there before is put back.
             string common = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
             string file = common + @"\Evrovex\Common\AUD\GlobalAUDSettings.xml";
-            string folder = Path.Combine(common, "Evrovex");
-            bool folderExisted = Directory.Exists(folder);
+            // The first of its folders that is missing now is removed afterwards, with what Save puts in it.
+            string created = new[] { Path.Combine(common, "Evrovex"), Path.Combine(common, "Evrovex", "Common"), Path.Combine(common, "Evrovex", "Common", "AUD") }
+                .FirstOrDefault(folder => !Directory.Exists(folder));
             byte[] before = File.Exists(file) ? File.ReadAllBytes(file) : null;
             try
             {
@@ -33,8 +35,8 @@ namespace Tests.Settings
                     File.WriteAllBytes(file, before);
                 else
                     File.Delete(file);
-                if (!folderExisted && Directory.Exists(folder))
-                    Directory.Delete(folder, true);
+                if (created != null && Directory.Exists(created))
+                    Directory.Delete(created, true);
             }
         }
     }

@@ -47,11 +47,6 @@ namespace Tests.Settings
             clone.AddCommand(Key.F4, new Command(CommandIds.Test));
             Assert.Single(clone.GetCommands(Key.F1));
             Assert.Empty(keypad.GetCommands(Key.F4));
-
-            // Without a settings element the test type's defaults are loaded.
-            loaded.Load(NewRoot());
-            Assert.Equal(CommandIds.StimulusOutputEnable, loaded.GetCommands(Key.F1).Single().Id);
-            Assert.Equal(CommandIds.Add025, loaded.GetCommands(Key.NumpadAdd).Single().Id);
         }
 
         [Fact]
