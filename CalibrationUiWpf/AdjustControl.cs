@@ -23,8 +23,8 @@ namespace Seldavex.Common.CalibrationUiWpf
         {
             var minus = new RepeatButton { Content = "-", MinWidth = 25 };
             var plus = new RepeatButton { Content = "+", MinWidth = 25 };
-            minus.Click += (sender, e) => this.SetLimited(this.Value - this.Step);
-            plus.Click += (sender, e) => this.SetLimited(this.Value + this.Step);
+            minus.Click += (sender, e) => this.Change(-1);
+            plus.Click += (sender, e) => this.Change(1);
             this.slider.ValueChanged += (sender, e) =>
             {
                 this.text.Text = this.slider.Value.ToString("0.0", CultureInfo.CurrentCulture);
@@ -71,6 +71,14 @@ namespace Seldavex.Common.CalibrationUiWpf
         }
 
         /// <summary>
+        /// Changes the value by the given number of 0.1 steps (one minus/plus click each), limited to Minimum..Maximum.
+        /// </summary>
+        public void Change(int steps)
+        {
+            this.SetLimited(this.Value + (0.1 * steps));
+        }
+
+        /// <summary>
         /// Gets or sets the smallest value.
         /// </summary>
         public double Minimum
@@ -87,10 +95,5 @@ namespace Seldavex.Common.CalibrationUiWpf
             get { return this.slider.Maximum; }
             set { this.slider.Maximum = value; }
         }
-
-        /// <summary>
-        /// Gets or sets the change of one minus/plus click.
-        /// </summary>
-        public double Step { get; set; } = 0.1;
     }
 }

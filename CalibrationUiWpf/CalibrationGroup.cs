@@ -32,11 +32,5 @@ namespace Seldavex.Common.CalibrationUiWpf
         {
             return groups.SelectMany(group => group.Controls).Select(item => item.CalibrationControl).Where(control => control != null);
         }
-
-        /// <inheritdoc />
-        public override string ToString()
-        {
-            return this.Name;
-        }
     }
 }

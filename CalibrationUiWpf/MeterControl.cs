@@ -36,23 +36,5 @@ namespace Seldavex.Common.CalibrationUiWpf
                 this.text.Text = value.ToString("0.0", CultureInfo.CurrentCulture);
             }
         }
-
-        /// <summary>
-        /// Gets or sets the level at the left end of the bar.
-        /// </summary>
-        public double Minimum
-        {
-            get { return this.bar.Minimum; }
-            set { this.bar.Minimum = value; }
-        }
-
-        /// <summary>
-        /// Gets or sets the level at the right end of the bar.
-        /// </summary>
-        public double Maximum
-        {
-            get { return this.bar.Maximum; }
-            set { this.bar.Maximum = value; }
-        }
     }
 }

@@ -84,12 +84,7 @@ namespace Seldavex.Common.CalibrationUiWpf.Dpoae
         /// <inheritdoc />
         public void Deactivate()
         {
-            if (this.measurement != null)
-            {
-                this.measurement.ProbeMichrophoneResult -= this.OnProbeMichrophoneResult;
-                this.measurement.ProbeMichrophoneGainOutOfRange -= OnProbeMichrophoneGainOutOfRange;
-            }
-
+            // The stopped measurement raises no more events and the next Activate creates a new one.
             this.calibrationController.Deactivate();
             this.measurement = null;
         }
@@ -103,7 +98,7 @@ namespace Seldavex.Common.CalibrationUiWpf.Dpoae
         /// <inheritdoc />
         public void AdjustChange(int step)
         {
-            this.adjustControlCalibration.SetLimited(this.adjustControlCalibration.Value + (0.1 * step));
+            this.adjustControlCalibration.Change(step);
         }
 
         /// <inheritdoc />

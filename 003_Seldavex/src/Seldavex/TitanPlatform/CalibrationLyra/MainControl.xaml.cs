@@ -239,7 +239,9 @@ namespace Seldavex.TitanPlatform.CalibrationLyra
                     return;
                 }
 
-                connected = this.hardware.Connect(-1);
+                // The page is activated again after each page switch; the Libra refuses a second
+                // Connect(-1) while connected, so a connected device is kept.
+                connected = this.hardware.Connected || this.hardware.Connect(-1);
             }
             catch (TimeoutException)
             {

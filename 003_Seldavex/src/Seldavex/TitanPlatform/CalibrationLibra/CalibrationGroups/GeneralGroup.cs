@@ -17,10 +17,5 @@ namespace Seldavex.TitanPlatform.CalibrationLibra.CalibrationGroups
         public GeneralGroup(bool serviceMode) : base(Resources.General, new ClickMonitorCalibration())
         {
         }
-
-        public override string ToString()
-        {
-            return Resources.General;
-        }
     }
 }

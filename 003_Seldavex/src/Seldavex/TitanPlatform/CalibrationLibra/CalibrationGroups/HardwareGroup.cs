@@ -12,10 +12,5 @@ namespace Seldavex.TitanPlatform.CalibrationLibra.CalibrationGroups
         public HardwareGroup() : base(Resources.Hardware)
         {
         }
-
-        public override string ToString()
-        {
-            return Resources.Hardware;
-        }
     }
 }

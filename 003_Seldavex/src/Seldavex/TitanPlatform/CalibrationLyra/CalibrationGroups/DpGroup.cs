@@ -14,10 +14,5 @@ namespace Seldavex.TitanPlatform.CalibrationLyra.CalibrationGroups
         public DpGroup() : base(Resources.Dpoae, new TransducerCalibration(null, true, 0, 30))
         {
         }
-
-        public override string ToString()
-        {
-            return Resources.Dpoae;
-        }
     }
 }
