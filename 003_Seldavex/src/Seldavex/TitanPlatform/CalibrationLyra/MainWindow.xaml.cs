@@ -39,6 +39,8 @@ namespace Seldavex.TitanPlatform.CalibrationLyra
             this.InitializeComponent();
             MessageBoxMaster.DialogManager = DialogManager.Instance(this);
             this.hardware = LibraHardwareCreator.CreateHardware();
+            // An unplugged device is no longer taken out of calibration mode on close.
+            this.hardware.ConnectionLost += () => this.Dispatcher.BeginInvoke(() => this.ConnectionLost());
             this.mainViewModel = new MainViewModel { Hardware = this.hardware };
             this.mainViewModel.MainControl.MainWindow = this;
             foreach (ICalibrationControl control in this.mainViewModel.CalibrationControls)
