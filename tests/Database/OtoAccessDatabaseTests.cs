@@ -11,6 +11,7 @@ using SELDAVEX.Database.OtoAccessDatabaseNext;
 using Xunit;
 using ZALNERO.Common.DatabaseExtensions;
 using static Tests.Database.OtoAccessServerProcess;
+using static Tests.Timeouts;
 
 namespace Tests.Database
 {
@@ -67,12 +68,6 @@ namespace Tests.Database
             this.database = fixture.Database;
         }
 
-        private void Select(int client)
-        {
-            this.fixture.Server.Send("client " + client);
-            this.fixture.Server.Expect("current client: " + client);
-        }
-
         [Fact]
         public void ReconnectsWhenTheServerComesBackAndKeepsOtherChannels()
         {
@@ -101,7 +96,7 @@ namespace Tests.Database
         public void ClientChangesReachTheSuiteWhichCanCancelThem()
         {
             var databaseLock = (IDatabaseLock)this.database;
-            Select(1);
+            this.fixture.Server.Select(1);
             int changed = 0;
             CurrentClientChangedDelegate onChanged = () => changed++;
             CurrentClientChangingDelegate cancel = (ref bool c) => c = true;
@@ -115,7 +110,7 @@ namespace Tests.Database
                 Assert.True(databaseLock.IsClientLocked);
 
                 databaseLock.CurrentClientClosing -= cancel;
-                Select(2);
+                this.fixture.Server.Select(2);
                 Assert.Equal(1, changed);
                 Assert.Equal("Mary", this.database.CurrentPatient.FirstName);
 
@@ -128,14 +123,14 @@ namespace Tests.Database
             {
                 databaseLock.CurrentClientChanged -= onChanged;
                 databaseLock.CurrentClientClosing -= cancel;
-                Select(1);
+                this.fixture.Server.Select(1);
             }
         }
 
         [Fact]
         public void PatientWritesThroughAndGetsItsSessionsFromTheServer()
         {
-            Select(1);
+            this.fixture.Server.Select(1);
             IPatient patient = this.database.CurrentPatient;
             Assert.Equal("John", patient.FirstName);
             Assert.Equal(new DateTime(1980, 5, 17), patient.BirthDate);
@@ -150,7 +145,7 @@ namespace Tests.Database
             ISession created = patient.GetInstance<ISession>();
             Assert.Equal(1, changed);
 
-            Select(1);
+            this.fixture.Server.Select(1);
             patient = this.database.CurrentPatient;
             Assert.Equal("Dole", patient.LastName);
             Assert.Contains(created.Id, patient.Sessions.Select(s => s.Id));
@@ -159,7 +154,7 @@ namespace Tests.Database
         [Fact]
         public void SessionProtocolAndTestRoundTripThroughTheServer()
         {
-            Select(1);
+            this.fixture.Server.Select(1);
             ISession session = this.database.CurrentPatient.Sessions.Single(s => s.Id == 1);
             Assert.Equal("DPOAE Screening", session.Protocol.Name);
             Assert.Equal("<Protocol><Settings /></Protocol>", Encoding.UTF8.GetString(session.Protocol.Settings));
@@ -206,8 +201,7 @@ namespace Tests.Database
                     Until(() => suites.All(s => s.PatientName != null));
                     sockets.AddRange(suites.SelectMany(s => s.IpcNames));
 
-                    server.Send("client 2");
-                    server.Expect("current client: 2");
+                    server.Select(2);
                     Until(() => suites.All(s => s.PatientName == "Mary"));
                     Thread.Sleep(500);
                     Assert.All(suites, s => Assert.Equal(1, s.Connections));

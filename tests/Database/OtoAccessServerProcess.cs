@@ -3,8 +3,6 @@ using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
-using System.Threading;
-using Xunit;
 
 namespace Tests.Database
 {
@@ -39,16 +37,14 @@ namespace Tests.Database
             return port;
         }
 
-        /// <summary>Waits up to 10 s for the condition.</summary>
-        public static void Until(Func<bool> condition)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!condition() && watch.ElapsedMilliseconds < 10000)
-                Thread.Sleep(20);
-            Assert.True(condition(), "timed out");
-        }
-
         public void Send(string command) => this.process.StandardInput.WriteLine(command);
+
+        /// <summary>Makes the client the host's current one and waits until the server says so.</summary>
+        public void Select(int client)
+        {
+            this.Send("client " + client);
+            this.Expect("current client: " + client);
+        }
 
         /// <summary>Waits up to 10 s for a console line starting with the text and returns it.</summary>
         public string Expect(string start)

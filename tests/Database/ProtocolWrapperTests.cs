@@ -9,7 +9,7 @@ namespace Tests.Database
     public class ProtocolWrapperTests
     {
         [Fact]
-        public void RoundTripsThroughBytesAndFile()
+        public void RoundTripsThroughBytesAndFileAndBadDataGivesNull()
         {
             var wrapper = new ProtocolWrapper
             {
@@ -35,11 +35,7 @@ namespace Tests.Database
             {
                 File.Delete(path);
             }
-        }
 
-        [Fact]
-        public void FromByteArrayReturnsNullOnBadData()
-        {
             Assert.Null(ProtocolWrapper.FromByteArray(Encoding.UTF8.GetBytes("<Settings><UniqueId>no guid</UniqueId></Settings>")));
             Assert.Null(ProtocolWrapper.FromByteArray(null));
         }

@@ -52,7 +52,8 @@ namespace Tests.Device
 
             Assert.Equal(new[] { Device.Serial }, hardware.DetectedHardware.ToArray());
             Assert.False(hardware.Connect(Device.Serial + 1));
-            Assert.True(hardware.Connect(Device.Serial));
+            // -1 is any device, as the calibration programs (003, 002) ask for it.
+            Assert.True(hardware.Connect(-1));
 
             Assert.Equal(1, established);
             Assert.Equal("Libra", hardware.ProductName);
@@ -86,7 +87,7 @@ namespace Tests.Device
         }
 
         [Fact]
-        public void SaveStampsTheCalibrationDatesAndReportsEepromErrors()
+        public void SaveStampsTheCalibrationDatesReportsEepromErrorsAndReloadReadsTheSetup()
         {
             WithLibra(hardware =>
             {
@@ -104,16 +105,19 @@ namespace Tests.Device
                 Assert.Equal(information.LastCalibrationDate.AddYears(1), information.NextCalibrationDate);
 
                 Device.EepromErrors = LibraDevice.ProbeEepromError | LibraDevice.CableEepromError;
+                Device.ProbeTransducer = 0;
                 try
                 {
                     Assert.Throws<IOException>(() => manager.Save());
+                    Assert.Equal(ErrorCodeSave.Probe | ErrorCodeSave.Cable, manager.ErrorCodeSave);
+                    manager.Reload();
+                    Assert.Equal(CommonTransducerType.Undefined, hardware.GetInterface<ICalibrationSetup>()[CommonOutput.ProbeMic]);
                 }
                 finally
                 {
                     Device.EepromErrors = 0;
+                    Device.ProbeTransducer = LibraDevice.OwaProbe;
                 }
-                Assert.Equal(ErrorCodeSave.Probe | ErrorCodeSave.Cable, manager.ErrorCodeSave);
-                manager.Reload();
             });
         }
 

@@ -15,6 +15,7 @@ using AuxSignal = ZALNERO.Common.GeneralHardware.Auxiliary.Calibration.SignalTyp
 using ImpedanceCalibration = ZALNERO.Common.GeneralHardware.Impedance.Calibration;
 using ImpedanceSignal = ZALNERO.Common.GeneralHardware.Impedance.SignalType;
 using OaeCalibration = ZALNERO.Common.GeneralHardware.OAE.Calibration;
+using static Tests.Timeouts;
 
 namespace Tests.Device
 {
@@ -23,11 +24,6 @@ namespace Tests.Device
     public class MeasurementTests
     {
         private static readonly LibraDevice Device = LibraDevice.Instance;
-
-        internal static void Wait(WaitHandle handle)
-        {
-            Assert.True(handle.WaitOne(5000), "timed out");
-        }
 
         /// <summary>Per DataReady: the point, the DP frequency and level, L1, L2 and whether the DP was found.</summary>
         internal static List<Tuple<string, double, double, double, double, bool>> Record(IDpMeasurement dp, ManualResetEvent ended, List<int> statuses)
@@ -128,11 +124,10 @@ namespace Tests.Device
                 var calibration = hardware.CreateMeasurement<OaeCalibration.ITransducerCalibration>();
                 var gains = new List<double>();
                 var ranges = new List<Tuple<OaeCalibration.ErrorRange, double>>();
-                var gainEvent = new AutoResetEvent(false);
                 calibration.ProbeMichrophoneResult += gain =>
                 {
-                    gains.Add(gain);
-                    gainEvent.Set();
+                    lock (gains)
+                        gains.Add(gain);
                 };
                 calibration.ProbeMichrophoneGainOutOfRange += (range, limit) => ranges.Add(Tuple.Create(range, limit));
                 calibration.Output = OaeCalibration.OutputTransducer.ProbeCh2;
@@ -153,9 +148,12 @@ namespace Tests.Device
                 calibration.CalculateGain();
                 Assert.Equal(-25, calibration.Gain);
                 Assert.Equal(new[] { Tuple.Create(OaeCalibration.ErrorRange.BelowAbsolutNormMinimum, -10.0) }, ranges);
-                while (gains.Count < 5)
-                    Wait(gainEvent);
-                Assert.Equal(-25, gains.Last());
+                // The device's gain event repeats each calculated gain, in whatever order the events come.
+                Until(() =>
+                {
+                    lock (gains)
+                        return gains.Count(g => g == -25) == 2;
+                });
                 calibration.Stop();
             });
         }
@@ -199,7 +197,7 @@ namespace Tests.Device
 
                 Assert.Equal(Tuple.Create(HardwarePassStatus.Refer, 100), Tuple.Create(results.Single().passresult, results.Single().acceptedSweeps));
                 Assert.Equal(Tuple.Create(100, 80.0), running.Last());
-                Assert.False(bands.Any(b => b.band == 2 && b.pass));
+                Assert.DoesNotContain(bands, b => b.band == 2 && b.pass);
                 Assert.Equal(256, bulk);
 
                 teoae.Stop();
@@ -259,11 +257,10 @@ namespace Tests.Device
                 IClickMonitorCalibration calibration = hardware.CreateMeasurement<IClickMonitorCalibration>();
                 var gains = new List<double>();
                 var ranges = new List<Tuple<ErrorRange, double>>();
-                var gainEvent = new AutoResetEvent(false);
                 calibration.ProbeMichrophoneResult += gain =>
                 {
-                    gains.Add(gain);
-                    gainEvent.Set();
+                    lock (gains)
+                        gains.Add(gain);
                 };
                 calibration.ProbeMichrophoneGainOutOfRange += (range, limit) => ranges.Add(Tuple.Create(range, limit));
 
@@ -274,8 +271,11 @@ namespace Tests.Device
                 calibration.CalculateGain();
                 Assert.Equal(15, calibration.Gain);
                 Assert.Equal(new[] { Tuple.Create(ErrorRange.ToHigh, 10.0) }, ranges);
-                Wait(gainEvent);
-                Wait(gainEvent);
+                Until(() =>
+                {
+                    lock (gains)
+                        return gains.Count == 2;
+                });
                 Assert.Equal(new[] { 15.0, 15.0 }, gains);
                 calibration.Stop();
 
@@ -366,7 +366,7 @@ namespace Tests.Device
                 Assert.Equal(new[] { 0.2, 0.5, 2, 5 }, paused);
                 Assert.Equal(new[] { 0.2, 0.5, 2, 5 }, measured.Select(v => Math.Round(v, 3)).ToArray());
                 Assert.Equal(new[] { CalibrationResult.Completed }, completed.ToArray());
-                SpinWait.SpinUntil(() => ended == 0, 5000);
+                Until(() => ended == 0);
                 Assert.False(calibration.Running);
             });
         }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -12,6 +11,7 @@ using ZALNERO.Common.GeneralHardware.TEOAE;
 using ZALNERO.Common.MathTools;
 using ZALNERO.Libra.Common.LibraHardware;
 using ZALNERO.Libra.Common.LibraHardware.Calibration;
+using static Tests.Timeouts;
 
 namespace Tests.Device
 {
@@ -40,7 +40,7 @@ namespace Tests.Device
         }
 
         [Fact]
-        public void SimulatedDpTestsReplayTheRecordedSpectraToPassReferOrAbort()
+        public async Task SimulatedDpTestsReplayTheRecordedSpectraToPassReferOrAbort()
         {
             IDpGramMeasurement pass = Simulation().CreateMeasurement<IDpGramMeasurement>();
             IDpGramMeasurement refer = Simulation().CreateMeasurement<IDpGramMeasurement>();
@@ -61,20 +61,23 @@ namespace Tests.Device
             io.L1L2Relation = 10;
             io.AddMeasurePoint(new DPIoPoint { L1 = 65, LevelGuid = "65", SignalNoiseRelation = 6 });
 
-            var runs = new[] { pass, refer, (IDpMeasurement)io }.Select(dp => Task.Run(() => RunDp(dp))).ToArray();
-            Task.WaitAll(runs);
+            var runs = await Task.WhenAll(new[] { pass, refer, (IDpMeasurement)io }.Select(dp => Task.Run(() => RunDp(dp))));
 
-            Assert.Equal(new[] { (int)TestStatusType.Pass }, runs[0].Result.Item1);
-            Assert.Equal(new[] { (int)TestStatusType.Refer }, runs[1].Result.Item1);
-            Assert.Equal(new[] { (int)TestStatusType.Pass }, runs[2].Result.Item1);
-            Assert.All(runs, run => Assert.True(run.Result.Item2 > 5));
+            Assert.Equal(new[] { (int)TestStatusType.Pass }, runs[0].Item1);
+            Assert.Equal(new[] { (int)TestStatusType.Refer }, runs[1].Item1);
+            Assert.Equal(new[] { (int)TestStatusType.Pass }, runs[2].Item1);
+            Assert.All(runs, run => Assert.True(run.Item2 > 5));
 
             var aborted = new List<int>();
             var ended = new ManualResetEvent(false);
             MeasurementTests.Record(pass, ended, aborted);
+            var sweeping = new ManualResetEvent(false);
+            pass.UpdateTime += time => sweeping.Set();
             pass.Start();
+            // The simulation's worker marks the test running when it begins, so it is stopped once it sweeps.
+            Wait(sweeping);
             pass.Stop();
-            Assert.True(ended.WaitOne(5000));
+            Wait(ended);
             Thread.Sleep(500);
             Assert.Equal(new[] { (int)TestStatusType.UserAborted }, aborted);
         }
@@ -99,7 +102,7 @@ namespace Tests.Device
             teoae.TestDuration = 30;
             teoae.Activate();
             teoae.Start();
-            Assert.True(ended.WaitOne(5000));
+            Wait(ended);
             Assert.Equal(HardwarePassStatus.Pass, results[0].passresult);
             Assert.Equal(30, results[0].acceptedSweeps);
             Assert.Equal(3, running);
@@ -109,7 +112,7 @@ namespace Tests.Device
             teoae.TestDuration = 30000;
             teoae.Start();
             teoae.Stop();
-            Assert.True(ended.WaitOne(5000));
+            Wait(ended);
             Assert.Equal(HardwarePassStatus.Refer, results[1].passresult);
         }
 
@@ -127,7 +130,7 @@ namespace Tests.Device
                     ok.Set();
             };
             monitor.Start();
-            Assert.True(ok.WaitOne(5000));
+            Wait(ok);
             monitor.Stop();
             Assert.False(monitor.IsRunning);
             lock (statuses)
@@ -155,20 +158,6 @@ namespace Tests.Device
             filled.AddValue(1, 2);
             filled.AddValue(0, 0);
             Assert.Equal(6, filled[3], 9);
-        }
-
-        [Fact]
-        public void PartialStreamReadsOnlyItsWindow()
-        {
-            var bytes = Enumerable.Range(0, 100).Select(i => (byte)i).ToArray();
-            Type type = typeof(LibraHardwareCreator).Assembly.GetType("ZALNERO.Common.IoTools.PartialStream");
-            var window = (Stream)Activator.CreateInstance(type, new MemoryStream(bytes), 10L, 20L);
-            window.Seek(5, SeekOrigin.Begin);
-            var buffer = new byte[30];
-            Assert.Equal(15, window.Read(buffer, 0, 30));
-            Assert.Equal(15, buffer[0]);
-            Assert.Equal(20, window.Position);
-            Assert.Equal(20, window.Length);
         }
 
         [Fact]

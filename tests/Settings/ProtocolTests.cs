@@ -127,8 +127,7 @@ namespace Tests.Settings
         [Fact]
         public void ProtocolLoadsFromADatabaseSession()
         {
-            this.fixture.Server.Send("client 1");
-            this.fixture.Server.Expect("current client: 1");
+            this.fixture.Server.Select(1);
             ISession session = this.fixture.Database.CurrentPatient.Sessions.Single(s => s.Id == 1);
 
             Protocol loaded = new Protocol().LoadSettings(session);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -55,16 +54,11 @@ namespace Tests.Suite
         }
 
         /// <summary>Pumps the message loop until the condition holds (at most 10 s).</summary>
-        internal static void WaitFor(Func<bool> condition)
+        private static void WaitFor(Func<bool> condition) => Timeouts.Until(() =>
         {
-            var watch = Stopwatch.StartNew();
-            while (!condition())
-            {
-                Assert.True(watch.ElapsedMilliseconds < 10000, "timed out");
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(20);
-            }
-        }
+            Application.DoEvents();
+            return condition();
+        });
 
         private static bool Shows(OAEMainForm form, ModuleId moduleId) => form.Pages[moduleId].Parent != null && form.Pages[moduleId].Visible;
 
@@ -204,13 +198,11 @@ namespace Tests.Suite
                 {
                     database = form.Database;
                     WaitFor(() => database.CurrentPatient != null);
-                    server.Send("client 2");
-                    server.Expect("current client: 2");
+                    server.Select(2);
                     WaitFor(() => database.CurrentPatient?.FirstName == "Mary");
                 }, "-otoaccess");
 
-                server.Send("client 1");
-                server.Expect("current client: 1");
+                server.Select(1);
                 System.Threading.Thread.Sleep(300);
                 Assert.Equal("Mary", database.CurrentPatient.FirstName);
             });
