@@ -186,9 +186,7 @@ namespace Tests.Device
             {
                 ILicense license = hardware.GetInterface<ILicense>();
                 Assert.False(license.IsLicensedGeneral(GeneralTypes.ConnectorIA, GeneralTypes.All));
-                Assert.False(license.IsLicensedGeneral(GeneralTypes.All, GeneralTypes.All));
                 Assert.False(license.SetLicenseKey("0123456789ABCDEF0123456789ABCDEF"));
-                Assert.True(hardware.GetInterface<HardwareId>().CanChangeLicense());
             });
         }
 

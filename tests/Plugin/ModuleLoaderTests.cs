@@ -1,10 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Windows.Forms;
 using OAESuiteOtoAccessProxy;
+using Tests.Ui;
 using Xunit;
 
 namespace Tests.Plugin
@@ -44,28 +45,10 @@ namespace Tests.Plugin
         [Fact]
         public void ShowsNotFoundWithThePathWhenTheSuiteIsMissing()
         {
-            string shown = null;
-            EventHandler close = (s, e) =>
-            {
-                var box = Application.OpenForms.Cast<Form>().FirstOrDefault();
-                if (box == null)
-                    return;
-                // The message box keeps its text in a field of its own; find the one that names the path.
-                shown = box.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)
-                    .Select(f => f.GetValue(box) as string).FirstOrDefault(t => t != null && t.Contains("IAOAESuite.exe")) ?? box.Text;
-                box.Close();
-            };
-            Application.Idle += close;
-            try
-            {
-                var loader = new ModuleLoader();
-                Assert.Null(loader.Module);
-            }
-            finally
-            {
-                Application.Idle -= close;
-            }
-            Assert.Equal("IA OAE Suite was not found: IAOAESuite.exe", shown);
+            ModuleLoader loader = null;
+            List<string> messages = Modal.Run(() => loader = new ModuleLoader());
+            Assert.Null(loader.Module);
+            Assert.Equal(new[] { "|IA OAE Suite was not found: IAOAESuite.exe" }, messages);
         }
 
         [Fact]
