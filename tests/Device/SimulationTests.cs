@@ -161,6 +161,20 @@ namespace Tests.Device
         }
 
         [Fact]
+        public void PartialStreamReadsOnlyItsWindow()
+        {
+            var bytes = Enumerable.Range(0, 100).Select(i => (byte)i).ToArray();
+            Type type = typeof(LibraHardwareCreator).Assembly.GetType("ZALNERO.Common.IoTools.PartialStream");
+            var window = (System.IO.Stream)Activator.CreateInstance(type, new System.IO.MemoryStream(bytes), 10L, 20L);
+            window.Seek(5, System.IO.SeekOrigin.Begin);
+            var buffer = new byte[30];
+            Assert.Equal(15, window.Read(buffer, 0, 30));
+            Assert.Equal(15, buffer[0]);
+            Assert.Equal(20, window.Position);
+            Assert.Equal(20, window.Length);
+        }
+
+        [Fact]
         public void OctaveFrequenciesClimbIn24StepsAnOctave()
         {
             List<int> frequencies = OctaveFrequencies.Frequencies;
