@@ -18,13 +18,9 @@ namespace SELDAVEX.Common.DatabaseInterface
         string State { get; set; }
         string County { get; set; }
         int CountryId { get; set; }
-        string Country { get; set; }
         string Telephone { get; set; }
         string Fax { get; set; }
         string Email { get; set; }
-        string VatNo { get; set; }
-        string Remarks { get; set; }
-        string XmlInfo { get; set; }
         IImage Image { get; set; }
         void Save();
     }

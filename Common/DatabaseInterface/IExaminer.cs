@@ -13,10 +13,8 @@ namespace SELDAVEX.Common.DatabaseInterface
         string Initials { get; set; }
         DateTime CreateDate { get; set; }
         bool IsEnabled { get; set; }
-        string UserName { get; set; }
         string Pid { get; set; }
         string Title { get; set; }
-        string Department { get; set; }
         DateTime UpdateDate { get; set; }
         string Address { get; set; }
         string Address2 { get; set; }
@@ -25,17 +23,8 @@ namespace SELDAVEX.Common.DatabaseInterface
         string City { get; set; }
         string ZipCode { get; set; }
         int CountryId { get; set; }
-        string Country { get; }
-        string WorkMobile { get; set; }
-        string WorkPhone { get; set; }
-        string WorkPhoneDirect { get; set; }
-        string WorkEmail { get; set; }
         string Telephone { get; set; }
-        string Fax { get; set; }
         string Email { get; set; }
-        bool IsEvaluator { get; set; }
-        string XmlInfo { get; set; }
-        string Remarks { get; set; }
         IImage Image { get; set; }
         IClinic Clinic { get; }
         IEnumerable<ISession> Sessions { get; }

@@ -18,40 +18,17 @@ namespace SELDAVEX.Common.DatabaseInterface
         string ZipCode { get; set; }
         string County { get; set; }
         string Phone { get; set; }
-        string Mobile { get; set; }
         string SocialSecurityNumber { get; set; }
         Guid UniqueId { get; set; }
         DateTime CreateDate { get; set; }
         bool? Active { get; set; }
-        string PatientNo { get; set; }
-        string Middlename { get; set; }
-        string Address3 { get; set; }
-        string Physician { get; set; }
         string Email { get; set; }
-        string Insurer { get; set; }
-        string InsuranceNumber { get; set; }
-        bool IsInsured { get; set; }
-        string ReferredBy { get; set; }
         string Initials { get; set; }
-        string Municipal { get; set; }
         string State { get; set; }
         int CountryId { get; set; }
-        string Country { get; }
-        string Fax { get; set; }
         DateTime UpdateDate { get; set; }
-        string MothersName { get; set; }
-        string Occupation { get; set; }
-        string Remarks { get; set; }
-        string BillingNumber { get; set; }
-        string XmlInfo { get; set; }
-        bool IsImported { get; set; }
-        string ImportSource { get; set; }
-        string Salutation { get; set; }
         string Title { get; set; }
-        string Other1 { get; set; }
-        string Other2 { get; set; }
         IImage Image { get; set; }
-        DateTime ExpectedBirthDate { get; set; }
         IClinic Clinic { get; }
 
         /// <summary>The patient's sessions.</summary>

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 
 namespace SELDAVEX.Common.DatabaseInterface
@@ -11,11 +10,5 @@ namespace SELDAVEX.Common.DatabaseInterface
 
         /// <summary>Gets or sets a property by name.</summary>
         object this[string propertyName] { get; set; }
-
-        /// <summary>Returns true if a property with the given name exists.</summary>
-        bool PropertyExists(string propertyName);
-
-        /// <summary>Gets the type of a named property.</summary>
-        Type GetPropertyType(string propertyName);
     }
 }

@@ -7,11 +7,7 @@ namespace SELDAVEX.Common.DatabaseInterface
         string Settings { get; set; }
         byte[] Data { get; set; }
         int Id { get; }
-        string PublicData { get; set; }
         string Image { get; set; }
-        int StatusId { get; set; }
-        string PathologyInfo { get; set; }
-        int EarSideId { get; set; }
         ISession Session { get; }
     }
 }

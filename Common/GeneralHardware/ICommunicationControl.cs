@@ -6,6 +6,5 @@ namespace ZALNERO.Common.GeneralHardware
     public interface ICommunicationControl
     {
         IStandardCommunication Communication { get; set; }
-        event CommunicationChangedDelegate CommunicationChangedDelegate;
     }
 }

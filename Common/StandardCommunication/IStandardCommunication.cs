@@ -22,7 +22,6 @@ namespace ZALNERO.Common.StandardCommunication
 
         void SetEventReceiver(ushort command, NewEventDelegate eventReciever);
         void SetEventReceiver(ushort command, NewRealtimeEventDelegate eventReciever);
-        IEnumerable<ushort> GetKnownEvents();
         NewEventDelegate GetEventReicever(ushort command);
         NewRealtimeEventDelegate GetRealtimeEventReicever(ushort command);
         void RemoveEventReceiver(ushort command);
@@ -31,7 +30,6 @@ namespace ZALNERO.Common.StandardCommunication
         TimeoutHandlerDelegate TimeoutHandler { get; set; }
         UnknownEventDelegate UnknownEvent { get; set; }
         ProductInformation ProductInformation { get; }
-        int DataInSize { get; }
         int DataOutSize { get; }
         T GetInterface<T>() where T : class;
     }

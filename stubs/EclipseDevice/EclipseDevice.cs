@@ -63,16 +63,10 @@ namespace EclipseHardware
         public Version FirmwareVersion => typeof(EclipseDevice).Assembly.GetName().Version;
 
         /// <inheritdoc />
-        public IEnumerable<string> AdditionalVersions => new string[0];
-
-        /// <inheritdoc />
         public DateTime LastCalibrationDate { get; internal set; }
 
         /// <inheritdoc />
         public DateTime NextCalibrationDate { get; set; }
-
-        /// <inheritdoc />
-        public string CalibrationContact { get; set; }
 
         /// <inheritdoc />
         public bool EnableLogging { get; set; }
@@ -129,12 +123,6 @@ namespace EclipseHardware
         public bool GetFeatureSupported(string name)
         {
             return false;
-        }
-
-        /// <inheritdoc />
-        public Version ReadAdditionalVersion(string name)
-        {
-            return null;
         }
 
         /// <summary>

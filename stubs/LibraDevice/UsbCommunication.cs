@@ -27,7 +27,6 @@ namespace ZALNERO.Common.UsbCommunication
         public bool Connected { get; private set; }
         public long Serial { get; private set; }
         public ProductInformation ProductInformation => LibraDevice.Instance.ProductInformation;
-        public int DataInSize => 4096;
         public int DataOutSize => 4096;
         public TimeoutHandlerDelegate TimeoutHandler { get; set; }
         public UnknownEventDelegate UnknownEvent { get; set; }
@@ -85,12 +84,6 @@ namespace ZALNERO.Common.UsbCommunication
         {
             lock (receivers)
                 realtimeReceivers[command] = eventReciever;
-        }
-
-        public IEnumerable<ushort> GetKnownEvents()
-        {
-            lock (receivers)
-                return new List<ushort>(receivers.Keys);
         }
 
         public NewEventDelegate GetEventReicever(ushort command)

@@ -8,6 +8,5 @@ namespace ZALNERO.Common.GeneralHardware.Auxiliary
         string GetSerialNumber(UnitType unitType);
         void SetSerialNumber(UnitType unitType, string serialNumber);
         IEnumerable<UnitType> GetUnitList();
-        string GenerateSerialNumber();
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 
 namespace ZALNERO.Common.GeneralHardware.Auxiliary
 {
@@ -8,7 +7,5 @@ namespace ZALNERO.Common.GeneralHardware.Auxiliary
     {
         Version HardwareVersion { get; }
         Version FirmwareVersion { get; }
-        IEnumerable<string> AdditionalVersions { get; }
-        Version ReadAdditionalVersion(string name);
     }
 }

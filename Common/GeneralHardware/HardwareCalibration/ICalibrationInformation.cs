@@ -7,6 +7,5 @@ namespace ZALNERO.Common.GeneralHardware.HardwareCalibration
     {
         DateTime LastCalibrationDate { get; }
         DateTime NextCalibrationDate { get; set; }
-        string CalibrationContact { get; set; }
     }
 }

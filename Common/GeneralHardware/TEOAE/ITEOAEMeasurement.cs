@@ -9,14 +9,10 @@ namespace ZALNERO.Common.GeneralHardware.TEOAE
         event OnEndTestDelegate onTEEndTest;
         event OnTEOAEProbeDelegate onTEProbeStatus;
         event OnTEOAEBulkDataDelegate onTEBulkData;
-        event OnTEOAESyncDelegate onTEOAESync;
         event OnTEBandDataDelegate onTEBandData;
         double RecordingWindowsStart { get; set; }
         double RecordingWindowsEnd { get; set; }
-        double MaxRecordingWindowsEnd { get; }
-        int TestIndex { get; set; }
         int MeasurementID { get; set; }
-        StimulusPolarity StimulusPolarity { get; set; }
         StimulusType StimulusType { get; set; }
         int StimulusTolerance { get; set; }
         int Fmp { get; set; }
@@ -44,19 +40,13 @@ namespace ZALNERO.Common.GeneralHardware.TEOAE
         int SamplingRate { get; }
         int MaxNoiseLevel { get; set; }
         bool ForcedStart { get; set; }
-        void NewMaxNoiseLevel(int level);
         void Extend();
         void Pause();
         void Resume();
         void Activate();
         void DeActivate();
         void AddbandCriteria(TEBandSettings set);
-        List<TEBandSettings> GetBandCriteria();
-        void ClearCriteria();
-        void AdjustPressure(int pressure);
-        void StopStimulusStabilityCheck();
         bool ShallRunCavityCheck();
-        void DisableTimer();
         void Disconnect();
     }
 }

@@ -45,7 +45,6 @@ namespace ZALNERO.Common.StandardCommunication.Tools
 
         public void SetEventReceiver(ushort command, NewEventDelegate eventReciever) { this.ActiveConnection.SetEventReceiver(command, eventReciever); }
         public void SetEventReceiver(ushort command, NewRealtimeEventDelegate eventReciever) { this.ActiveConnection.SetEventReceiver(command, eventReciever); }
-        public IEnumerable<ushort> GetKnownEvents() { return this.ActiveConnection.GetKnownEvents(); }
         public NewEventDelegate GetEventReicever(ushort command) { return this.ActiveConnection.GetEventReicever(command); }
         public NewRealtimeEventDelegate GetRealtimeEventReicever(ushort command) { return this.ActiveConnection.GetRealtimeEventReicever(command); }
         public void RemoveEventReceiver(ushort command) { this.ActiveConnection.RemoveEventReceiver(command); }
@@ -69,7 +68,6 @@ namespace ZALNERO.Common.StandardCommunication.Tools
         }
 
         public ProductInformation ProductInformation { get { return this.ActiveConnection.ProductInformation; } }
-        public int DataInSize { get { return this.ActiveConnection.DataInSize; } }
         public int DataOutSize { get { return this.ActiveConnection.DataOutSize; } }
         public T GetInterface<T>() where T : class { return this.ActiveConnection.GetInterface<T>(); }
     }

@@ -89,7 +89,6 @@ namespace ZALNERO.Common.StandardCommunication.Tools
 
         public void SetEventReceiver(ushort command, NewEventDelegate eventReciever) { lock (this.receivers) this.receivers[command] = eventReciever; }
         public void SetEventReceiver(ushort command, NewRealtimeEventDelegate eventReciever) { lock (this.receivers) this.realtimeReceivers[command] = eventReciever; }
-        public IEnumerable<ushort> GetKnownEvents() { lock (this.receivers) return new List<ushort>(this.receivers.Keys); }
 
         public NewEventDelegate GetEventReicever(ushort command)
         {
@@ -115,7 +114,6 @@ namespace ZALNERO.Common.StandardCommunication.Tools
         public event SurpriseRemovedDelegate SurpriseRemoved { add { } remove { } }
         public TimeoutHandlerDelegate TimeoutHandler { get; set; }
         public UnknownEventDelegate UnknownEvent { get; set; }
-        public int DataInSize { get { return 64; } }
         public int DataOutSize { get { return 64; } }
         public T GetInterface<T>() where T : class { return this as T; }
     }

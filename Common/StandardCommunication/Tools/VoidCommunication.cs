@@ -17,7 +17,6 @@ namespace ZALNERO.Common.StandardCommunication.Tools
         public void SendCommand(ushort command, ref Parameters parameters, Stream receiveData) { throw new DeviceNotFoundException(); }
         public void SetEventReceiver(ushort command, NewEventDelegate eventReciever) { }
         public void SetEventReceiver(ushort command, NewRealtimeEventDelegate eventReciever) { }
-        public IEnumerable<ushort> GetKnownEvents() { return new ushort[0]; }
         public NewEventDelegate GetEventReicever(ushort command) { return null; }
         public NewRealtimeEventDelegate GetRealtimeEventReicever(ushort command) { return null; }
         public void RemoveEventReceiver(ushort command) { }
@@ -25,7 +24,6 @@ namespace ZALNERO.Common.StandardCommunication.Tools
         public TimeoutHandlerDelegate TimeoutHandler { get; set; }
         public UnknownEventDelegate UnknownEvent { get; set; }
         public ProductInformation ProductInformation { get; } = new ProductInformation();
-        public int DataInSize { get { return 0; } }
         public int DataOutSize { get { return 0; } }
         public T GetInterface<T>() where T : class { return null; }
     }

@@ -14,7 +14,6 @@ namespace ZALNERO.Common.GeneralHardware.Common.Calibration
         bool ProbeStatusOn { get; }
         CableType CableType { get; }
         event ProbeShoulderBoxStatusChangedDelegate ProbeShoulderBoxStatusChanged;
-        IEnumerable<GeneralHardware.Common.TransducerType> GetSupportedTransducerTypes(GeneralHardware.Common.OutputTransducer outputTransducer);
         void Load();
         void Reload();
         void Apply();

@@ -30,15 +30,11 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.TEOAE
         public event OnEndTestDelegate onTEEndTest = data => { };
         public event OnTEOAEProbeDelegate onTEProbeStatus = status => { };
         public event OnTEOAEBulkDataDelegate onTEBulkData = data => { };
-        public event OnTEOAESyncDelegate onTEOAESync = () => { };
         public event OnTEBandDataDelegate onTEBandData = data => { };
 
         public double RecordingWindowsStart { get; set; } = 4;
         public double RecordingWindowsEnd { get; set; } = 18;
-        public double MaxRecordingWindowsEnd { get; } = 23;
-        public int TestIndex { get; set; }
         public int MeasurementID { get; set; }
-        public StimulusPolarity StimulusPolarity { get; set; }
         public StimulusType StimulusType { get; set; }
         public int StimulusTolerance { get; set; }
         public int Fmp { get; set; }
@@ -82,19 +78,13 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.TEOAE
             return false;
         }
 
-        public void NewMaxNoiseLevel(int level) { MaxNoiseLevel = level; }
         public void Extend() { extraSteps += Steps / 2; }
         public void Pause() { paused = true; }
         public void Resume() { paused = false; }
         public void Activate() { }
         public void DeActivate() { if (Running) Stop(); }
         public void AddbandCriteria(TEBandSettings set) { bandSettings.Add(set); }
-        public List<TEBandSettings> GetBandCriteria() { return bandSettings; }
-        public void ClearCriteria() { bandSettings.Clear(); }
-        public void AdjustPressure(int pressure) { Pressure = pressure; }
-        public void StopStimulusStabilityCheck() { }
         public bool ShallRunCavityCheck() { return false; }
-        public void DisableTimer() { }
         public void Disconnect() { }
 
         /// <summary>
