@@ -17,9 +17,9 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.TEOAE
     {
         private const int StepTime = 100;
         private const int SweepsPerStep = 10;
+        private const int FFTSize = 512;
+        private const int SamplingRate = 22050;
         private readonly List<TEBandSettings> bandSettings = new List<TEBandSettings>();
-        private volatile bool paused;
-        private volatile int extraSteps;
 
         public TeoaeMeasurement(SimulatedHardware hardware)
             : base(hardware)
@@ -32,36 +32,11 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.TEOAE
         public event OnTEOAEBulkDataDelegate onTEBulkData = data => { };
         public event OnTEBandDataDelegate onTEBandData = data => { };
 
-        public double RecordingWindowsStart { get; set; } = 4;
-        public double RecordingWindowsEnd { get; set; } = 18;
-        public int MeasurementID { get; set; }
-        public StimulusType StimulusType { get; set; }
-        public int StimulusTolerance { get; set; }
-        public int Fmp { get; set; }
-        public int WaveReproducability { get; set; }
-        public double WaveReproducabilityStart { get; set; }
-        public double WaveReproducabilityEnd { get; set; }
-        public bool AmbPressure { get; set; }
         public int TestDuration { get; set; }
         public bool DurationAsSeconds { get; set; }
         public int StimulusLevel { get; set; }
         public int NoOfBandsToPass { get; set; }
-        public int Pressure { get; set; }
-        public int PressureTolerance { get; set; }
-        public int MinSweepCount { get; set; }
-        public ViewMode TEView { get; set; }
         public bool PassReferEnabled { get; set; }
-        public bool StopCriteriaEnabled { get; set; }
-        public int MinTotalOAE { get; set; }
-        public int MinOAE { get; set; }
-        public MaskingSignal Masking { get; set; }
-        public int HiPassFilter { get; set; }
-        public bool ShowSNROnBar { get; set; }
-        public Ear EarSide { get; set; }
-        public int FFTSize { get { return 512; } }
-        public int SamplingRate { get { return 22050; } }
-        public int MaxNoiseLevel { get; set; }
-        public bool ForcedStart { get; set; }
 
         public override int MeasurementId
         {
@@ -78,14 +53,10 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.TEOAE
             return false;
         }
 
-        public void Extend() { extraSteps += Steps / 2; }
-        public void Pause() { paused = true; }
-        public void Resume() { paused = false; }
         public void Activate() { }
         public void DeActivate() { if (Running) Stop(); }
         public void AddbandCriteria(TEBandSettings set) { bandSettings.Add(set); }
         public bool ShallRunCavityCheck() { return false; }
-        public void Disconnect() { }
 
         /// <summary>
         /// The number of 100 ms steps TestDuration asks for.
@@ -100,14 +71,11 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.TEOAE
             var data = new RunningData { stimLevel = StimulusLevel, noiselevel = 0 };
             int passed = 0;
             int step = 0;
-            extraSteps = 0;
-            while (step < Steps + extraSteps)
+            while (step < Steps)
             {
                 ResetStartTime();
                 if (!WaitForNextMeasurement(StepTime))
                     break;
-                if (paused)
-                    continue;
 
                 step++;
                 data.time = step * StepTime / 1000.0;
