@@ -9,7 +9,6 @@ namespace SELDAVEX.Common.DatabaseInterface
         int Id { get; }
         Guid UniqueId { get; set; }
         DateTime CreateDate { get; set; }
-        DateTime UpdateDate { get; set; }
         string Name { get; set; }
         string Address { get; set; }
         string Address2 { get; set; }
@@ -17,10 +16,7 @@ namespace SELDAVEX.Common.DatabaseInterface
         string City { get; set; }
         string State { get; set; }
         string County { get; set; }
-        int CountryId { get; set; }
-        string Telephone { get; set; }
         string Fax { get; set; }
-        string Email { get; set; }
         IImage Image { get; set; }
         void Save();
     }

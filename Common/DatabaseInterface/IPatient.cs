@@ -17,8 +17,6 @@ namespace SELDAVEX.Common.DatabaseInterface
         string City { get; set; }
         string ZipCode { get; set; }
         string County { get; set; }
-        string Phone { get; set; }
-        string SocialSecurityNumber { get; set; }
         Guid UniqueId { get; set; }
         DateTime CreateDate { get; set; }
         bool? Active { get; set; }

@@ -8,6 +8,5 @@ namespace SELDAVEX.Common.DatabaseInterface
         byte[] Data { get; set; }
         int Id { get; }
         string Image { get; set; }
-        ISession Session { get; }
     }
 }

@@ -6,7 +6,6 @@ namespace ZALNERO.Common.GeneralHardware
     public interface ICalibrationManager
     {
         ErrorCodeSave ErrorCodeSave { get; }
-        event ExternalDataSaveDelegate ExternalDataSave;
         void SetCalibrationMode(bool calibrationModeOn);
         void Reload();
         void Save();

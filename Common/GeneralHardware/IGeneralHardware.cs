@@ -18,6 +18,5 @@ namespace ZALNERO.Common.GeneralHardware
         void Disconnect();
         T GetInterface<T>();
         T CreateMeasurement<T>();
-        bool GetFeatureSupported(string name);
     }
 }

@@ -8,7 +8,6 @@ namespace ZALNERO.Common.GeneralHardware
         int MeasurementId { get; }
         bool Running { get; }
         Type GetInterfaceType { get; }
-        bool GetFeatureSupported(string name);
         void Start();
         void Stop();
         event EndMeasurementDelegate EndMeasurement;

@@ -8,7 +8,6 @@ namespace ZALNERO.Common.StandardCommunication
     /// </summary>
     public interface IStandardCommunication
     {
-        string HardwareTypeId { get; }
         IList<long> FindDevices();
         bool Connect(long serial);
         void Disconnect();
@@ -23,7 +22,6 @@ namespace ZALNERO.Common.StandardCommunication
         void SetEventReceiver(ushort command, NewEventDelegate eventReciever);
         void SetEventReceiver(ushort command, NewRealtimeEventDelegate eventReciever);
         NewEventDelegate GetEventReicever(ushort command);
-        NewRealtimeEventDelegate GetRealtimeEventReicever(ushort command);
         void RemoveEventReceiver(ushort command);
 
         event SurpriseRemovedDelegate SurpriseRemoved;

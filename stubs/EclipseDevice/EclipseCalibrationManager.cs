@@ -22,9 +22,6 @@ namespace EclipseHardware
             this.device = device;
         }
 
-        /// <inheritdoc />
-        public event ExternalDataSaveDelegate ExternalDataSave = delegate { };
-
         /// <summary>
         /// Gets the calibration being edited; the calibration measurements write into it.
         /// </summary>
@@ -52,7 +49,6 @@ namespace EclipseHardware
             this.device.LastCalibrationDate = DateTime.Today;
             this.ErrorCodeSave = ErrorCodeSave.None;
             this.device.Log("Calibration saved");
-            this.ExternalDataSave(ImportExportOption.All);
         }
 
         /// <inheritdoc />

@@ -119,12 +119,6 @@ namespace EclipseHardware
             return default(T);
         }
 
-        /// <inheritdoc />
-        public bool GetFeatureSupported(string name)
-        {
-            return false;
-        }
-
         /// <summary>
         /// Writes a device operation to the trace while logging is enabled (service mode).
         /// </summary>

@@ -63,12 +63,6 @@ namespace EclipseHardware
         }
 
         /// <inheritdoc />
-        public bool GetFeatureSupported(string name)
-        {
-            return false;
-        }
-
-        /// <inheritdoc />
         /// <exception cref="HardwareNotConnectedException">The device is not connected.</exception>
         public void Start()
         {

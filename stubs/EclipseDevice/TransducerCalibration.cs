@@ -42,12 +42,6 @@ namespace EclipseHardware
         /// <inheritdoc />
         public double CalibrationLevel { get; set; } = 70;
 
-        /// <inheritdoc />
-        public double MinCalibrationValue => -25;
-
-        /// <inheritdoc />
-        public double MaxCalibrationValue => 5;
-
         protected override string Point => this.Output + "/" + this.Frequency;
 
         protected override ImportExportOption Set => ImportExportOption.Dpoae;

@@ -23,7 +23,6 @@ namespace ZALNERO.Common.UsbCommunication
             this.productId = productId;
         }
 
-        public string HardwareTypeId => LibraDevice.Instance.ProductInformation.Product;
         public bool Connected { get; private set; }
         public long Serial { get; private set; }
         public ProductInformation ProductInformation => LibraDevice.Instance.ProductInformation;

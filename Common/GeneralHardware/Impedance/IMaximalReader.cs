@@ -5,7 +5,6 @@ namespace ZALNERO.Common.GeneralHardware.Impedance
     /// <summary>Reads the maximal output levels.</summary>
     public interface IMaximalReader
     {
-        event NewMaximalsAvailableDelegate NewMaximalsAvailable;
         IEnumerable<IMaximalInfo> GetMaximal(OutputType outputType);
     }
 }

@@ -18,7 +18,6 @@ namespace ZALNERO.Common.StandardCommunication.Tools
         /// <summary>Raised with each command and its parameters before it is sent.</summary>
         public event Action<ushort, Parameters> CommandSent;
 
-        public string HardwareTypeId { get { return this.ActiveConnection.HardwareTypeId; } }
         public IList<long> FindDevices() { return this.ActiveConnection.FindDevices(); }
         public bool Connect(long serial) { return this.ActiveConnection.Connect(serial); }
         public void Disconnect() { this.ActiveConnection.Disconnect(); }
@@ -46,7 +45,6 @@ namespace ZALNERO.Common.StandardCommunication.Tools
         public void SetEventReceiver(ushort command, NewEventDelegate eventReciever) { this.ActiveConnection.SetEventReceiver(command, eventReciever); }
         public void SetEventReceiver(ushort command, NewRealtimeEventDelegate eventReciever) { this.ActiveConnection.SetEventReceiver(command, eventReciever); }
         public NewEventDelegate GetEventReicever(ushort command) { return this.ActiveConnection.GetEventReicever(command); }
-        public NewRealtimeEventDelegate GetRealtimeEventReicever(ushort command) { return this.ActiveConnection.GetRealtimeEventReicever(command); }
         public void RemoveEventReceiver(ushort command) { this.ActiveConnection.RemoveEventReceiver(command); }
 
         public event SurpriseRemovedDelegate SurpriseRemoved

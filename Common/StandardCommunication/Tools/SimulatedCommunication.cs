@@ -19,15 +19,12 @@ namespace ZALNERO.Common.StandardCommunication.Tools
         private readonly int[] serialNumbers = new int[4];
         private uint calibrationDate;
         private readonly Dictionary<ushort, NewEventDelegate> receivers = new Dictionary<ushort, NewEventDelegate>();
-        private readonly Dictionary<ushort, NewRealtimeEventDelegate> realtimeReceivers = new Dictionary<ushort, NewRealtimeEventDelegate>();
 
         public SimulatedCommunication(string hardwareName)
         {
-            this.HardwareTypeId = hardwareName;
             this.ProductInformation = new ProductInformation { Product = hardwareName };
         }
 
-        public string HardwareTypeId { get; private set; }
         public ProductInformation ProductInformation { get; private set; }
         public IList<long> FindDevices() { return new List<long> { 1 }; }
 
@@ -88,7 +85,7 @@ namespace ZALNERO.Common.StandardCommunication.Tools
         public void SendCommand(ushort command, ref Parameters parameters, Stream receiveData) { this.SendCommand(command, ref parameters); }
 
         public void SetEventReceiver(ushort command, NewEventDelegate eventReciever) { lock (this.receivers) this.receivers[command] = eventReciever; }
-        public void SetEventReceiver(ushort command, NewRealtimeEventDelegate eventReciever) { lock (this.receivers) this.realtimeReceivers[command] = eventReciever; }
+        public void SetEventReceiver(ushort command, NewRealtimeEventDelegate eventReciever) { }
 
         public NewEventDelegate GetEventReicever(ushort command)
         {
@@ -96,20 +93,7 @@ namespace ZALNERO.Common.StandardCommunication.Tools
             lock (this.receivers) return this.receivers.TryGetValue(command, out receiver) ? receiver : null;
         }
 
-        public NewRealtimeEventDelegate GetRealtimeEventReicever(ushort command)
-        {
-            NewRealtimeEventDelegate receiver;
-            lock (this.receivers) return this.realtimeReceivers.TryGetValue(command, out receiver) ? receiver : null;
-        }
-
-        public void RemoveEventReceiver(ushort command)
-        {
-            lock (this.receivers)
-            {
-                this.receivers.Remove(command);
-                this.realtimeReceivers.Remove(command);
-            }
-        }
+        public void RemoveEventReceiver(ushort command) { lock (this.receivers) this.receivers.Remove(command); }
 
         public event SurpriseRemovedDelegate SurpriseRemoved { add { } remove { } }
         public TimeoutHandlerDelegate TimeoutHandler { get; set; }

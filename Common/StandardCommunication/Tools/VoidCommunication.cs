@@ -6,7 +6,6 @@ namespace ZALNERO.Common.StandardCommunication.Tools
     /// <summary>A link to no device: it finds none, cannot connect and refuses every command.</summary>
     public class VoidCommunication : IStandardCommunication
     {
-        public string HardwareTypeId { get { return ""; } }
         public IList<long> FindDevices() { return new List<long>(); }
         public bool Connect(long serial) { return false; }
         public void Disconnect() { }
@@ -18,7 +17,6 @@ namespace ZALNERO.Common.StandardCommunication.Tools
         public void SetEventReceiver(ushort command, NewEventDelegate eventReciever) { }
         public void SetEventReceiver(ushort command, NewRealtimeEventDelegate eventReciever) { }
         public NewEventDelegate GetEventReicever(ushort command) { return null; }
-        public NewRealtimeEventDelegate GetRealtimeEventReicever(ushort command) { return null; }
         public void RemoveEventReceiver(ushort command) { }
         public event SurpriseRemovedDelegate SurpriseRemoved { add { } remove { } }
         public TimeoutHandlerDelegate TimeoutHandler { get; set; }

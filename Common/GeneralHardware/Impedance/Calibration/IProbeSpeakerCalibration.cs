@@ -3,7 +3,6 @@ namespace ZALNERO.Common.GeneralHardware.Impedance.Calibration
     /// <summary>Calibration of the impedance probe speaker and microphone.</summary>
     public interface IProbeSpeakerCalibration : IMeasurement
     {
-        Coupler Coupler { get; set; }
         int Frequency { get; set; }
         double CalibrationLevel { get; set; }
         double CalibrationValue { get; set; }

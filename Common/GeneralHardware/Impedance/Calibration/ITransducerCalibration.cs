@@ -10,8 +10,6 @@ namespace ZALNERO.Common.GeneralHardware.Impedance.Calibration
         int Frequency { get; set; }
         double CalibrationLevel { get; set; }
         double CalibrationValue { get; set; }
-        double MinCalibrationValue { get; }
-        double MaxCalibrationValue { get; }
         void UpdateConfiguration();
     }
 }

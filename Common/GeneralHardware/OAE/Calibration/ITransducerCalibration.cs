@@ -8,8 +8,6 @@ namespace ZALNERO.Common.GeneralHardware.OAE.Calibration
         OAE.SignalType Signal { get; set; }
         double CalibrationLevel { get; set; }
         double CalibrationValue { get; set; }
-        double MinCalibrationValue { get; }
-        double MaxCalibrationValue { get; }
         double Gain { get; }
         event MichrophoneResultDelegate ProbeMichrophoneResult;
         event MichrophoneRangeDelegate ProbeMichrophoneGainOutOfRange;
