@@ -13,22 +13,8 @@ namespace SELDAVEX.Common.DatabaseInterface
         string Initials { get; set; }
         DateTime CreateDate { get; set; }
         bool IsEnabled { get; set; }
-        string Pid { get; set; }
-        string Title { get; set; }
-        DateTime UpdateDate { get; set; }
-        string Address { get; set; }
-        string Address2 { get; set; }
-        string State { get; set; }
-        string County { get; set; }
-        string City { get; set; }
-        string ZipCode { get; set; }
-        int CountryId { get; set; }
-        string Telephone { get; set; }
-        string Email { get; set; }
         IImage Image { get; set; }
-        IClinic Clinic { get; }
         IEnumerable<ISession> Sessions { get; }
-        void Save();
         void Delete();
     }
 }

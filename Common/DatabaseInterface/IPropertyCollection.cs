@@ -1,13 +1,8 @@
-using System.Collections.Generic;
-
 namespace SELDAVEX.Common.DatabaseInterface
 {
     /// <summary>A database item whose properties can also be read and written by name.</summary>
     public interface IPropertyCollection
     {
-        /// <summary>Gets the names of all properties held in this item.</summary>
-        IEnumerable<string> PropertyNames { get; }
-
         /// <summary>Gets or sets a property by name.</summary>
         object this[string propertyName] { get; set; }
     }
