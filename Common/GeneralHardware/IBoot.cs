@@ -7,7 +7,6 @@ namespace ZALNERO.Common.GeneralHardware
     public interface IBoot
     {
         event Action DspReset;
-        event Action<MeasurementGroup> AttemptDspBooted;
         MeasurementGroup BootedModuleId { get; }
         void Boot(MeasurementGroup measurementGroup);
         void Reset();

@@ -54,7 +54,7 @@ namespace ZALNERO.Common.StandardCommunication
             WriteBytes(data, offset, data.Length - offset);
         }
 
-        public void WriteBytes(byte[] data, int offset, int count)
+        private void WriteBytes(byte[] data, int offset, int count)
         {
             if (buffer == null || buffer.Length < length + count)
             {

@@ -61,12 +61,6 @@ namespace ZALNERO.Common.UI
             set { this.textBox.PasswordChar = value; }
         }
 
-        public bool UseSystemPasswordChar
-        {
-            get { return this.textBox.UseSystemPasswordChar; }
-            set { this.textBox.UseSystemPasswordChar = value; }
-        }
-
         public override Color ForeColor
         {
             get { return this.textBox.ForeColor; }
