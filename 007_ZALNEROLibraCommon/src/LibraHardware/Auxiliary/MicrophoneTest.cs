@@ -7,11 +7,8 @@ namespace ZALNERO.Libra.Common.LibraHardware.Auxiliary
     /// </summary>
     internal class MicrophoneTest : IMicrophoneTest
     {
-        private readonly LibraHardware hardware;
-
         public MicrophoneTest(LibraHardware hardware)
         {
-            this.hardware = hardware;
         }
     }
 }

@@ -7,11 +7,8 @@ namespace ZALNERO.Libra.Common.LibraHardware.Auxiliary
     /// </summary>
     internal class PuretoneTest : IPuretoneTest
     {
-        private readonly LibraHardware hardware;
-
         public PuretoneTest(LibraHardware hardware)
         {
-            this.hardware = hardware;
         }
     }
 }
