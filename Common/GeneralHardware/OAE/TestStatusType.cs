@@ -8,6 +8,5 @@ namespace ZALNERO.Common.GeneralHardware.OAE
         Pass = 2,
         Refer = 3,
         UserAborted = 4,
-        PressReliability = 5,
     }
 }

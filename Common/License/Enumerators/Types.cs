@@ -4,7 +4,6 @@ namespace ZALNERO.Common.License.Enumerators
     public enum Types
     {
         None = 0,
-        LibraAll = 0x00FF,
         License = 0x0100,
         SoftwareDemo = 0x0101,
         InvalidModule = 0xFFFF,
