@@ -4,12 +4,10 @@ namespace ZALNERO.Common.GeneralHardware.Impedance.Calibration
     public interface IProbeSpeakerCalibration : IMeasurement
     {
         int Frequency { get; set; }
-        double CalibrationLevel { get; set; }
         double CalibrationValue { get; set; }
         event ProbeMichrophoneResultDelegate ProbeMichrophoneResult;
         event ProbeMichrophoneGainOutOfRangeDelegate ProbeMichrophoneGainOutOfRange;
         event CalibrationValueRangeChangedDelegate CalibrationValueRangeChanged;
         void CalculateGain();
-        void UpdateConfiguration();
     }
 }

@@ -7,9 +7,7 @@ namespace ZALNERO.Common.GeneralHardware.Impedance.Calibration
     {
         OutputTransducer Output { get; set; }
         SignalType Signal { get; set; }
-        int Frequency { get; set; }
         double CalibrationLevel { get; set; }
         double CalibrationValue { get; set; }
-        void UpdateConfiguration();
     }
 }
