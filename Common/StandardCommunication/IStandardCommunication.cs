@@ -8,7 +8,6 @@ namespace ZALNERO.Common.StandardCommunication
     /// </summary>
     public interface IStandardCommunication
     {
-        string HardwareTypeId { get; }
         IList<long> FindDevices();
         bool Connect(long serial);
         void Disconnect();
@@ -22,16 +21,13 @@ namespace ZALNERO.Common.StandardCommunication
 
         void SetEventReceiver(ushort command, NewEventDelegate eventReciever);
         void SetEventReceiver(ushort command, NewRealtimeEventDelegate eventReciever);
-        IEnumerable<ushort> GetKnownEvents();
         NewEventDelegate GetEventReicever(ushort command);
-        NewRealtimeEventDelegate GetRealtimeEventReicever(ushort command);
         void RemoveEventReceiver(ushort command);
 
         event SurpriseRemovedDelegate SurpriseRemoved;
         TimeoutHandlerDelegate TimeoutHandler { get; set; }
         UnknownEventDelegate UnknownEvent { get; set; }
         ProductInformation ProductInformation { get; }
-        int DataInSize { get; }
         int DataOutSize { get; }
         T GetInterface<T>() where T : class;
     }

@@ -63,16 +63,10 @@ namespace EclipseHardware
         public Version FirmwareVersion => typeof(EclipseDevice).Assembly.GetName().Version;
 
         /// <inheritdoc />
-        public IEnumerable<string> AdditionalVersions => new string[0];
-
-        /// <inheritdoc />
         public DateTime LastCalibrationDate { get; internal set; }
 
         /// <inheritdoc />
         public DateTime NextCalibrationDate { get; set; }
-
-        /// <inheritdoc />
-        public string CalibrationContact { get; set; }
 
         /// <inheritdoc />
         public bool EnableLogging { get; set; }
@@ -123,18 +117,6 @@ namespace EclipseHardware
             }
 
             return default(T);
-        }
-
-        /// <inheritdoc />
-        public bool GetFeatureSupported(string name)
-        {
-            return false;
-        }
-
-        /// <inheritdoc />
-        public Version ReadAdditionalVersion(string name)
-        {
-            return null;
         }
 
         /// <summary>

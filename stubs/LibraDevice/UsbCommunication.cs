@@ -23,11 +23,9 @@ namespace ZALNERO.Common.UsbCommunication
             this.productId = productId;
         }
 
-        public string HardwareTypeId => LibraDevice.Instance.ProductInformation.Product;
         public bool Connected { get; private set; }
         public long Serial { get; private set; }
         public ProductInformation ProductInformation => LibraDevice.Instance.ProductInformation;
-        public int DataInSize => 4096;
         public int DataOutSize => 4096;
         public TimeoutHandlerDelegate TimeoutHandler { get; set; }
         public UnknownEventDelegate UnknownEvent { get; set; }
@@ -85,12 +83,6 @@ namespace ZALNERO.Common.UsbCommunication
         {
             lock (receivers)
                 realtimeReceivers[command] = eventReciever;
-        }
-
-        public IEnumerable<ushort> GetKnownEvents()
-        {
-            lock (receivers)
-                return new List<ushort>(receivers.Keys);
         }
 
         public NewEventDelegate GetEventReicever(ushort command)
