@@ -3,6 +3,9 @@ using System.Diagnostics;
 using System.Threading;
 using Xunit;
 
+// Mono's WinForms is not safe with windows on several threads at once: the test collections run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
     /// <summary>Waits of every test, each with a timeout so that a broken job fails instead of hanging.</summary>
