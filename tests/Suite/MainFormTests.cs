@@ -144,6 +144,17 @@ namespace Tests.Suite
                     Assert.Equal("TEOAE 2024-06-01", form.Database.CurrentPatient.SelectedSession.Name);
                     form.SessionList.SetItemCheck(0, true);
                     Assert.Equal(new[] { "DPOAE 2024-06-01: DP-gram right" }, form.TestList.Items.Cast<string>());
+
+                    // Dragging the divider resizes the sessions: down to the collapsed view, the check combo.
+                    var divider = Modal.Find<PictureBox>(form.SessionList, "pictureBoxDevider");
+                    foreach (int height in new[] { 150, 50 })
+                    {
+                        Cursor.Position = form.SessionList.PointToScreen(new System.Drawing.Point(0, height));
+                        typeof(Control).GetMethod("OnMouseMove", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(divider, new object[] { new MouseEventArgs(MouseButtons.Left, 0, 0, 0, 0) });
+                        Assert.Equal(height, form.SessionList.Height);
+                    }
+
+                    Assert.True(Modal.Find<CheckComboBox>(form.SessionList, "comboBox1").Visible);
                 }, "-otoaccess");
             });
         }

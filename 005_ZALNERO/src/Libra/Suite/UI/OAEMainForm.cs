@@ -158,6 +158,16 @@ namespace ZALNERO.Libra.Suite.UI
                 this.SessionList = new SessionListControl { Dock = DockStyle.Top };
                 this.SessionList.SelectedIndexChanged += (s, e) => this.OnSessionSelected();
                 this.SessionList.CheckedChanged += (s, e) => this.ShowCheckedTests();
+
+                // Dragging the divider below the sessions resizes them: the list when expanded, the check combo when collapsed.
+                this.SessionList.DragMouseMove += (s, e) =>
+                {
+                    if (((MouseEventArgs)e).Button == MouseButtons.Left)
+                    {
+                        this.SessionList.Expand(this.SessionList.PointToClient(Cursor.Position).Y);
+                    }
+                };
+
                 this.Controls.Add(this.TestList);
                 this.Controls.Add(this.SessionList);
                 OtoAccessFactory.Create(this.configuration.SuiteName);
@@ -187,7 +197,7 @@ namespace ZALNERO.Libra.Suite.UI
 
         /// <summary>
         /// A second start of the suite posts <see cref="NativeMethods.windowMessageOAE"/> with its Noah action id in lParam:
-        /// the window comes to the front and acts on it.
+        /// the window comes to the front (the suite offers no Noah action to run).
         /// </summary>
         protected override void WndProc(ref Message m)
         {
