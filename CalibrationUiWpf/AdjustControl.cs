@@ -45,29 +45,12 @@ namespace Seldavex.Common.CalibrationUiWpf
         public event EventHandler ValueChanged;
 
         /// <summary>
-        /// Gets or sets the value.
+        /// Gets or sets the value; the slider keeps it to Minimum..Maximum.
         /// </summary>
-        /// <exception cref="ArgumentOutOfRangeException">The value is outside Minimum..Maximum.</exception>
         public double Value
         {
             get { return this.slider.Value; }
-            set
-            {
-                if (value < this.Minimum || value > this.Maximum)
-                {
-                    throw new ArgumentOutOfRangeException(nameof(value), value, null);
-                }
-
-                this.slider.Value = value;
-            }
-        }
-
-        /// <summary>
-        /// Sets the value, limited to Minimum..Maximum.
-        /// </summary>
-        public void SetLimited(double value)
-        {
-            this.Value = Math.Max(this.Minimum, Math.Min(this.Maximum, value));
+            set { this.slider.Value = value; }
         }
 
         /// <summary>
@@ -75,7 +58,7 @@ namespace Seldavex.Common.CalibrationUiWpf
         /// </summary>
         public void Change(int steps)
         {
-            this.SetLimited(this.Value + (0.1 * steps));
+            this.Value += 0.1 * steps;
         }
 
         /// <summary>

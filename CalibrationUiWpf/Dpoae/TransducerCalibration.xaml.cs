@@ -120,7 +120,7 @@ namespace Seldavex.Common.CalibrationUiWpf.Dpoae
             this.labelCalibrationLevel.Content = string.Format(this.calibrationLevelText, this.measurement.CalibrationLevel);
             this.labelStoredMic.Content = string.Format(this.storedMicFormat, this.measurement.Gain);
             this.updating = true;
-            this.adjustControlCalibration.SetLimited(this.measurement.CalibrationValue);
+            this.adjustControlCalibration.Value = this.measurement.CalibrationValue;
             this.updating = false;
         }
 

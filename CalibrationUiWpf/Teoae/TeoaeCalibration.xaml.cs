@@ -107,7 +107,7 @@ namespace Seldavex.Common.CalibrationUiWpf.Teoae
             this.measurement.Start();
             this.labelStoredMic.Content = string.Format(this.storedMicFormat, this.measurement.Gain);
             this.updating = true;
-            this.adjustControlCalibration.SetLimited(this.measurement.CalibrationValue);
+            this.adjustControlCalibration.Value = this.measurement.CalibrationValue;
             this.updating = false;
         }
 

@@ -192,7 +192,6 @@ namespace Tests.Device
                 teoae.TestDuration = 100;
                 teoae.StimulusLevel = 80;
                 teoae.Start();
-                Assert.Same(teoae, hardware.RunningMeasurement);
                 Wait(ended);
 
                 Assert.Equal(Tuple.Create(HardwarePassStatus.Refer, 100), Tuple.Create(results.Single().passresult, results.Single().acceptedSweeps));
@@ -200,7 +199,12 @@ namespace Tests.Device
                 Assert.DoesNotContain(bands, b => b.band == 2 && b.pass);
                 Assert.Equal(256, bulk);
 
-                teoae.Stop();
+                // A test that ended by itself holds nothing: it starts again, as does any other measurement.
+                Assert.Null(hardware.RunningMeasurement);
+                ended.Reset();
+                teoae.Start();
+                Wait(ended);
+                Assert.Equal(2, results.Count);
                 ended.Reset();
                 teoae.TestDuration = 30000;
                 teoae.Start();

@@ -82,27 +82,49 @@ namespace Tests.Suite
             });
         }
 
+        /// <summary>Clicks the page's button of that text.</summary>
+        private static void Click(Control page, string text) => page.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().First(b => b.Text == text).PerformClick();
+
         [Fact]
-        public void TheDpoaePageRunsADpGramToItsEndOnTheStandIn()
+        public void TheModulePagesRunTheirTestsToTheEndOneAfterAnotherOnTheStandIn()
         {
             IGeneralHardware hardware = new HardwareCreator().CreateHardware();
             Assert.True(hardware.Connect(hardware.DetectedHardware.First()));
-            var page = (DpGramPage)new ModuleUiCreator().CreateModuleUi(ModuleId.DPOAE, () => new ModuleCreator().CreateModule(ModuleId.DPOAE, hardware),
-                                                                        new global::OAEConfiguration.OAEConfiguration());
+            var configuration = new global::OAEConfiguration.OAEConfiguration();
+            var page = (DpGramPage)new ModuleUiCreator().CreateModuleUi(ModuleId.DPOAE, () => new ModuleCreator().CreateModule(ModuleId.DPOAE, hardware), configuration);
+            var teoaePage = (TeoaePage)new ModuleUiCreator().CreateModuleUi(ModuleId.TEOAE, () => new ModuleCreator().CreateModule(ModuleId.TEOAE, hardware), configuration);
             try
             {
-                page.CreateControl();
-                page.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().First(b => b.Text == "Start").PerformClick();
-                WaitFor(() => page.Results.Items.Count == 5);
-                string[] lines = page.Results.Items.Cast<string>().ToArray();
-                Assert.Equal("End: Pass", lines[4]);
-                Assert.Equal(new[] { "2000", "3000", "4000", "6000" }, lines.Take(4).Select(l => l.Split(' ')[0]));
-                Assert.All(lines.Take(4), l => Assert.EndsWith("DP found", l));
+                // A message box ("Another measurement is running.") is recorded and closed, and fails the test.
+                Assert.Empty(Modal.Run(() =>
+                {
+                    page.CreateControl();
+                    teoaePage.CreateControl();
+                    for (int run = 0; run < 2; run++)
+                    {
+                        Click(page, "Start");
+                        WaitFor(() => page.Results.Items.Count == 5);
+                        string[] lines = page.Results.Items.Cast<string>().ToArray();
+                        Assert.Equal("End: Pass", lines[4]);
+                        Assert.Equal(new[] { "2000", "3000", "4000", "6000" }, lines.Take(4).Select(l => l.Split(' ')[0]));
+                        Assert.All(lines.Take(4), l => Assert.EndsWith("DP found", l));
+                        if (run == 0)
+                        {
+                            // A TEOAE test that ended by itself holds nothing: it starts again, and so does the DP-gram.
+                            Click(teoaePage, "Activate");
+                            Click(teoaePage, "Start");
+                            WaitFor(() => teoaePage.Results.Items.Cast<string>().Count(l => l.StartsWith("End: ")) == 1);
+                            Click(teoaePage, "Start");
+                            WaitFor(() => teoaePage.Results.Items.Cast<string>().Count(l => l.StartsWith("End: ")) == 2);
+                        }
+                    }
+                }));
             }
             finally
             {
                 hardware.Disconnect();
                 page.Dispose();
+                teoaePage.Dispose();
             }
         }
 

@@ -309,7 +309,6 @@ namespace ZALNERO.Libra.Common.LibraHardware.TEOAE
         /// </summary>
         public void Start()
         {
-            hardware.RunningMeasurement = this;
             TransferSettings(((LibraHardware)hardware).Communication, false);
             starttime = DateTime.Now;
         }

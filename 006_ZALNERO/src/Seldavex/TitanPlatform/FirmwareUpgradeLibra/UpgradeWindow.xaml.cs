@@ -111,7 +111,7 @@ namespace Seldavex.TitanPlatform.FirmwareUpgradeLibra
                 hardware.Pid = ushort.Parse(pid.Text);
                 hardware.HardwareVersion = Version.Parse(hardwareVersion.Text);
                 await Task.Run(() => hardware.Send());
-                message.Text = "Upgrade done.";
+                message.Text = hardware.Detected ? "Upgrade done." : "No device found.";
             }
             catch (Exception ex)
             {
