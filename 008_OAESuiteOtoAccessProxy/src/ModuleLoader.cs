@@ -77,7 +77,8 @@ namespace OAESuiteOtoAccessProxy
             // every failure into an empty string.
             try
             {
-                return Registry.LocalMachine.OpenSubKey(subKey).GetValue("InstallPath").ToString();
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(subKey))
+                    return key.GetValue("InstallPath").ToString();
             }
             catch
             {

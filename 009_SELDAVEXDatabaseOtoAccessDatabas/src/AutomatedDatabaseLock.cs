@@ -11,6 +11,7 @@ namespace SELDAVEX.Database.OtoAccessDatabaseNext
 
   public AutomatedDatabaseLock(IConnectionClient connectionClient)
   {
+   this.connectionClient = connectionClient;
    connectionClient.HasConnection += this.OnHasConnection;
    connectionClient.LostConnection += this.OnLostConnection;
   }
@@ -45,11 +46,19 @@ namespace SELDAVEX.Database.OtoAccessDatabaseNext
 
   public void Dispose()
   {
-   this.UnsubscribeEvents();
+   this.connectionClient.HasConnection -= this.OnHasConnection;
+   this.connectionClient.LostConnection -= this.OnLostConnection;
 
-   if (this.databaseLock as IDisposable != null)
+   lock (this.threadLock)
    {
-    ((IDisposable)(this.databaseLock)).Dispose();
+    this.UnsubscribeEvents();
+
+    if (this.databaseLock as IDisposable != null)
+    {
+     ((IDisposable)(this.databaseLock)).Dispose();
+    }
+
+    this.databaseLock = null;
    }
   }
 
@@ -128,6 +137,7 @@ namespace SELDAVEX.Database.OtoAccessDatabaseNext
   #region Private Fields
 
   private readonly object threadLock = new object();
+  private readonly IConnectionClient connectionClient;
   private IDatabaseLock databaseLock;
 
   #endregion Private Fields

@@ -65,7 +65,7 @@ namespace SELDAVEX.Database.OtoAccessDatabaseNext
             switch (propertyName)
             {
                 case "EditAllowed": return typeof(bool);
-                case nameof(Id): return typeof(int);
+                case nameof(Id): return typeof(string);
             }
             return null;
         }
@@ -162,18 +162,19 @@ namespace SELDAVEX.Database.OtoAccessDatabaseNext
 
         List<ISession> sessions;
         /// <summary>
-        /// Only ISession is supported, and any other T returns null. Each call asks the client for
-        /// a new standard-audiometry session with an empty name and puts it first in the cached
-        /// list.
+        /// Only ISession is supported, and any other T returns null. Each call loads the stored
+        /// sessions if they are not yet cached, asks the client for a new standard-audiometry
+        /// session with an empty name and puts it first in the cached list (unless a session list
+        /// update has dropped the cache meanwhile, after which the next read loads it too).
         /// </summary>
         public T GetInstance<T>() where T : class
         {
             if (typeof(T) == typeof(ISession))
             {
-                sessions = sessions ?? new List<ISession>();
+                _ = Sessions;
                 var stdSession = stdClient.NewSession("", ModuleId.StandardAudiometry);
                 var session = new Session(this, stdSession);
-                sessions.Insert(0, session);
+                sessions?.Insert(0, session);
                 return session as T;
             }
             return null;
@@ -186,9 +187,9 @@ namespace SELDAVEX.Database.OtoAccessDatabaseNext
         {
             get
             {
-                // Sessions load only once per patient. The first read gathers them for every
-                // ModuleId except Unspecified and any member whose value is -1. Later reads reuse
-                // this cache, even after SessionListUpdated fires.
+                // Sessions load on the first read after none are cached. A read gathers them for
+                // every ModuleId except Unspecified and any member whose value is -1. Later reads
+                // reuse this cache until SessionListUpdated drops it.
                 if (this.sessions == null)
                 {
                     sessions = new List<ISession>();
@@ -270,7 +271,9 @@ namespace SELDAVEX.Database.OtoAccessDatabaseNext
 
         public void FireSessionsChanged()
         {
+            // The cached sessions are dropped in any case, so the next read loads the new list.
             // While database.LockEvents is true, notifications are dropped, not queued.
+            sessions = null;
             if (SessionsChanged != null && !database.LockEvents)
                 SessionsChanged();
         }

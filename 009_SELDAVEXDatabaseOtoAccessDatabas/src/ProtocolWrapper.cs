@@ -118,6 +118,7 @@ namespace SELDAVEX.Database.OtoAccessDatabaseNext
             XmlWriter writer = new XmlTextWriter(stream, Encoding.UTF8);
 
             serializer.Serialize(writer, this);
+            stream.Position = 0;
 
             return stream;
         }
@@ -141,7 +142,7 @@ namespace SELDAVEX.Database.OtoAccessDatabaseNext
         public static ProtocolWrapper FromFile(string name)
         {
             ProtocolWrapper protocol;
-            using (FileStream stream = new FileStream(name, FileMode.Open))
+            using (FileStream stream = new FileStream(name, FileMode.Open, FileAccess.Read))
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(ProtocolWrapper));
                 XmlReader reader = new XmlTextReader(stream);

@@ -149,6 +149,13 @@ namespace Tests.Database
             patient = this.database.CurrentPatient;
             Assert.Equal("Dole", patient.LastName);
             Assert.Contains(created.Id, patient.Sessions.Select(s => s.Id));
+
+            // A session made before the sessions were read joins the stored ones; the patient read before sees it too.
+            this.fixture.Server.Select(1);
+            IPatient next = this.database.CurrentPatient;
+            ISession second = next.GetInstance<ISession>();
+            Assert.Equal(new[] { 1, 2, created.Id, second.Id }, next.Sessions.Select(s => s.Id).OrderBy(i => i));
+            Assert.Contains(second.Id, patient.Sessions.Select(s => s.Id));
         }
 
         [Fact]

@@ -20,6 +20,9 @@ namespace Tests.Database
                 Name = "TEOAE Diagnostic"
             };
             ProtocolWrapper fromBytes = ProtocolWrapper.FromByteArray(wrapper.ToByteArray());
+            var copy = new MemoryStream();
+            wrapper.ToStream().CopyTo(copy);
+            Assert.Equal(wrapper.ToByteArray(), copy.ToArray());
             string path = Path.GetTempFileName();
             try
             {

@@ -224,8 +224,7 @@ namespace ZALNERO.OAE.Suite
         {
             string serverArguments = @"-regserver " + "Titan" + "";
             // The Noah3 server performs the registration in its own process.
-            RunServer(suiteConfiguration.NoahConfiguration.ExecutableNoah3Server, serverArguments);
-            return true;
+            return RunServer(suiteConfiguration.NoahConfiguration.ExecutableNoah3Server, serverArguments);
         }
 
         #endregion
@@ -240,8 +239,7 @@ namespace ZALNERO.OAE.Suite
         private static bool DeregisterNoah3(IConfiguration suiteConfiguration)
         {
             string serverArguments = @"-unregserver";
-            RunServer(suiteConfiguration.NoahConfiguration.ExecutableNoah3Server, serverArguments);
-            return true;
+            return RunServer(suiteConfiguration.NoahConfiguration.ExecutableNoah3Server, serverArguments);
         }
 
         #endregion
@@ -253,7 +251,8 @@ namespace ZALNERO.OAE.Suite
         /// </summary>
         /// <param name="executable">Executable to run.</param>
         /// <param name="argument">Arguments to be passed.</param>
-        private static void RunServer(string executable, string argument)
+        /// <returns>True if the server ran and exited with code 0.</returns>
+        private static bool RunServer(string executable, string argument)
         {
             try
             {
@@ -261,7 +260,7 @@ namespace ZALNERO.OAE.Suite
                 executable = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), executable);
                 // The window is hidden, and WaitForExit below blocks the caller until the server
                 // ends.
-                Process proc = new Process
+                using (Process proc = new Process
                                {
                                    StartInfo =
                                    {
@@ -269,20 +268,23 @@ namespace ZALNERO.OAE.Suite
                                        Arguments = argument,
                                        WindowStyle = ProcessWindowStyle.Hidden
                                    }
-                               };
-
-                // Logging whether the file exists leaves a trace entry before Start throws for a
-                // missing file.
-                Trace.WriteLine(string.Format("Executable \"{0}\" exits : {1}", executable, File.Exists(executable)));
-                proc.Start();
-                Trace.WriteLine("Process started: " + executable);
-                proc.WaitForExit();
-                Trace.WriteLine("Process ended: " + executable);
+                               })
+                {
+                    // Logging whether the file exists leaves a trace entry before Start throws for a
+                    // missing file.
+                    Trace.WriteLine(string.Format("Executable \"{0}\" exits : {1}", executable, File.Exists(executable)));
+                    proc.Start();
+                    Trace.WriteLine("Process started: " + executable);
+                    proc.WaitForExit();
+                    Trace.WriteLine("Process ended: " + executable);
+                    return proc.ExitCode == 0;
+                }
             }
             catch (Exception e)
             {
-                // Failures are logged only; nothing is rethrown to the caller.
+                // Failures are logged and reported as false; nothing is rethrown to the caller.
                 Trace.WriteLine("Process failed: " + e.Message);
+                return false;
             }
         }
 
