@@ -23,11 +23,13 @@ namespace Tests.Firmware
         }
 
         [Fact]
-        public void DspLoadRejectsAnotherCodeTypeAndReadsTheVersionOfItsOwn()
+        public void DspLoadRejectsAnotherCodeTypeKeepingNothingOfItAndReadsTheVersionOfItsOwn()
         {
             IFirmwareUpgrade dpoae = LibraHardware.FindDevices().First().DspUpgrade[1];
 
             Assert.Throws<FormatException>(() => dpoae.Load(new MemoryStream(Ldr(0x302, 4, Date)), null));
+            Assert.Null(dpoae.FileFirmwareVersion);
+            Assert.Equal(0, dpoae.CalculateChangedSize());
             dpoae.Load(new MemoryStream(Ldr(0x303, 4, Date)), null);
 
             Assert.Equal(VersionHelper.GetVersionFromFirmware(2, 4, Date), dpoae.FileFirmwareVersion);

@@ -45,6 +45,23 @@ namespace Tests.Firmware
         }
 
         [Fact]
+        public void SendProgramsABinaryMcuImageAsLoaded()
+        {
+            LibraDevice device = LibraDevice.Instance;
+            IHardware hardware = LibraHardware.FindDevices().First();
+            byte[] image = RandomBytes(1000);
+            image[0] = 0xFF;
+            // The identification block at 256 already holds the unit's PID (0x15), which Send stamps.
+            image[258] = 0x15;
+            image[259] = 0;
+            hardware.McuUpgrade.Load(new MemoryStream(image), null);
+
+            hardware.Send();
+
+            Assert.Equal(image, device.ReadFirmware(2, 0, image.Length));
+        }
+
+        [Fact]
         public void SendWithNothingLoadedReportsNoProgress()
         {
             IHardware hardware = LibraHardware.FindDevices().First();

@@ -84,8 +84,8 @@ namespace Seldavex.EclipsePlatform.CalibrationEclipseOae.Views
 		}
 
 		/// <summary>
-		/// The save runs on a background task while the wait dialog is shown; the finally block
-		/// closes the dialog on success, on validation failure and on I/O failure.
+		/// The save runs on a background task while the wait dialog is shown; every failure is
+		/// reported, and the finally block closes the dialog on success and on failure.
 		/// </summary>
 		public void Save()
 		{
@@ -117,6 +117,10 @@ namespace Seldavex.EclipsePlatform.CalibrationEclipseOae.Views
 						Save();
 					}
 				}
+				catch (Exception exception)
+				{
+					MessageBoxMaster.Show(exception.Message, Properties.Resources.ErrorSaving, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+				}
 				finally
 				{
 					dialog.Close();
@@ -128,9 +132,9 @@ namespace Seldavex.EclipsePlatform.CalibrationEclipseOae.Views
 
 		/// <summary>
 		/// Does nothing before a connection has supplied a manager; CommandFailedException is
-		/// reported to the user, not rethrown.
+		/// reported to the user, not rethrown, and false is returned.
 		/// </summary>
-		public void Reload()
+		public Boolean Reload()
 		{
 			try
 			{
@@ -139,7 +143,10 @@ namespace Seldavex.EclipsePlatform.CalibrationEclipseOae.Views
 			catch (CommandFailedException)
 			{
 				MessageBoxMaster.Show(Properties.Resources.ErrorReloadMessage, Properties.Resources.ErrorReloadHeading);
+				return false;
 			}
+
+			return true;
 		}
 
 		public override String ToString()
@@ -190,16 +197,15 @@ namespace Seldavex.EclipsePlatform.CalibrationEclipseOae.Views
 
 		private void buttonWriteHw_Click(Object sender, EventArgs e)
 		{
+			// Save marks the values saved once the write succeeded.
 			Save();
-			mainView.ValuesSaved();
 		}
 
 		private void buttonReadHw_Click(Object sender, EventArgs e)
 		{
-			Reload();
-			// Reload can leave the device disconnected; values are then not read and no success
-			// message is shown.
-			if (!hardwareModel.IsConnected)
+			// A failed reload, or one that left the device disconnected, reads no values and shows
+			// no success message.
+			if (!Reload() || !hardwareModel.IsConnected)
 			{
 				return;
 			}

@@ -111,7 +111,12 @@ namespace Seldavex.TitanPlatform.CalibrationLyra
         public void Deactivate()
         {
             // Clearing hardware makes the next Activate count as a first activation and call
-            // Connect again.
+            // Connect again; that Activate subscribes ConnectionLost again.
+            if (this.hardware != null)
+            {
+                this.hardware.ConnectionLost -= this.hardware_ConnectionLost;
+            }
+
             this.hardware = null;
         }
 
@@ -121,8 +126,8 @@ namespace Seldavex.TitanPlatform.CalibrationLyra
         public void Save()
         {
             IMessageDialog dialog = MessageBoxMaster.CreateMessageDialog(Seldavex.Common.CalibrationUiWpf.Properties.Resources.SavingCalibrationPleaseWait, Seldavex.Common.CalibrationUiWpf.Properties.Resources.SavingCalibration, null, MessageBoxImage.Information);
-            // Saving runs on a worker task while the wait dialog is shown. The finally block
-            // closes the dialog on success and on any handled or unhandled failure.
+            // Saving runs on a worker task while the wait dialog is shown. Every failure is reported,
+            // and the finally block closes the dialog on success and on failure.
             var task = new Task(
                 () =>
                 {
@@ -191,6 +196,10 @@ namespace Seldavex.TitanPlatform.CalibrationLyra
                             this.Save();
                         }
                     }
+                    catch (Exception ex)
+                    {
+                        MessageBoxMaster.Show(ex.Message, Properties.Resources.ErrorSaving, MessageBoxButton.OK, MessageBoxImage.Error);
+                    }
                     finally
                     {
                         dialog.Close();
@@ -203,7 +212,8 @@ namespace Seldavex.TitanPlatform.CalibrationLyra
         /// <summary>
         /// Reloads this instance.
         /// </summary>
-        public void Reload()
+        /// <returns>false when the reload failed (the failure is reported)</returns>
+        public bool Reload()
         {
             try
             {
@@ -212,7 +222,10 @@ namespace Seldavex.TitanPlatform.CalibrationLyra
             catch (CommandFailedException)
             {
                 System.Windows.MessageBox.Show(Properties.Resources.ErrorReloadMessage, Properties.Resources.ErrorReloadHeading);
+                return false;
             }
+
+            return true;
         }
 
         /// <summary>
@@ -255,8 +268,8 @@ namespace Seldavex.TitanPlatform.CalibrationLyra
             }
 
             // After a connection the calibration dates are read first. A DSP boot failure or a
-            // timeout disconnects, ignoring errors from Disconnect itself, and the page then stays
-            // inactive.
+            // timeout disconnects, ignoring errors from Disconnect itself; the versions are then not
+            // read, the main window is told the connection is lost and the page stays inactive.
             if (connected)
             {
                 this.mainWindow.ConnectionEstablished();
@@ -287,11 +300,15 @@ namespace Seldavex.TitanPlatform.CalibrationLyra
                     connected = false;
                 }
 
-                IVersionInfo version = this.hardware.GetInterface<IVersionInfo>();
-                this.labelHardwareVersion.Content = string.Format(this.hardwareVersionString, version.HardwareVersion);
-                this.labelFirmwareVersion.Content = string.Format(this.firmwareVersionString, version.FirmwareVersion);
+                if (connected)
+                {
+                    IVersionInfo version = this.hardware.GetInterface<IVersionInfo>();
+                    this.labelHardwareVersion.Content = string.Format(this.hardwareVersionString, version.HardwareVersion);
+                    this.labelFirmwareVersion.Content = string.Format(this.firmwareVersionString, version.FirmwareVersion);
+                }
             }
-            else
+
+            if (!connected)
             {
                 this.mainWindow.ConnectionLost();
             }
@@ -347,17 +364,15 @@ namespace Seldavex.TitanPlatform.CalibrationLyra
 
         private void buttonWriteHw_Click(object sender, EventArgs e)
         {
+            // Save marks the values saved once the write succeeded.
             this.Save();
-
-            this.mainWindow.ValuesSaved();
         }
 
         private void buttonReadHw_Click(object sender, EventArgs e)
         {
-            // Reload reports its own command failure. The connection is checked afterwards so that
-            // values are neither read nor reported as read from a device that is gone.
-            this.Reload();
-            if (this.hardware.Connected == false)
+            // Reload reports its own command failure. After a failure, or with a device that is
+            // gone, values are neither read nor reported as read.
+            if (!this.Reload() || this.hardware.Connected == false)
             {
                 return;
             }

@@ -129,6 +129,7 @@ namespace Seldavex.TitanPlatform.CalibrationLibra.General
             if (this.measurement != null)
             {
                 this.measurement.ProbeMichrophoneGainOutOfRange -= OnProbeMichrophoneGainOutOfRangeDelegate;
+                this.measurement.ProbeMichrophoneResult -= this.measurement_ProbeMichrophoneResult;
             }
             
             this.calibrationController.Deactivate();

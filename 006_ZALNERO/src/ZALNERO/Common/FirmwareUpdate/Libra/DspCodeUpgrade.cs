@@ -133,11 +133,13 @@ namespace ZALNERO.Common.FirmwareUpdate.Libra
 			DspCodeType dspCodeType;
 			fileFirmwareVersion = FindDspVersion(rawData, out dspCodeType);
 			// The type in the image header must match the test type this upgrader was made for, or
-			// loading fails with a FormatException.
+			// loading fails with a FormatException and nothing of the file is kept.
 			if (DspCodeType == dspCodeType)
 			{
 				return;
 			}
+			data = null;
+			fileFirmwareVersion = null;
 			throw new FormatException(string.Format("Firmware file is not of type: {0}", DspCodeType));
 		}
 

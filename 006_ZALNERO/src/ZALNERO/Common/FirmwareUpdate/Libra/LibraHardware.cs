@@ -258,7 +258,8 @@ namespace ZALNERO.Common.FirmwareUpdate.Libra
 			mcuUpgrade.SetPid(Pid);
 
 			// The whole sequence is attempted up to 10 times. A missing device is rethrown at
-			// once, other errors are retried, and the last error is rethrown.
+			// once, other errors are retried, and the last error is rethrown; the link is closed
+			// before either is rethrown.
 			const int retryCounter = 10;
 			for (int i = 0; i < retryCounter; i++)
 			{
@@ -324,12 +325,14 @@ namespace ZALNERO.Common.FirmwareUpdate.Libra
 				}
 				catch (DeviceNotFoundException)
 				{
+					communication.Disconnect();
 					throw;
 				}
 				catch (Exception)
 				{
 					if (i == retryCounter - 1)
 					{
+						communication.Disconnect();
 						throw;
 					}
 					continue;

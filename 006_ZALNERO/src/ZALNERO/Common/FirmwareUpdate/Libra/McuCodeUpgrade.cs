@@ -148,6 +148,8 @@ namespace ZALNERO.Common.FirmwareUpdate.Libra
 				dataExternal = new MemoryStream[0];
 
 				StreamTools.Copy(rawData, dataMain);
+				// The image's own identification block, which Send writes back at offset 256.
+				pidStruct = MarshalHelper.ReadStructure<PidStruct>(dataMain.GetBuffer(), 256);
 
 				FileFirmwareVersion = version;
 			}
@@ -364,6 +366,7 @@ namespace ZALNERO.Common.FirmwareUpdate.Libra
 			// progress is reported before Send returns.
 			doneEvent.Set();
 			thread.Join();
+			doneEvent.Dispose();
 		}
 		private bool Verify(uint address, CrcStruct crcStruct)
 		{
