@@ -143,12 +143,12 @@ namespace Seldavex.EclipsePlatform.CalibrationEclipseOae.Views
 
 		private void buttonSave_Click(Object sender, EventArgs e)
 		{
+			// The save marks the values saved once the write succeeded.
 			if (menuModel.ValuesChanged)
 			{
 				SaveCalibration();
 			}
 
-			menuModel.ValuesChanged = false;
 			UpdateTitle();
 		}
 
