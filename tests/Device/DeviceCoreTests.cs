@@ -16,6 +16,7 @@ using ZALNERO.Common.License.Enumerators;
 using ZALNERO.Common.StandardCommunication.Tools;
 using ZALNERO.Common.UsbCommunication;
 using ZALNERO.Libra.Common.LibraHardware;
+using ZALNERO.Libra.Common.LibraHardware.Calibration;
 using CommonTransducerType = ZALNERO.Common.GeneralHardware.Common.TransducerType;
 using CommonOutput = ZALNERO.Common.GeneralHardware.Common.OutputTransducer;
 
@@ -58,6 +59,10 @@ namespace Tests.Device
             Assert.Equal(1, established);
             Assert.Equal("Libra", hardware.ProductName);
             Assert.Equal(Device.Serial, hardware.Serial);
+            // Another device's serial fails and keeps the connected one.
+            Assert.False(hardware.Connect(Device.Serial + 1));
+            Assert.Equal(Device.Serial, hardware.Serial);
+            Assert.True(hardware.Connect(Device.Serial));
             Assert.Equal(ConnectionType.Usb, hardware.ConnectionType);
             Assert.Equal(2, Device.PcConnection);
             Assert.Equal(1, Device.BootedProgram);
@@ -232,6 +237,14 @@ namespace Tests.Device
             Assert.Equal("Error code: 0x2010002\nError type: The instrument is busy testing\nError info: The probe is not connected",
                 ErrorCodeTranslator.Translate(0x02010002));
             Assert.Equal("Error code: 0x77770003\nError type: 3\nError info: 30583", ErrorCodeTranslator.Translate(0x77770003));
+        }
+
+        [Fact]
+        public void NotAKnotSplineOfACubicHasItsSecondDerivatives()
+        {
+            double[] x = { 0, 1, 3, 4, 6 };
+            new Spline().spline_NAK(x, x.Select(v => v * v * v).ToArray(), out double[] y2);
+            Assert.Equal(x.Select(v => 6 * v).ToArray(), y2.Select(v => Math.Round(v, 6)).ToArray());
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using Xunit;
@@ -11,6 +12,7 @@ using ZALNERO.Common.GeneralHardware.OAE;
 using ZALNERO.Common.GeneralHardware.TEOAE;
 using ZALNERO.Common.GeneralHardware.TEOAE.Calibration;
 using ZALNERO.Common.UsbCommunication;
+using ZALNERO.Libra.Common.LibraHardware;
 using AuxSignal = ZALNERO.Common.GeneralHardware.Auxiliary.Calibration.SignalType;
 using ImpedanceCalibration = ZALNERO.Common.GeneralHardware.Impedance.Calibration;
 using ImpedanceSignal = ZALNERO.Common.GeneralHardware.Impedance.SignalType;
@@ -132,7 +134,6 @@ namespace Tests.Device
                 calibration.ProbeMichrophoneGainOutOfRange += (range, limit) => ranges.Add(Tuple.Create(range, limit));
                 calibration.Output = OaeCalibration.OutputTransducer.ProbeCh2;
                 calibration.Frequency = 1000;
-                calibration.CalibrationLevel = double.NaN;
 
                 calibration.Start();
                 Assert.Equal(65, calibration.CalibrationLevel);
@@ -298,7 +299,6 @@ namespace Tests.Device
                 var calibration = hardware.CreateMeasurement<ImpedanceCalibration.ITransducerCalibration>();
                 calibration.Output = ImpedanceCalibration.OutputTransducer.Probe;
                 calibration.Signal = ImpedanceSignal.Ntd;
-                calibration.CalibrationLevel = double.NaN;
                 calibration.Start();
                 Assert.Equal(70, calibration.CalibrationLevel);
                 calibration.CalibrationValue = 12.5;
@@ -372,6 +372,38 @@ namespace Tests.Device
                 Assert.Equal(new[] { CalibrationResult.Completed }, completed.ToArray());
                 Until(() => ended == 0);
                 Assert.False(calibration.Running);
+            });
+        }
+
+        [Fact]
+        public void VolumeCalibrationStartsOnlyWhenConnectedStopWaitsForItsStepAndAFailedStepEndsIt()
+        {
+            var unconnected = LibraHardwareCreator.CreateHardware().CreateMeasurement<IVolumeCalibration2>();
+            Assert.Throws<HardwareNotConnectedException>(() => unconnected.Start());
+            Assert.False(unconnected.Running);
+
+            DeviceCoreTests.WithLibra(hardware =>
+            {
+                var calibration = hardware.CreateMeasurement<IVolumeCalibration2>();
+                var step = new ManualResetEvent(false);
+                int ended = -1;
+                calibration.VolumeCalibrationResult += (cavity, frequency, volume) =>
+                {
+                    step.Set();
+                    Thread.Sleep(200);
+                };
+                calibration.EndMeasurement += code => ended = code;
+                calibration.Start();
+                calibration.Continue();
+                Wait(step);
+                var watch = Stopwatch.StartNew();
+                calibration.Stop();
+                Assert.InRange(watch.ElapsedMilliseconds, 0, 1500);
+
+                calibration.Start();
+                Device.Unplug();
+                calibration.Continue();
+                Until(() => ended == (int)ErrorCode.HardwareError);
             });
         }
 

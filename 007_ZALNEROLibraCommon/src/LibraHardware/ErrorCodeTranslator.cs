@@ -24,7 +24,7 @@ namespace ZALNERO.Libra.Common.LibraHardware
 		{
 			EnumWrapper<ErrorType> errorType = new EnumWrapper<ErrorType>((ErrorType)(errorCode & 0x0000ffff));
 
-			EnumWrapper<ErrorInfo> errorInfo = new EnumWrapper<ErrorInfo>((ErrorInfo)((errorCode & 0xffff0000) / 0x0000ffff));
+			EnumWrapper<ErrorInfo> errorInfo = new EnumWrapper<ErrorInfo>((ErrorInfo)((errorCode & 0xffff0000) >> 16));
 
 			string errorTypeString = errorType.ToString();
 			string errorInfoString = errorInfo.ToString();

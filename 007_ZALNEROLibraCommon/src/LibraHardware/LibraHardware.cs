@@ -134,12 +134,11 @@ namespace ZALNERO.Libra.Common.LibraHardware {
         public override bool Connect(long serialNumber) {
             if (Connected) {
                 // When already connected, serial 0 accepts the current device. Any other serial
-                // resets Serial to -1 and fails without reconnecting.
+                // fails without reconnecting and leaves Serial as it is.
                 if (serialNumber == 0 || Serial == serialNumber) {
                     return true;
                 }
 
-                Serial = -1;
                 return false;
             }
 

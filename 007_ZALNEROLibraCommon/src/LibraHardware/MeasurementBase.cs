@@ -59,17 +59,17 @@ namespace ZALNERO.Libra.Common.LibraHardware {
         ///     Start the measurement
         /// </summary>
         public void Start() {
+            if ((hardware.Communication == null) || (!hardware.Communication.Connected)) {
+                throw new HardwareNotConnectedException();
+            }
+
             lock (this) {
                 if (!running) {
-                    // Registers this measurement as the hardware's current one before the
+                    // Registers this measurement as the hardware's current one after the
                     // connection check; a repeated Start while running skips this step.
                     hardware.RunningMeasurement = this;
                     running = true;
                 }
-            }
-
-            if ((hardware.Communication == null) || (!hardware.Communication.Connected)) {
-                throw new HardwareNotConnectedException();
             }
 
             Start(hardware.Communication, false);

@@ -4,5 +4,6 @@ namespace ZALNERO.Common.GeneralHardware.Impedance
     public enum ErrorCode
     {
         NoError = 0,
+        HardwareError = 1,
     }
 }

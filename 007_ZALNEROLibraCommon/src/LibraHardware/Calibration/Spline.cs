@@ -42,7 +42,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
 			newArr[i] = (y[i+1] - y[i]) / (x[i + 1] - x[i]) - (y[i] - y[i-1]) / (x[i] - x[i-1]);
 			newArr[i] = (6.0 * newArr[i] / (x[i + 1] - x[i - 1]) - sig * newArr[i - 1]) / p;
 
-			i = 1;
+			i = 2;
 			for (; i < n - 1; i++)
 			{
 				sig = (x[i] - x[i - 1]) / (x[i + 1] - x[i - 1]);
@@ -70,13 +70,13 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
 			un -= (p*newArr[i-1]);
 
             y2[i] = un / qn;
-			for (i = n-2; i >= 0; i--)
+			for (i = n-2; i >= 1; i--)
 			{
 				y2[i] = y2[i] * y2[i + 1] + newArr[i];
 			}
                   
 // BEZIER_NAK
- 			y2[0] = newArr[0] - y2[2] + (y2[0] * y2[1]); 
+ 			y2[0] = newArr[0] - hi * y2[2] + (y2[0] * y2[1]); 
 			return 1;
 		}
 

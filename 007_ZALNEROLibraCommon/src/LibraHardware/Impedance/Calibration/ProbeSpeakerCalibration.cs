@@ -179,12 +179,9 @@ namespace ZALNERO.Libra.Common.LibraHardware.Impedance.Calibration
         {
             switch (name)
             {
-                case "Signal":
                 case "Frequency":
                 case "CalibrationLevel":
                 case "CalibrationValue":
-                case "MinCalibrationValue":
-                case "MaxCalibrationValue":
                     return true;
             }
 

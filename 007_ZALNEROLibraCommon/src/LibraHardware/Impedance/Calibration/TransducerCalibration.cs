@@ -71,7 +71,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Impedance.Calibration
         /// <summary>
         /// Gets or sets the calibration level.
         /// </summary>
-        public double CalibrationLevel { get; set; }
+        public double CalibrationLevel { get; set; } = double.NaN;
 
         public void UpdateConfiguration()
         {

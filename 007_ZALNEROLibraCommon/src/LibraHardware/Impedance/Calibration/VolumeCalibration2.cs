@@ -47,34 +47,43 @@ namespace ZALNERO.Libra.Common.LibraHardware.Impedance.Calibration
         {
             this.task = new Task(() =>
             {
-                Parameters parameters = default(Parameters);
-                parameters.WriteInt16Values(Frequency, this.cavitySize.Current, (short)1);
-
-                hardware.Communication.SendCommand(1847, ref parameters);
-                // The leading part of the reply is skipped so that ReadSingle gets the measured
-                // value.
-                parameters.Skip(4);
-                this.VolumeCalibrationResult((double)this.cavitySize.Current / CavityScaling, Frequency, (double)parameters.ReadSingle());
-
-                // When MoveNext returns false the last cavity has just been measured, so the run
-                // ends instead of pausing.
-                if (this.cavitySize.MoveNext())
+                try
                 {
-                    this.CalibrationPaused((double)this.cavitySize.Current / CavityScaling);
-                }
-                else
-                {
-                    parameters = default(Parameters);
-                    // At the end the same command is sent with every field zero, before completion
-                    // and NoError are reported.
-                    parameters.WriteInt16Values(0, 0, (short)0);
+                    Parameters parameters = default(Parameters);
+                    parameters.WriteInt16Values(Frequency, this.cavitySize.Current, (short)1);
 
                     hardware.Communication.SendCommand(1847, ref parameters);
-                    this.CalibrationComplete(CalibrationResult.Completed);
-                    this.MeasurementEnded(ErrorCode.NoError);
+                    // The leading part of the reply is skipped so that ReadSingle gets the measured
+                    // value.
+                    parameters.Skip(4);
+                    this.VolumeCalibrationResult((double)this.cavitySize.Current / CavityScaling, Frequency, (double)parameters.ReadSingle());
+
+                    // When MoveNext returns false the last cavity has just been measured, so the run
+                    // ends instead of pausing.
+                    if (this.cavitySize.MoveNext())
+                    {
+                        this.CalibrationPaused((double)this.cavitySize.Current / CavityScaling);
+                    }
+                    else
+                    {
+                        parameters = default(Parameters);
+                        // At the end the same command is sent with every field zero, before completion
+                        // and NoError are reported.
+                        parameters.WriteInt16Values(0, 0, (short)0);
+
+                        hardware.Communication.SendCommand(1847, ref parameters);
+                        this.CalibrationComplete(CalibrationResult.Completed);
+                        this.MeasurementEnded(ErrorCode.NoError);
+                    }
+                }
+                catch (Exception)
+                {
+                    // A failed command ends the calibration with an error instead of being lost
+                    // in the task.
+                    this.MeasurementEnded(ErrorCode.HardwareError);
                 }
 
-                // Cleared under taskLock, which Stop also takes before waiting on the task.
+                // Cleared under taskLock, which Stop takes only to read the task.
                 lock (this.taskLock)
                 {
                     this.task = null;
@@ -110,13 +119,16 @@ namespace ZALNERO.Libra.Common.LibraHardware.Impedance.Calibration
 
         protected override void Stop(IStandardCommunication comm)
         {
+            Task step;
             lock (this.taskLock)
             {
-                if (this.task != null)
-                {
-                    // Waits at most 2000 ms for a running step before the base Stop runs.
-                    this.task.Wait(2000);
-                }
+                step = this.task;
+            }
+
+            if (step != null)
+            {
+                // Waits at most 2000 ms for a running step before the base Stop runs.
+                step.Wait(2000);
             }
 
             base.Stop(comm);

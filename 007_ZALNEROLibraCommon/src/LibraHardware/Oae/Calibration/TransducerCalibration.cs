@@ -42,7 +42,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Oae.Calibration
 		}
 
 		public ZALNERO.Common.GeneralHardware.OAE.SignalType Signal { get; set; }
-		public double CalibrationLevel { get; set; }
+		public double CalibrationLevel { get; set; } = double.NaN;
 
 		private TransducerType transducerType;
 		private double calibrationValue;

@@ -83,8 +83,8 @@ namespace ZALNERO.Common.IoTools
 				count = (int)( startPosition + length - baseStream.Position );
 			}
 
-			// Reads nothing while the base stream sits before the window.
-			if( baseStream.Position < startPosition )
+			// Reads nothing while the base stream sits before the window or past its end.
+			if( baseStream.Position < startPosition || count < 0 )
 			{
 				return 0;
 			}

@@ -21,7 +21,7 @@ namespace ZALNERO.Common.MathTools
             set
             {
                 order = value;
-                if (order < 0)
+                if (order < 1)
                     throw new NotSupportedException("The order must be at least 1.");
 
                 // Working arrays exist only for orders above 1; the linear path never touches
