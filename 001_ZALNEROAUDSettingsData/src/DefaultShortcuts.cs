@@ -157,7 +157,7 @@ namespace ZALNERO.AUD.SettingsData {
             // for both. When renaming either family, check both arguments of each entry.
             return new List<ShortcutKey>
                 {
-                    new ShortcutKey(System.Windows.Forms.Keys.NumPad0, Enums.CommandIds.QuickSINScoreZero, new KeyboardHandling.Command(Enums.CommandIds.QuickSINNumberLeft),Common.AudiogramSuiteAndModuleInterface.TestType.QuickSIN),
+                    new ShortcutKey(System.Windows.Forms.Keys.NumPad0, Enums.CommandIds.QuickSINScoreZero, new KeyboardHandling.Command(Enums.CommandIds.QuickSINNumberZero),Common.AudiogramSuiteAndModuleInterface.TestType.QuickSIN),
                     new ShortcutKey(System.Windows.Forms.Keys.NumPad1, Enums.CommandIds.QuickSINScoreOne, new KeyboardHandling.Command(Enums.CommandIds.QuickSINNumberOne),Common.AudiogramSuiteAndModuleInterface.TestType.QuickSIN),
                     new ShortcutKey(System.Windows.Forms.Keys.NumPad2, Enums.CommandIds.QuickSINScoreTwo, new KeyboardHandling.Command(Enums.CommandIds.QuickSINNumberTwo),Common.AudiogramSuiteAndModuleInterface.TestType.QuickSIN),
                     new ShortcutKey(System.Windows.Forms.Keys.NumPad3, Enums.CommandIds.QuickSINScoreThree, new KeyboardHandling.Command(Enums.CommandIds.QuickSINNumberThree),Common.AudiogramSuiteAndModuleInterface.TestType.QuickSIN),

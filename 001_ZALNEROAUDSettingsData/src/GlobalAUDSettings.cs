@@ -45,6 +45,8 @@ namespace ZALNERO.AUD.SettingsData
 
         public bool Load()
         {
+            // FileInfo caches Exists from its first read, e.g. before the constructor's Save.
+            filename.Refresh();
             if (filename.Exists)
             {
                 var doc = new XmlDocument();

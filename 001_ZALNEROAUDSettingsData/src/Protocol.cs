@@ -51,61 +51,52 @@ namespace ZALNERO.AUD.SettingsData
         /// </summary>
         public void ClearProtocol()
         {
-            // Leaves the quicksin, speech, mld, anl, weber, sisi, hls, mha and knaster setups
-            // null, so Load, GetSettingsAsXml and Clone throw afterwards. The common, tone, speech
-            // perception, wave speech and frequency setups are kept.
+            // The quicksin, speech, mld, anl, weber, sisi, hls, mha and knaster setups each get an
+            // empty keypad of their test type; every setup stays, so Load, GetSettingsAsXml and
+            // Clone still work afterwards. The speech perception keypads are kept.
             if (quicksin != null)
             {
-                quicksin.AudiometerKeyboardSettings = null;
-                quicksin = null;
+                quicksin.AudiometerKeyboardSettings = new KeyboardHandling.AudiometerKeyboardSettings(quicksin.AudiometerKeyboardSettings.TestType);
             }
 
             if (speech != null)
             {
-                speech.AudiometerKeyboardSettings = null;
-                speech = null;
+                speech.AudiometerKeyboardSettings = new KeyboardHandling.AudiometerKeyboardSettings(speech.AudiometerKeyboardSettings.TestType);
             }
 
             if (mld != null)
             {
-                mld.AudiometerKeyboardSettings = null;
-                mld = null;
+                mld.AudiometerKeyboardSettings = new KeyboardHandling.AudiometerKeyboardSettings(mld.AudiometerKeyboardSettings.TestType);
             }
 
             if (anl != null)
             {
-                anl.AudiometerKeyboardSettings = null;
-                anl = null;
+                anl.AudiometerKeyboardSettings = new KeyboardHandling.AudiometerKeyboardSettings(anl.AudiometerKeyboardSettings.TestType);
             }
 
             if (weber != null)
             {
-                weber.AudiometerKeyboardSettings = null;
-                weber = null;
+                weber.AudiometerKeyboardSettings = new KeyboardHandling.AudiometerKeyboardSettings(weber.AudiometerKeyboardSettings.TestType);
             }
 
             if (sisi != null)
             {
-                sisi.AudiometerKeyboardSettings = null;
-                sisi = null;
+                sisi.AudiometerKeyboardSettings = new KeyboardHandling.AudiometerKeyboardSettings(sisi.AudiometerKeyboardSettings.TestType);
             }
 
             if (hls != null)
             {
-                hls.AudiometerKeyboardSettings = null;
-                hls = null;
+                hls.AudiometerKeyboardSettings = new KeyboardHandling.AudiometerKeyboardSettings(hls.AudiometerKeyboardSettings.TestType);
             }
 
             if (mha != null)
             {
-                mha.AudiometerKeyboardSettings = null;
-                mha = null;
+                mha.AudiometerKeyboardSettings = new KeyboardHandling.AudiometerKeyboardSettings(mha.AudiometerKeyboardSettings.TestType);
             }
 
             if (knaster != null)
             {
-                knaster.AudiometerKeyboardSettings = null;
-                knaster = null;
+                knaster.AudiometerKeyboardSettings = new KeyboardHandling.AudiometerKeyboardSettings(knaster.AudiometerKeyboardSettings.TestType);
             }
         }
 
@@ -583,7 +574,7 @@ namespace ZALNERO.AUD.SettingsData
             // assigned.
             clone.guid = new Guid();
 
-            // Every setup must be non-null here, which does not hold after ClearProtocol.
+            // Every setup must be non-null here.
             clone.tone = (ToneSetup)this.tone.Clone();
             clone.common = (CommonSetup)this.common.Clone();
             clone.speech = (SpeechSetup)this.speech.Clone();

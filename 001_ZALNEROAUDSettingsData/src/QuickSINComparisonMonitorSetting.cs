@@ -45,6 +45,7 @@ namespace ZALNERO.AUD.SettingsData
         /// <summary>
         /// Id, X, Y, Width, Height and WindowState must all exist. XmlConvert.ToInt32 throws on
         /// non-integer text, and WindowState must be a member name as written by Save.
+        /// ExpandReadPanel may be missing (older files) and then reads as false.
         /// </summary>
         public void Load(XmlElement rootElement)
         {
@@ -54,6 +55,7 @@ namespace ZALNERO.AUD.SettingsData
             Width = XmlConvert.ToInt32(XmlHelper.SelectSingleNode(rootElement, "Width").InnerText);
             Height = XmlConvert.ToInt32(XmlHelper.SelectSingleNode(rootElement, "Height").InnerText);
             WindowState = (FormWindowState)Enum.Parse(typeof(FormWindowState), XmlHelper.SelectSingleNode(rootElement, "WindowState").InnerText);
+            ExpandReadPanel = rootElement.ReadValue("ExpandReadPanel", false);
         }
 
         /// <summary>
@@ -69,6 +71,7 @@ namespace ZALNERO.AUD.SettingsData
             XmlHelper.AddElement(elm, "Width", Width.ToString());
             XmlHelper.AddElement(elm, "Height", Height.ToString());
             XmlHelper.AddElement(elm, "WindowState", WindowState.ToString());
+            XmlHelper.AddElement(elm, "ExpandReadPanel", ExpandReadPanel.ToString());
         }
     }
 }

@@ -87,11 +87,11 @@ namespace Tests.Settings
             Assert.Equal("bird", withImages.DataSound.Single().imagestring);
             Assert.Empty(new PhonemesSoundOverlaySetup((XmlElement)root.LastChild).DataSound);
 
-            var monitor = new QuickSINComparisonMonitorSetting("m1") { X = 5, Y = -3, Width = 640, Height = 480, WindowState = FormWindowState.Maximized };
+            var monitor = new QuickSINComparisonMonitorSetting("m1") { X = 5, Y = -3, Width = 640, Height = 480, WindowState = FormWindowState.Maximized, ExpandReadPanel = true };
             monitor.Save(root);
             var loaded = new QuickSINComparisonMonitorSetting(root[QuickSINComparisonMonitorSetting.xmlName]);
-            Assert.Equal(new object[] { "m1", 5, -3, 640, 480, FormWindowState.Maximized },
-                new object[] { loaded.Id, loaded.X, loaded.Y, loaded.Width, loaded.Height, loaded.WindowState });
+            Assert.Equal(new object[] { "m1", 5, -3, 640, 480, FormWindowState.Maximized, true },
+                new object[] { loaded.Id, loaded.X, loaded.Y, loaded.Width, loaded.Height, loaded.WindowState, loaded.ExpandReadPanel });
         }
 
         [Fact]

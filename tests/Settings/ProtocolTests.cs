@@ -122,6 +122,11 @@ namespace Tests.Settings
             Assert.All(Keypads(original), keypad => Assert.DoesNotContain("Masker", Describe(keypad)));
             Assert.Equal(11, original.ToneSettings.AmbientNoiseSetup.IPLimits.Limit250Hz);
             Assert.Single(original.ToneSettings.PhonemesSoundOverlaySetup.DataPhonemes);
+
+            // Clearing empties the keypads but keeps the setups, so the protocol still clones, saves and loads.
+            original.ClearProtocol();
+            Protocol cleared = new Protocol().LoadSettings(Save((Protocol)original.Clone()).DocumentElement);
+            Assert.Equal("", Describe(cleared.QuickSinSettings.AudiometerKeyboardSettings));
         }
 
         [Fact]

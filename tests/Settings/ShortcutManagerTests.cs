@@ -22,6 +22,7 @@ namespace Tests.Settings
             Assert.Equal(new[] { CommandIds.AddLimitation, CommandIds.RemoveLimitation }, mha[Keys.D7].Iterators.ToArray());
             Assert.Equal(CommandIds.ProcedureNRPressed, manager.GetShortcutDictionaryIds(TestType.Common)[Keys.F1]);
             Assert.Equal(CommandIds.Increase, manager.GetShortcutDictionaryIds(TestType.SIN)[Keys.Right]);
+            Assert.Equal(CommandIds.QuickSINNumberZero, manager.GetShortcutDictionary(TestType.QuickSIN)[Keys.NumPad0].Id);
             Assert.Equal(Keys.D, manager.GetShortcutKey(TestType.ANL, CommandIds.SpeechTriggerClipboardOriginal));
             Assert.Equal(TestType.SpeechPerceptionInNoise, TestType.SIN);
         }
