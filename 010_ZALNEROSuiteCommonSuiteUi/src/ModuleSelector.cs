@@ -150,6 +150,7 @@ namespace ZALNERO.SuiteCommon.SuiteUi
                 // The pressed colour overrides the selected colour.
                 if (index == this.clickedIndex)
                 {
+                    brush.Dispose();
                     brush = new SolidBrush(Color.Orange);
                     color = Color.White;
                 }
@@ -202,7 +203,7 @@ namespace ZALNERO.SuiteCommon.SuiteUi
          
             if (e.PropertyName == "IsEnabled")
             {
-                this.ModuleIds = this.suiteLogic.Configuration.AvailableModuleIds.Where(n => this.suiteLogic.SuiteSetting.GetModuleSetting(n).IsEnabled).ToList();              
+                this.ModuleIds = this.suiteLogic.Configuration.AvailableModuleIds.Where(n => this.suiteLogic.SuiteSetting.GetModuleSetting(n).IsVisible).ToList();              
             }
         }
 

@@ -324,16 +324,16 @@ namespace ZALNERO.SuiteCommon.SuiteUi
 
 		public void Expand(bool expand, int max, bool triggerevents = true, bool force = false)
 		{
-			// Zero or less collapses. Expanding only shrinks the height: ExpandedHeight 200 with
-			// max 120 gives 120, with max 300 it stays 200.
+			// Zero or less collapses, keeping ExpandedHeight. Expanding only shrinks the height:
+			// ExpandedHeight 200 with max 120 gives 120, with max 300 it stays 200.
 			max = Math.Max(0, max);
 			if (max == 0) expand = false;
 
-			menuGroupBox.ExpandedHeight = expand ? Math.Min(menuGroupBox.ExpandedHeight, max) : 0;
+			if (expand) menuGroupBox.ExpandedHeight = Math.Min(menuGroupBox.ExpandedHeight, max);
 
 
-			// Forcing leaves Minimized equal to !expand, so the block below is skipped and no
-			// events are raised.
+			// Forcing leaves Minimized equal to !expand, so the block below is skipped and raises
+			// no events; only the group box's own Collapsed and Expanded handlers may.
 			if (force)
 			{
 				menuGroupBox.Minimized = !expand;

@@ -120,12 +120,16 @@ namespace ZALNERO.SuiteCommon.SuiteUi
 		public void DrawItem(Graphics g, Rectangle r, Color bgcolor, bool selected)
 		{
 			// The selected parameter hides the field; the checkbox is drawn only when it is false.
-			g.FillPath(new SolidBrush(bgcolor), GetRectanglePath(r));
+			using (var brush = new SolidBrush(bgcolor))
+			using (var path = GetRectanglePath(r))
+				g.FillPath(brush, path);
 
 			if (!selected)
 				CheckBoxRenderer.DrawCheckBox(g, new Point(3, r.Y), GetState());
 
-			g.DrawString(Text, new Font("Tahoma", 8f, FontStyle.Regular), new SolidBrush(Color.Black), 20, r.Y);
+			using (var font = new Font("Tahoma", 8f, FontStyle.Regular))
+			using (var brush = new SolidBrush(Color.Black))
+				g.DrawString(Text, font, brush, 20, r.Y);
 		}
 
 

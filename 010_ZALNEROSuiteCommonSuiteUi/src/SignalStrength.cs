@@ -80,6 +80,11 @@ namespace ZALNERO.SuiteCommon.SuiteUi
       {
         components.Dispose();
       }
+      // The device outlives the control, so it must not keep calling it.
+      if (disposing && ping != null)
+      {
+        ping.PingValueReciever -= SetStrength;
+      }
       base.Dispose(disposing);
     }
 

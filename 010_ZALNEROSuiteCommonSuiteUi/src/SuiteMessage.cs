@@ -58,10 +58,14 @@ namespace ZALNERO.SuiteCommon.SuiteUi
             // The flag is static, so it blocks messages from every owner and module while one box
             // is open.
             IsDialogVisible = true;
-            DialogResult result = Common.UI.MessageBox.Show(owner, text, caption, mbb, mgi);
-            IsDialogVisible = false;
-
-            return result;
+            try
+            {
+                return Common.UI.MessageBox.Show(owner, text, caption, mbb, mgi);
+            }
+            finally
+            {
+                IsDialogVisible = false;
+            }
         }
     }
 }

@@ -72,9 +72,9 @@ namespace Tests.Suite
                 Assert.Equal(ModuleId.DPOAE, form.SuiteLogic.SelectedModule.ModuleId);
                 Assert.True(Shows(form, ModuleId.DPOAE));
 
-                // The stand-in refuses every licence: no module tab, and the page can't be used.
+                // The stand-in refuses every licence: the module tabs stay, but the page can't be used.
                 ModuleSelector selector = form.Controls.OfType<ModuleSelector>().Single();
-                Assert.Empty((List<ModuleId>)typeof(ModuleSelector).GetField("moduleIds", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(selector));
+                Assert.Equal(new[] { ModuleId.DPOAE, ModuleId.TEOAE }, ((List<ModuleId>)typeof(ModuleSelector).GetField("moduleIds", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(selector)).ToArray());
                 Assert.False(form.Pages[ModuleId.DPOAE].Parent.Enabled);
                 form.SuiteLogic.ChangeModule(ModuleId.TEOAE);
                 Assert.True(Shows(form, ModuleId.TEOAE));

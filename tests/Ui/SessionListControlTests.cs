@@ -48,6 +48,12 @@ namespace Tests.Ui
                 Assert.False(list.Items[0].Checked);
                 Assert.Equal(new[] { "yesterday", "last week" }, control.GetActiveitems().ConvertAll(i => i.Text));
                 Assert.Equal(new[] { "expanded", "selected", "checked", "collapsed", "selected", "checked" }, events);
+
+                // A collapse keeps the expanded height for the next expand.
+                control.Expand(150);
+                control.Expand(false, 300);
+                control.Expand(true, 300);
+                Assert.Equal(150, control.ExpandedHeight);
             }
         }
     }

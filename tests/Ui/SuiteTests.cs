@@ -66,6 +66,10 @@ namespace Tests.Ui
                 logic.SuiteSetting.GetModuleSetting(ModuleId.DPOAE).IsVisible = true;
                 selector.ClickRow(0);
                 Assert.Equal(ModuleId.DPOAE, logic.SelectedModule.ModuleId);
+                // A disabled module keeps its tab.
+                logic.SuiteSetting.GetModuleSetting(ModuleId.DPOAE).IsEnabled = false;
+                selector.ClickRow(1);
+                Assert.Equal(ModuleId.TEOAE, logic.SelectedModule.ModuleId);
                 selector.DrawToBitmap(new Bitmap(selector.Width, selector.Height), selector.ClientRectangle);
             }
         }
