@@ -219,6 +219,24 @@ namespace Tests.Device
                 serials.SetSerialNumber(UnitType.ProbeSet, "20002");
                 Assert.True(teoae.ShallRunCavityCheck());
                 serials.SetSerialNumber(UnitType.ProbeSet, probeSerial);
+
+                // Deactivated after the Libra was unplugged, the test activates again once it is back (as soon as its
+                // stopped worker has reported its end, which comes on another thread).
+                Device.Unplug();
+                teoae.DeActivate();
+                Assert.True(hardware.Connect(Device.Serial));
+                Assert.True(SpinWait.SpinUntil(() =>
+                {
+                    try
+                    {
+                        teoae.Activate();
+                        return true;
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        return false;
+                    }
+                }, 5000));
                 teoae.DeActivate();
                 Assert.False(Device.ProbeTone);
             });

@@ -80,6 +80,15 @@ namespace Tests.Device
             Wait(ended);
             Thread.Sleep(500);
             Assert.Equal(new[] { (int)TestStatusType.UserAborted }, aborted);
+
+            // Started again right after Stop, while the stopped run's worker still sleeps in its loop, it runs anew.
+            sweeping.Reset();
+            pass.Start();
+            Wait(sweeping);
+            pass.Stop();
+            pass.Start();
+            Until(() => aborted.Count == 3);
+            Assert.Equal(new[] { (int)TestStatusType.UserAborted, (int)TestStatusType.UserAborted, (int)TestStatusType.Pass }, aborted);
         }
 
         [Fact]

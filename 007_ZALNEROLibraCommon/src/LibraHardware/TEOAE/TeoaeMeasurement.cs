@@ -83,7 +83,6 @@ namespace ZALNERO.Libra.Common.LibraHardware.TEOAE
         /// </summary>
         private void eventBackgroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            eventThreadRunning = true;
             while (eventThreadRunning)
             {
                 eventReady.WaitOne();
@@ -330,6 +329,8 @@ namespace ZALNERO.Libra.Common.LibraHardware.TEOAE
                 return;
 
             eventReady.Reset();
+            // Set before the worker starts, so a DeActivate that comes first still stops it.
+            eventThreadRunning = true;
             eventBackgroundWorker.RunWorkerAsync();
 
             eventList.Clear();
@@ -346,13 +347,13 @@ namespace ZALNERO.Libra.Common.LibraHardware.TEOAE
         }
 
         /// <summary>
-        /// The probe check is switched off and the receivers are removed before the worker is
-        /// stopped. The flag has to be cleared before the signal is set so that the woken worker
-        /// leaves its loop.
+        /// The probe check is switched off (on a connected device) and the receivers are removed
+        /// before the worker is stopped. The flag has to be cleared before the signal is set so
+        /// that the woken worker leaves its loop.
         /// </summary>
         public void DeActivate()
         {
-            if (hardware == null || !((LibraHardware)hardware).Communication.Connected)
+            if (hardware == null)
                 return;
             SendSetProbeCheck(((LibraHardware)hardware).Communication, false);
 
@@ -906,16 +907,19 @@ namespace ZALNERO.Libra.Common.LibraHardware.TEOAE
 
         private void Event_TEOAEBandStatus(ushort command, Parameters parameters, Stream data, int dataLength)
         {
-            // Signal and noise arrive in tenths, so 65 gives 6.5.
-            eventBandData.band = parameters.ReadInt16();
-            eventBandData.start = parameters.ReadInt16();
-            eventBandData.end = parameters.ReadInt16();
-            eventBandData.signal = 1.0 * parameters.ReadInt16() / 10;
-            eventBandData.noise = 1.0 * parameters.ReadInt16() / 10;
-            eventBandData.sumconfidence = parameters.ReadInt16();
-            int pass = parameters.ReadInt16();
-            eventBandData.pass = pass != 0;
-            AddEvent(ThreadEventType.TeBandData);
+            lock (LockObject)
+            {
+                // Signal and noise arrive in tenths, so 65 gives 6.5.
+                eventBandData.band = parameters.ReadInt16();
+                eventBandData.start = parameters.ReadInt16();
+                eventBandData.end = parameters.ReadInt16();
+                eventBandData.signal = 1.0 * parameters.ReadInt16() / 10;
+                eventBandData.noise = 1.0 * parameters.ReadInt16() / 10;
+                eventBandData.sumconfidence = parameters.ReadInt16();
+                int pass = parameters.ReadInt16();
+                eventBandData.pass = pass != 0;
+                AddEvent(ThreadEventType.TeBandData);
+            }
         }
 
 

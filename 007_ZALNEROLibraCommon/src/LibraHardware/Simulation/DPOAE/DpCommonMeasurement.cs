@@ -21,7 +21,8 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.DPOAE
     /// </summary>
     internal abstract class DpCommonMeasurement : MeasurementBase, IDpGramMeasurement, IDpIoMeasurement
     {
-        private readonly BackgroundWorker backgroundWorker = new BackgroundWorker();
+        private BackgroundWorker backgroundWorker = new BackgroundWorker();
+        private readonly ManualResetEvent workerEnded = new ManualResetEvent(true);
         private readonly double[] frequencyArray = new double[2048];
         private IStandardCommunication standardCommunication;
         private int rejectionLevel;
@@ -289,6 +290,8 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.DPOAE
         private void InvokeEndMeasurement(TestStatusType status, int probeCorrelation)
         {
             currentStatus = status;
+            // The run's worker is done with the test's state, so a Start waiting for it goes on.
+            workerEnded.Set();
             EndTest?.Invoke((int)status, probeCorrelation, false);
         }
 
@@ -467,10 +470,13 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.DPOAE
             running = true;
 
             var execpoints = ExecutionPoints;
-            // Reverse works in place on ExecutionPoints itself, so each run with RunDescending
-            // flips the stored order again.
-            if (RunDescending)
+            // Reverse works in place on ExecutionPoints itself, so the stored order is flipped
+            // only when it differs from the order that RunDescending asks for.
+            if (RunDescending != reversed)
+            {
                 execpoints.Reverse();
+                reversed = RunDescending;
+            }
 
             teststart = DateTime.Now;
             int noise = 0;
@@ -524,6 +530,9 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.DPOAE
                         var starttime = DateTime.Now;
                         while (!HasRun && !bailout)
                         {
+                            // A paused run holds here, before its next sweep, until it continues or stops.
+                            while (paused && !HasRun)
+                                Thread.Sleep(300);
                             if (resultList[index].DpFound)
                             {
                                 Thread.Sleep(SweepPauseTime);
@@ -606,7 +615,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.DPOAE
 
                 if (numPoints == 0)
                     break;
-                // Pausing only adds 300 ms between passes.
+                // A pause between passes adds 300 ms here; the sweeps wait for it above.
                 if (paused)
                     Thread.Sleep(300);
                 else
@@ -617,8 +626,8 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.DPOAE
             running = false;
             paused = false;
 
-            // Pass needs at least one DP together with mandatory points and noise, mandatory
-            // points alone, or noise alone. Otherwise the result is Refer. After Stop, EndTest
+            // Pass needs the mandatory points and at least one DP, and no fewer DPs than
+            // MinNumberOfPassedTestPoints. Otherwise the result is Refer. After Stop, EndTest
             // reports UserAborted.
             if (!stopped && IsNoiseAboveMin(execpoints, resultList, noise) && IsMandatoryPointsCompleted(execpoints, resultList))
             {
@@ -634,16 +643,16 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.DPOAE
 
             if (IsMandatoryPointsCompleted(execpoints, resultList) && !stopped)
             {
-                if (resultList.Count(x => x.DpFound) != 0)
+                if (resultList.Count(x => x.DpFound) >= Math.Max(1, MinNumberOfPassedTestPoints))
                 {
                     InvokeEndMeasurement(TestStatusType.Pass, 95);
                     return;
                 }
             }
 
-            if (IsNoiseAboveMin(execpoints, resultList, noise) && !stopped)
+            if (IsNoiseAboveMin(execpoints, resultList, noise) && IsMandatoryPointsCompleted(execpoints, resultList) && !stopped)
             {
-                if (resultList.Count(x => x.DpFound) != 0)
+                if (resultList.Count(x => x.DpFound) >= Math.Max(1, MinNumberOfPassedTestPoints))
                 {
                     InvokeEndMeasurement(TestStatusType.Pass, 95);
                     return;
@@ -788,14 +797,22 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.DPOAE
             stopped = true;
         }
 
-        private bool stopped, paused;
+        private bool stopped, paused, reversed;
 
         /// <summary>
         /// RunWorkerAsync throws InvalidOperationException while a previous run is still busy.
-        /// HasRun must be cleared first or the worker loop would not run.
+        /// A run that was stopped or has ended is waited for, and the new run gets a worker of
+        /// its own. HasRun must be cleared first or the worker loop would not run.
         /// </summary>
         protected override void Start(IStandardCommunication comm, bool commandLogMode)
         {
+            if (HasRun && backgroundWorker.IsBusy)
+            {
+                workerEnded.WaitOne();
+                backgroundWorker = new BackgroundWorker();
+                backgroundWorker.DoWork += backgroundWorker_DoWork;
+            }
+            workerEnded.Reset();
             HasRun = false;
             standardCommunication = comm;
             stopped = false;

@@ -105,11 +105,12 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.Impedance
                 started = false;
             }
             IsRunning = false;
-            if (monitorThread != null)
+            var thread = monitorThread;
+            if (thread != null)
             {
                 // Blocks until the loop sees started cleared, which takes up to one 100 ms sleep
                 // plus the time spent in handlers.
-                monitorThread.Join();
+                thread.Join();
             }
         }
 
