@@ -1,8 +1,7 @@
 namespace ZALNERO.Common.AudiogramSuiteAndModuleInterface
 {
     /// <summary>
-    /// Audiometer tests and test procedures. The second group names the same tests as the first
-    /// group under the names the shortcut manager uses, with equal values.
+    /// Audiometer tests and test procedures.
     /// </summary>
     public enum TestType
     {
@@ -33,21 +32,6 @@ namespace ZALNERO.Common.AudiogramSuiteAndModuleInterface
         InterleavedMasking,
         HfTA,
         UncomfortableLevels,
-        Screening,
-
-        Any = Common,
-        Matrix = Tone,
-        Pure_Tone = Speech,
-        ReferenceThreshold = MLD,
-        TemporalPatternDiscrimination = Weber,
-        TemporalGapDetection = SISI,
-        LoudnessDiscomfortLevel = HLS,
-        SCR_Speech = MHA,
-        FourFrequencySISI = Kamiak,
-        Stenger = QuickSIN,
-        IPRO = ToneDecay,
-        QuickScreen = ANL,
-        PresentationListConstructor = SIQ,
-        SpeechPerceptionInNoise = SIN
+        Screening
     }
 }

@@ -162,20 +162,20 @@ namespace ZALNERO.AUD.SettingsData
             // Each test type is reconciled separately, and a type not listed here is never filled
             // with defaults. somethingChanged is shared, so once one type changes, every later
             // type also gets the clash check in CheckShortcut.
-            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.Any).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.Any), ref somethingChanged, TestType.Any);
-            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.Matrix).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.Matrix), ref somethingChanged, TestType.Matrix);
-            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.Pure_Tone).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.Pure_Tone), ref somethingChanged, TestType.Pure_Tone);
-            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.ReferenceThreshold).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.ReferenceThreshold), ref somethingChanged, TestType.ReferenceThreshold);
-            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.TemporalPatternDiscrimination).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.TemporalPatternDiscrimination), ref somethingChanged, TestType.TemporalPatternDiscrimination);
-            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.TemporalGapDetection).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.TemporalGapDetection), ref somethingChanged, TestType.TemporalGapDetection);
-            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.LoudnessDiscomfortLevel).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.LoudnessDiscomfortLevel), ref somethingChanged, TestType.LoudnessDiscomfortLevel);
-            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.SCR_Speech).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.SCR_Speech), ref somethingChanged, TestType.SCR_Speech);
-            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.FourFrequencySISI).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.FourFrequencySISI), ref somethingChanged, TestType.FourFrequencySISI);
-            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.Stenger).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.Stenger), ref somethingChanged, TestType.Stenger);
-            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.IPRO).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.IPRO), ref somethingChanged, TestType.IPRO);
-            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.QuickScreen).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.QuickScreen), ref somethingChanged, TestType.QuickScreen);
-            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.PresentationListConstructor).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.PresentationListConstructor), ref somethingChanged, TestType.PresentationListConstructor);
-            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.SpeechPerceptionInNoise).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.SpeechPerceptionInNoise), ref somethingChanged, TestType.SpeechPerceptionInNoise);
+            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.Common).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.Common), ref somethingChanged, TestType.Common);
+            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.Tone).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.Tone), ref somethingChanged, TestType.Tone);
+            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.Speech).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.Speech), ref somethingChanged, TestType.Speech);
+            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.MLD).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.MLD), ref somethingChanged, TestType.MLD);
+            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.Weber).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.Weber), ref somethingChanged, TestType.Weber);
+            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.SISI).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.SISI), ref somethingChanged, TestType.SISI);
+            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.HLS).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.HLS), ref somethingChanged, TestType.HLS);
+            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.MHA).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.MHA), ref somethingChanged, TestType.MHA);
+            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.Kamiak).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.Kamiak), ref somethingChanged, TestType.Kamiak);
+            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.QuickSIN).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.QuickSIN), ref somethingChanged, TestType.QuickSIN);
+            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.ToneDecay).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.ToneDecay), ref somethingChanged, TestType.ToneDecay);
+            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.ANL).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.ANL), ref somethingChanged, TestType.ANL);
+            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.SIQ).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.SIQ), ref somethingChanged, TestType.SIQ);
+            CheckShortcut(functionKeyShortcuts.Where(q => q.KeyType == TestType.SIN).ToList(), DefaultShortcuts.GetDefaultShortcuts(TestType.SIN), ref somethingChanged, TestType.SIN);
 
             return somethingChanged;
         }
@@ -304,11 +304,11 @@ namespace ZALNERO.AUD.SettingsData
             // type, since an Any shortcut blocks the key for all other types.
             if (restrictedKeys.Contains(keyData)) return false;
 
-            if (testType != TestType.Any)
+            if (testType != TestType.Common)
             {
-                if (functionKeyShortcuts.Count(Q => Q.KeyType == TestType.Any && Q.GetUsedShortcutKey == keyData) != 0) return false;
+                if (functionKeyShortcuts.Count(Q => Q.KeyType == TestType.Common && Q.GetUsedShortcutKey == keyData) != 0) return false;
             }
-            if (testType == TestType.Any)
+            if (testType == TestType.Common)
             {
                 if (functionKeyShortcuts.Count(Q => Q.GetUsedShortcutKey == keyData) == 0) return true;
             }
@@ -363,9 +363,9 @@ namespace ZALNERO.AUD.SettingsData
         public bool CheckIfKeyIsUsed(TestType testType, Keys keyData)
         {
             // Only Any shortcuts are checked, so for type Any itself the answer is always false.
-            if (testType != TestType.Any)
+            if (testType != TestType.Common)
             {
-                if (functionKeyShortcuts.Count(Q => Q.KeyType == TestType.Any && Q.GetUsedShortcutKey == keyData) != 0) return true;
+                if (functionKeyShortcuts.Count(Q => Q.KeyType == TestType.Common && Q.GetUsedShortcutKey == keyData) != 0) return true;
             }
             return false;
         }

@@ -23,7 +23,7 @@ namespace ZALNERO.AUD.SettingsData
         {
             // Each setup owns keyboard settings bound to its own test type, here speech perception
             // in noise.
-            audiometerKeyboardSettings = new AudiometerKeyboardSettings(TestType.SpeechPerceptionInNoise);
+            audiometerKeyboardSettings = new AudiometerKeyboardSettings(TestType.SIN);
         }
 
         #endregion

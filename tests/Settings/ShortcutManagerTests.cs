@@ -24,7 +24,6 @@ namespace Tests.Settings
             Assert.Equal(CommandIds.Increase, manager.GetShortcutDictionaryIds(TestType.SIN)[Keys.Right]);
             Assert.Equal(CommandIds.QuickSINNumberZero, manager.GetShortcutDictionary(TestType.QuickSIN)[Keys.NumPad0].Id);
             Assert.Equal(Keys.D, manager.GetShortcutKey(TestType.ANL, CommandIds.SpeechTriggerClipboardOriginal));
-            Assert.Equal(TestType.SpeechPerceptionInNoise, TestType.SIN);
         }
 
         [Fact]
