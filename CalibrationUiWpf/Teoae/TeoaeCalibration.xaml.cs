@@ -91,7 +91,7 @@ namespace Seldavex.Common.CalibrationUiWpf.Teoae
 
         private static void OnProbeMichrophoneGainOutOfRange(ErrorRange errorRange, double limit)
         {
-            string message = errorRange == ErrorRange.ToLow ? Properties.Resources.WarningGainIsToLow : Properties.Resources.WarningGainIsToHigh;
+            string message = errorRange == ErrorRange.Below ? Properties.Resources.WarningGainIsToLow : Properties.Resources.WarningGainIsToHigh;
             MessageBoxMaster.Show(string.Format(message, limit), Properties.Resources.Warning, MessageBoxButton.OK);
         }
 

@@ -10,8 +10,5 @@ namespace ZALNERO.Common.GeneralHardware
         ProbeEeprom = 1,
         ShoulderBoxEeprom = 2,
         CableEeprom = 4,
-        Probe = ProbeEeprom,
-        ShoulderBox = ShoulderBoxEeprom,
-        Cable = CableEeprom,
     }
 }

@@ -91,7 +91,7 @@ namespace ZALNERO.SuiteCommon.SuiteUi
                 this.labelSuiteVersionValue.Text += " BETA";
             }
 
-            if (configuration.DevelopmentState == DevelopmentState.RC)
+            if (configuration.DevelopmentState == DevelopmentState.ReleaseCandidate)
             {
                 this.labelSuiteVersionValue.Text += " RC";
             }
@@ -178,7 +178,7 @@ namespace ZALNERO.SuiteCommon.SuiteUi
 
                 // Outside Release and RC builds, a non-empty module list replaces the single
                 // firmware version.
-                if (configuration.DevelopmentState != DevelopmentState.Release && configuration.DevelopmentState != DevelopmentState.RC)
+                if (configuration.DevelopmentState != DevelopmentState.Release && configuration.DevelopmentState != DevelopmentState.ReleaseCandidate)
                 {
                     if (configuration.FirmwareControl.Versions?.Count > 0)
                     {

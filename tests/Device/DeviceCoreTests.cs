@@ -114,7 +114,7 @@ namespace Tests.Device
                 try
                 {
                     Assert.Throws<IOException>(() => manager.Save());
-                    Assert.Equal(ErrorCodeSave.Probe | ErrorCodeSave.Cable, manager.ErrorCodeSave);
+                    Assert.Equal(ErrorCodeSave.ProbeEeprom | ErrorCodeSave.CableEeprom, manager.ErrorCodeSave);
                     manager.Reload();
                     Assert.Equal(CommonTransducerType.Undefined, hardware.GetInterface<ICalibrationSetup>()[CommonOutput.ProbeMic]);
                 }

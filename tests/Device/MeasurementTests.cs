@@ -263,7 +263,7 @@ namespace Tests.Device
                 calibration.CalibrationValue = 25;
                 calibration.CalculateGain();
                 Assert.Equal(15, calibration.Gain);
-                Assert.Equal(new[] { Tuple.Create(ErrorRange.ToHigh, 10.0) }, ranges);
+                Assert.Equal(new[] { Tuple.Create(ErrorRange.Above, 10.0) }, ranges);
                 calibration.Stop();
                 calibration.Start();
                 Assert.Equal(25, calibration.CalibrationValue);
@@ -293,7 +293,7 @@ namespace Tests.Device
                 calibration.CalibrationValue = 45;
                 calibration.CalculateGain();
                 Assert.Equal(15, calibration.Gain);
-                Assert.Equal(new[] { Tuple.Create(ErrorRange.ToHigh, 10.0) }, ranges);
+                Assert.Equal(new[] { Tuple.Create(ErrorRange.Above, 10.0) }, ranges);
                 Until(() =>
                 {
                     lock (gains)

@@ -6,6 +6,5 @@ namespace ZALNERO.Common.GeneralHardware.Auxiliary
         Unknown,
         Connected,
         NotConnected,
-        UNKNOWN = Unknown,
     }
 }

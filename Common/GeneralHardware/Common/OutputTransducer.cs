@@ -8,6 +8,5 @@ namespace ZALNERO.Common.GeneralHardware.Common
         Contra,
         ExternalLeft,
         ExternalRight,
-        OwaProbe = ProbeMic,
     }
 }

@@ -5,6 +5,5 @@ namespace ZALNERO.Common.GeneralHardware.Common
     {
         Undefined,
         OwaProbe,
-        NotConnected = Undefined,
     }
 }

@@ -11,7 +11,6 @@ namespace ZALNERO.Common.GeneralHardware.OAE
         NotAcceptedNoise = 2,
         NotAcceptedLevelDifference = 4,
         NotAcceptedStability = 8,
-        NA = None,
         Reliability = 16,
         DistortionLimit = 32,
         MinimumLevel = 64,

@@ -143,7 +143,7 @@ namespace ZALNERO.Libra.Common.LibraHardware {
         /// Always unknown
         /// </summary>
         public ShoulderBoxStatus ShoulderBoxStatus {
-            get { return ShoulderBoxStatus.UNKNOWN; }
+            get { return ShoulderBoxStatus.Unknown; }
         }
 
         /// <summary>

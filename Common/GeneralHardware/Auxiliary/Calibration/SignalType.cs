@@ -1,11 +1,9 @@
 namespace ZALNERO.Common.GeneralHardware.Auxiliary.Calibration
 {
-    /// <summary>The calibration signal; each has two names.</summary>
+    /// <summary>The calibration signal.</summary>
     public enum SignalType
     {
-        Reference,
-        Stimulus,
-        ReferenceTone = Reference,
-        Click = Stimulus,
+        ReferenceTone,
+        Click,
     }
 }

@@ -14,9 +14,6 @@ namespace ZALNERO.SuiteCommon.SuiteCommonLibrary.Enums
         /// <summary>Release candidate.</summary>
         ReleaseCandidate,
 
-        /// <summary>Release candidate (short name).</summary>
-        RC = ReleaseCandidate,
-
         /// <summary>Release.</summary>
         Release
     }

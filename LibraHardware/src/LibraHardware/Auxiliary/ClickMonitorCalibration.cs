@@ -121,9 +121,9 @@ namespace ZALNERO.Libra.Common.LibraHardware.Auxiliary
 
             // The transducer type is read at start. SendCommand refuses to set values or calculate
             // gain while this maps to Undefined.
-            transducerType = calibrationSetup[OutputTransducer.OwaProbe];
+            transducerType = calibrationSetup[OutputTransducer.ProbeMic];
 
-            if (signal == SignalType.Reference)
+            if (signal == SignalType.ReferenceTone)
                 StartReference();
             else
                 StartCalibration();
@@ -205,9 +205,9 @@ namespace ZALNERO.Libra.Common.LibraHardware.Auxiliary
         {
             switch (signal)
             {
-                case SignalType.Reference:
+                case SignalType.ReferenceTone:
                     return 0;
-                case SignalType.Stimulus:
+                case SignalType.Click:
                     return 1;
                 default:
                     throw new ArgumentException();
@@ -218,7 +218,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Auxiliary
         {
             switch (transducerType)
             {
-                case TransducerType.NotConnected:
+                case TransducerType.Undefined:
                     return HwTransducerType.Undefined;
                 case TransducerType.OwaProbe:
                     return HwTransducerType.OwaProbe;

@@ -69,7 +69,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
                 case OutputTransducer.ProbeIpsi:
                 case OutputTransducer.ProbeCh2:
                     {
-                        return ZALNERO.Common.GeneralHardware.Common.OutputTransducer.OwaProbe;
+                        return ZALNERO.Common.GeneralHardware.Common.OutputTransducer.ProbeMic;
                     }
 
                 default:

@@ -171,17 +171,17 @@ namespace Seldavex.TitanPlatform.CalibrationLyra
                         // ErrorCodeSave is a set of flags. Each set bit adds one line, so a single
                         // message can name the probe, the shoulder box and the cable together.
                         ErrorCodeSave errorCode = this.calibrationManager.ErrorCodeSave;
-                        if ((errorCode & ErrorCodeSave.Probe) != 0)
+                        if ((errorCode & ErrorCodeSave.ProbeEeprom) != 0)
                         {
                             messageBuilder.AppendLine(Properties.Resources.ErrorCodeSave_Probe);
                         }
                         
-                        if ((errorCode & ErrorCodeSave.ShoulderBox) != 0)
+                        if ((errorCode & ErrorCodeSave.ShoulderBoxEeprom) != 0)
                         {
                             messageBuilder.AppendLine(Properties.Resources.ErrorCodeSave_ShoulderBox);
                         }
 
-                        if ((errorCode & ErrorCodeSave.Cable) != 0)
+                        if ((errorCode & ErrorCodeSave.CableEeprom) != 0)
                         {
                             messageBuilder.AppendLine(Properties.Resources.ErrorCodeSave_Cable);
                         }

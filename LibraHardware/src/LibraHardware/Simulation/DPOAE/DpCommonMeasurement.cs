@@ -57,7 +57,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.DPOAE
                 var stability = (resultFromHw & 0x00020) == 0x00020;
                 var reliability = (resultFromHw & 0x00040) == 0x00040;
 
-                FailedCriteria = DPCriteria.NA;
+                FailedCriteria = DPCriteria.None;
                 if (reliability) FailedCriteria |= DPCriteria.Reliability;
                 if (distortionlimit) FailedCriteria |= DPCriteria.DistortionLimit;
                 if (minlevel) FailedCriteria |= DPCriteria.MinimumLevel;

@@ -325,8 +325,8 @@ namespace Seldavex.TitanPlatform.CalibrationLibra.General
         /// <param name="errorRange">The error range.</param>
         /// <returns>Message string for error range.</returns>
         /// <exception cref="ArgumentException">
-        ///     No other ErrorRange values then <see cref="ErrorRange.ToHigh"/> or
-        ///     <see cref="ErrorRange.ToLow"/> allowed.
+        ///     No other ErrorRange values then <see cref="ErrorRange.Above"/> or
+        ///     <see cref="ErrorRange.Below"/> allowed.
         /// </exception>
         [SuppressMessage(
             "Microsoft.Design", 
@@ -337,9 +337,9 @@ namespace Seldavex.TitanPlatform.CalibrationLibra.General
         {
             switch (errorRange)
             {
-                case ErrorRange.ToLow:
+                case ErrorRange.Below:
                     return Seldavex.Common.CalibrationUiWpf.Properties.Resources.WarningGainIsToLow;
-                case ErrorRange.ToHigh:
+                case ErrorRange.Above:
                     return Seldavex.Common.CalibrationUiWpf.Properties.Resources.WarningGainIsToHigh;
                 default:
                     // Only ToLow and ToHigh have a message; any other value ends here, before a
