@@ -78,10 +78,9 @@ namespace ZALNERO.AUD.SettingsData.Example
             imported.GetShortcutDictionary(TestType.Common);
             imported.ImportShortcuts(file);
             Console.WriteLine($"Shortcuts ({file}):");
-            // TestType has two names for each of these values, so the name printed is given here.
-            foreach (var type in new[] { ("Common", TestType.Common), ("MHA", TestType.MHA), ("ANL", TestType.ANL) })
-                foreach (var pair in imported.GetShortcutDictionaryIds(type.Item2))
-                    Console.WriteLine($"  {type.Item1,-7} {pair.Key,-24} {pair.Value}");
+            foreach (var type in new[] { TestType.Common, TestType.MHA, TestType.ANL })
+                foreach (var pair in imported.GetShortcutDictionaryIds(type))
+                    Console.WriteLine($"  {type,-7} {pair.Key,-24} {pair.Value}");
         }
 
         private static void SaveAndLoadGlobalSettings()
