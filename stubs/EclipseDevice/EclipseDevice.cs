@@ -1,5 +1,5 @@
 // Stand-in for the Eclipse instrument and its USB driver: a plain IGeneralHardware that keeps the device's
-// calibration in memory and offers the interfaces the Eclipse OAE calibration program (002) asks for.
+// calibration in memory and offers the interfaces the Eclipse OAE calibration program (CalibrationEclipseOae) asks for.
 namespace EclipseHardware
 {
     using System;

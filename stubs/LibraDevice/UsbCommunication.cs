@@ -37,7 +37,7 @@ namespace ZALNERO.Common.UsbCommunication
             return productId == LibraDevice.ProductId ? new List<long> { LibraDevice.Instance.Serial } : new List<long>();
         }
 
-        /// <summary>Connects to the device with <paramref name="serial"/>, or to any for 0 or -1 (003 asks with -1).</summary>
+        /// <summary>Connects to the device with <paramref name="serial"/>, or to any for 0 or -1 (CalibrationLyra asks with -1).</summary>
         public bool Connect(long serial)
         {
             if (FindDevices().Count == 0 || (serial != 0 && serial != -1 && serial != LibraDevice.Instance.Serial))

@@ -1,4 +1,4 @@
-// Stands in for the OtoAccess patient-database host that 009 connects to: serves IGenericService at
+// Stands in for the OtoAccess patient-database host that the database client connects to: serves IGenericService at
 // ClientLockService over TCP on 127.0.0.1 (or IPC with -ipc). The port (and IPC name OtoAccess<port>)
 // comes from the OTOACCESS_PORT setting. Console: "client <id>" makes a client current, "client" closes
 // it, "quit" stops.

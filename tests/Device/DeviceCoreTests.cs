@@ -53,7 +53,7 @@ namespace Tests.Device
 
             Assert.Equal(new[] { Device.Serial }, hardware.DetectedHardware.ToArray());
             Assert.False(hardware.Connect(Device.Serial + 1));
-            // -1 is any device, as the calibration programs (003, 002) ask for it.
+            // -1 is any device, as the calibration programs ask for it.
             Assert.True(hardware.Connect(-1));
 
             Assert.Equal(1, established);

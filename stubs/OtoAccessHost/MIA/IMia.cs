@@ -1,4 +1,4 @@
-// Stand-in for the OtoAccess host's module interface assembly (ZALNERO.Common.MIA.IMia); 008 only names the
+// Stand-in for the OtoAccess host's module interface assembly (ZALNERO.Common.MIA.IMia); the plug-in only names the
 // interface to find its assembly.
 namespace ZALNERO.Common.MIA
 {

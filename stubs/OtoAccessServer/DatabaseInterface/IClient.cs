@@ -1,4 +1,4 @@
-// Stands in for the OtoAccess host's client (patient) interface, as 009's Patient uses it.
+// Stands in for the OtoAccess host's client (patient) interface, as the database client's Patient uses it.
 using System;
 using System.Collections.Generic;
 using SELDAVEX.Common.DatabaseInterface;

@@ -1,4 +1,4 @@
-// Stands in for the OtoAccess host's session interface, as 009's Session uses it.
+// Stands in for the OtoAccess host's session interface, as the database client's Session uses it.
 namespace ZALNERO.Common.DatabaseInterface
 {
     /// <summary>A session of a client in the host's database.</summary>

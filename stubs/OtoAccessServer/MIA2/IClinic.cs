@@ -1,4 +1,4 @@
-// Stands in for the OtoAccess host's clinic interface, as 009's Clinic reads it.
+// Stands in for the OtoAccess host's clinic interface, as the database client's Clinic reads it.
 namespace ZALNERO.Common.MIA2
 {
     /// <summary>The clinic the host's database belongs to; dates are text.</summary>

@@ -1,4 +1,4 @@
-// Stands in for the OtoAccess host's logged-in user, whom 009 shows as the examiner.
+// Stands in for the OtoAccess host's logged-in user, whom the database client shows as the examiner.
 namespace ZALNERO.Common.MIA2
 {
     /// <summary>The user logged in to the host.</summary>

@@ -1,4 +1,4 @@
-// Stands in for the OtoAccess host's test record, as 009's Test reads and writes it.
+// Stands in for the OtoAccess host's test record, as the database client's Test reads and writes it.
 using System.IO;
 using SELDAVEX.Common.DatabaseInterface;
 
