@@ -53,16 +53,16 @@ namespace OAESuiteOtoAccessProxy
         {
             // When the registry lookup fails, the path is empty and the executable name alone is
             // checked against the current working directory.
-            string key = Path.Combine(ReadModulePath(registrySubKey), executableName);
+            string exePath = Path.Combine(ReadModulePath(registrySubKey), executableName);
 
             // If the executable is missing, mia2Module stays unassigned and the user gets a
             // message instead of an exception.
-            if (File.Exists(key))
+            if (File.Exists(exePath))
             {
                 mia2Module = new ModuleWrapper(hardwareName, moduleName, instrumentName,
-                key, icon, registrySubKey);
+                exePath, icon, registrySubKey);
             }
-            else MessageBox.Show(string.Format(Resources.SuiteIsNotFoundX, key));
+            else MessageBox.Show(string.Format(Resources.SuiteIsNotFoundX, exePath));
         }
 
 
