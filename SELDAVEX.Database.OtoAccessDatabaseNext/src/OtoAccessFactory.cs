@@ -20,7 +20,7 @@ namespace SELDAVEX.Database.OtoAccessDatabaseNext
   {
    if (Instance == null)
    {
-    // set the databasefactory instance to the newly create factory!
+    // set the factory instance to the newly created database.
     Instance = new OtoAccessDatabase(uniqueSuiteId);
    }
   }

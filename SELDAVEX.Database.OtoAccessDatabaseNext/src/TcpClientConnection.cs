@@ -20,12 +20,12 @@ namespace SELDAVEX.Database.OtoAccessDatabaseNext
     var binaryProvider = new BinaryServerFormatterSinkProvider();
     binaryProvider.TypeFilterLevel = TypeFilterLevel.Full;
     // create the channel.
-    var hastTable = new Hashtable();
-    hastTable["port"] = 0;
-    hastTable["name"] = clientGuid;
-    hastTable["rejectRemoteRequests"] = true;
-    hastTable["typeFilterLevel"] = TypeFilterLevel.Full;
-    ChannelServices.RegisterChannel(this.channel = new TcpChannel(hastTable, null, binaryProvider), false);
+    var channelSettings = new Hashtable();
+    channelSettings["port"] = 0;
+    channelSettings["name"] = clientGuid;
+    channelSettings["rejectRemoteRequests"] = true;
+    channelSettings["typeFilterLevel"] = TypeFilterLevel.Full;
+    ChannelServices.RegisterChannel(this.channel = new TcpChannel(channelSettings, null, binaryProvider), false);
    }
    catch (Exception e)
    {
