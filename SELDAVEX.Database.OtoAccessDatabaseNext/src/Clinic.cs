@@ -4,7 +4,7 @@ namespace SELDAVEX.Database.OtoAccessDatabaseNext
     using System.Collections.Generic;
 
     /// <summary>
-    /// Read-only view of an IA.Common.MIA2.IClinic. Every setter below discards its value, so edits
+    /// Read-only view of a ZALNERO.Common.MIA2.IClinic. Every setter below discards its value, so edits
     /// never reach the wrapped clinic.
     /// </summary>
     class Clinic : SELDAVEX.Common.DatabaseInterface.IClinic
