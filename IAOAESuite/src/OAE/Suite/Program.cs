@@ -222,7 +222,7 @@ namespace ZALNERO.OAE.Suite
         /// <param name="suiteConfiguration">Configuration to be used for registration.</param>
         private static bool RegisterNoah3(IConfiguration suiteConfiguration)
         {
-            string serverArguments = @"-regserver " + "Titan" + "";
+            string serverArguments = @"-regserver " + "Titan";
             // The Noah3 server performs the registration in its own process.
             return RunServer(suiteConfiguration.NoahConfiguration.ExecutableNoah3Server, serverArguments);
         }
@@ -340,12 +340,12 @@ namespace ZALNERO.OAE.Suite
         [STAThread] 
         public static void Main(string[] args) 
         {
-            OAEConfiguration.OAEConfiguration isConfiguration = new OAEConfiguration.OAEConfiguration();
+            OAEConfiguration.OAEConfiguration suiteConfiguration = new OAEConfiguration.OAEConfiguration();
 
             // GetProcessesByName includes this process, so a count above one means another
             // instance is already running. This check comes before the registration switches, so a
             // -regserver start while the suite runs is forwarded instead of handled.
-            if (Process.GetProcessesByName(isConfiguration.SuiteApplicationName).Length > 1) // is there already one instance running ?
+            if (Process.GetProcessesByName(suiteConfiguration.SuiteApplicationName).Length > 1) // is there already one instance running ?
             {
                 // -> send message to that instance
 
@@ -370,14 +370,14 @@ namespace ZALNERO.OAE.Suite
                 // Registration runs without creating the main form, and the process then ends.
                 if (NoahRegistrationTools.IsRegistrationRequsted(args))
                 {
-                    NoahRegistrationTools.Register(args, isConfiguration);
+                    NoahRegistrationTools.Register(args, suiteConfiguration);
                 }
                 else
                 {
-                    OAEMainForm uiOMF = new OAEMainForm(
+                    OAEMainForm mainForm = new OAEMainForm(
                         Tools.GetDatabaseType(args),
                         args,
-                        isConfiguration,
+                        suiteConfiguration,
                         new ModuleCreator(),
                         new ModuleUiCreator(),
                         new HardwareCreator(),
@@ -385,11 +385,11 @@ namespace ZALNERO.OAE.Suite
 
                     // The form can mark itself Closing during construction; in that case neither
                     // Initialize nor the message loop runs.
-                    if (uiOMF.Closing == false)
+                    if (mainForm.Closing == false)
                     {
-                        uiOMF.Initialize();
+                        mainForm.Initialize();
 
-                        Application.Run(uiOMF);
+                        Application.Run(mainForm);
                     }
 
                     // Runs after the message loop returns or when it was skipped, but not on the
