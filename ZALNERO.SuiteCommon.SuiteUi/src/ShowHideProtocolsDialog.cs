@@ -38,8 +38,8 @@ namespace ZALNERO.SuiteCommon.SuiteUi
 
       buttonHide.Text = Resources.ButtonHide;
       buttonShow.Text = Resources.ButtonShow;
-      ((Control)groupBoxHiddenProtocols).Text = Resources.GroupboxHeaderHiddenProtocols;
-      ((Control)groupBoxShownProtocols).Text = Resources.GroupBoxHeaderShownProtocols;
+      groupBoxHiddenProtocols.Text = Resources.GroupboxHeaderHiddenProtocols;
+      groupBoxShownProtocols.Text = Resources.GroupBoxHeaderShownProtocols;
       cancelButton.Text = ZALNERO.Common.UI.Properties.Resources.Cancel;
       okButton.Text = ZALNERO.Common.UI.Properties.Resources.Ok;
     }
@@ -318,8 +318,8 @@ namespace ZALNERO.SuiteCommon.SuiteUi
       groupBoxShownProtocols = new ZALNERO.Common.UI.GroupBox();
       buttonDown = new ZALNERO.Common.UI.Button();
       buttonUp = new ZALNERO.Common.UI.Button();
-      ((Control)groupBoxHiddenProtocols).SuspendLayout();
-      ((Control)groupBoxShownProtocols).SuspendLayout();
+      groupBoxHiddenProtocols.SuspendLayout();
+      groupBoxShownProtocols.SuspendLayout();
       SuspendLayout();
       //
       // listViewHiddenProtocols
@@ -342,15 +342,15 @@ namespace ZALNERO.SuiteCommon.SuiteUi
       cancelButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
       cancelButton.ImageTransparentColor = System.Drawing.Color.Empty;
       resources.ApplyResources(cancelButton, "cancelButton");
-      ((Control)cancelButton).Name = "cancelButton";
+      cancelButton.Name = "cancelButton";
       //
       // okButton
       //
       okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
       okButton.ImageTransparentColor = System.Drawing.Color.Empty;
       resources.ApplyResources(okButton, "okButton");
-      ((Control)okButton).Name = "okButton";
-      ((Control)okButton).Click += new System.EventHandler(okButton_Click);
+      okButton.Name = "okButton";
+      okButton.Click += new System.EventHandler(okButton_Click);
       //
       // listViewShownProtocols
       //
@@ -371,51 +371,51 @@ namespace ZALNERO.SuiteCommon.SuiteUi
       //
       resources.ApplyResources(buttonHide, "buttonHide");
       buttonHide.ImageTransparentColor = System.Drawing.Color.Empty;
-      ((Control)buttonHide).Name = "buttonHide";
-      ((Control)buttonHide).Click += new System.EventHandler(buttonHide_Click);
+      buttonHide.Name = "buttonHide";
+      buttonHide.Click += new System.EventHandler(buttonHide_Click);
       //
       // buttonShow
       //
       resources.ApplyResources(buttonShow, "buttonShow");
       buttonShow.ImageTransparentColor = System.Drawing.Color.Empty;
-      ((Control)buttonShow).Name = "buttonShow";
-      ((Control)buttonShow).Click += new System.EventHandler(buttonShow_Click);
+      buttonShow.Name = "buttonShow";
+      buttonShow.Click += new System.EventHandler(buttonShow_Click);
       //
       // groupBoxHiddenProtocols
       //
       groupBoxHiddenProtocols.CaptionFormat = ZALNERO.Common.UI.Wrap.None;
       groupBoxHiddenProtocols.CaptionTextAlign = System.Windows.Forms.HorizontalAlignment.Left;
-      ((Control)groupBoxHiddenProtocols).Controls.Add(listViewHiddenProtocols);
+      groupBoxHiddenProtocols.Controls.Add(listViewHiddenProtocols);
       resources.ApplyResources(groupBoxHiddenProtocols, "groupBoxHiddenProtocols");
       groupBoxHiddenProtocols.MakeRoomForImage = false;
-      ((Control)groupBoxHiddenProtocols).Name = "groupBoxHiddenProtocols";
-      ((System.Windows.Forms.GroupBox)groupBoxHiddenProtocols).TabStop = false;
+      groupBoxHiddenProtocols.Name = "groupBoxHiddenProtocols";
+      groupBoxHiddenProtocols.TabStop = false;
       //
       // groupBoxShownProtocols
       //
       groupBoxShownProtocols.CaptionFormat = ZALNERO.Common.UI.Wrap.None;
       groupBoxShownProtocols.CaptionTextAlign = System.Windows.Forms.HorizontalAlignment.Left;
-      ((Control)groupBoxShownProtocols).Controls.Add(buttonDown);
-      ((Control)groupBoxShownProtocols).Controls.Add(buttonUp);
-      ((Control)groupBoxShownProtocols).Controls.Add(listViewShownProtocols);
+      groupBoxShownProtocols.Controls.Add(buttonDown);
+      groupBoxShownProtocols.Controls.Add(buttonUp);
+      groupBoxShownProtocols.Controls.Add(listViewShownProtocols);
       resources.ApplyResources(groupBoxShownProtocols, "groupBoxShownProtocols");
       groupBoxShownProtocols.MakeRoomForImage = false;
-      ((Control)groupBoxShownProtocols).Name = "groupBoxShownProtocols";
-      ((System.Windows.Forms.GroupBox)groupBoxShownProtocols).TabStop = false;
+      groupBoxShownProtocols.Name = "groupBoxShownProtocols";
+      groupBoxShownProtocols.TabStop = false;
       //
       // buttonDown
       //
       resources.ApplyResources(buttonDown, "buttonDown");
       buttonDown.ImageTransparentColor = System.Drawing.Color.Empty;
-      ((Control)buttonDown).Name = "buttonDown";
-      ((Control)buttonDown).Click += new System.EventHandler(buttonDown_Click);
+      buttonDown.Name = "buttonDown";
+      buttonDown.Click += new System.EventHandler(buttonDown_Click);
       //
       // buttonUp
       //
       resources.ApplyResources(buttonUp, "buttonUp");
       buttonUp.ImageTransparentColor = System.Drawing.Color.Empty;
-      ((Control)buttonUp).Name = "buttonUp";
-      ((Control)buttonUp).Click += new System.EventHandler(buttonUp_Click);
+      buttonUp.Name = "buttonUp";
+      buttonUp.Click += new System.EventHandler(buttonUp_Click);
       //
       // ShowHideProtocolsDialog
       //
@@ -433,8 +433,8 @@ namespace ZALNERO.SuiteCommon.SuiteUi
       MaximizeBox = false;
       MinimizeBox = false;
       Name = "ShowHideProtocolsDialog";
-      ((Control)groupBoxHiddenProtocols).ResumeLayout(false);
-      ((Control)groupBoxShownProtocols).ResumeLayout(false);
+      groupBoxHiddenProtocols.ResumeLayout(false);
+      groupBoxShownProtocols.ResumeLayout(false);
       ResumeLayout(false);
     }
 
