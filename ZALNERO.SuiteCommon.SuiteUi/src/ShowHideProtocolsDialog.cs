@@ -19,7 +19,7 @@ namespace ZALNERO.SuiteCommon.SuiteUi
     /// Holds the display name for each region. Every RegionCode that GetGroupedProtocolList can
     /// return must be added in InitDictionary, or the indexer throws KeyNotFoundException.
     /// </summary>
-    private readonly Dictionary<RegionCode, string> dictionary = new Dictionary<RegionCode, string>(11);
+    private readonly Dictionary<RegionCode, string> regionNames = new Dictionary<RegionCode, string>(11);
 
     /// <summary>
     /// For Edit
@@ -73,7 +73,7 @@ namespace ZALNERO.SuiteCommon.SuiteUi
 
       foreach (var item in protocolsGrouped)
       {
-        ListViewGroup listViewGroup = new ListViewGroup(dictionary[item.Key]);
+        ListViewGroup listViewGroup = new ListViewGroup(regionNames[item.Key]);
         // Kept for rebuilding the hidden list. Its bool flags are never changed afterwards, so
         // hidden membership is later derived from ShownProtocolList alone. Add throws if a region
         // repeats.
@@ -105,28 +105,28 @@ namespace ZALNERO.SuiteCommon.SuiteUi
       }
       // Names in the saved list that belong to no region stay shown. HiddenProtocolList stays
       // empty here and is filled only by UpdateListViews(true) or by OK.
-      foreach (string text in shownProtocolList)
+      foreach (string protocolName in shownProtocolList)
       {
-        ListViewItem listViewItem = new ListViewItem(text);
+        ListViewItem listViewItem = new ListViewItem(protocolName);
         listViewShownProtocols.Items.Add(listViewItem);
-        ShownProtocolList.Add(text);
+        ShownProtocolList.Add(protocolName);
       }
     }
 
     private void InitDictionary()
     {
-      dictionary.Add( RegionCode.Africa, RegionCode.Africa.AsString() );
-      dictionary.Add( RegionCode.Asia, RegionCode.Asia.AsString() );
-      dictionary.Add( RegionCode.Australasia, RegionCode.Australasia.AsString() );
-      dictionary.Add( RegionCode.Europe, RegionCode.Europe.AsString() );
-      dictionary.Add( RegionCode.MiddleEast, RegionCode.MiddleEast.AsString() );
-      dictionary.Add( RegionCode.NorthAmerica, RegionCode.NorthAmerica.AsString() );
-      dictionary.Add( RegionCode.SouthAmerica, RegionCode.SouthAmerica.AsString() );
-      dictionary.Add( RegionCode.Unknown, RegionCode.Unknown.AsString());
-      dictionary.Add( RegionCode.Global, RegionCode.Global.AsString() );
-      dictionary.Add( RegionCode.EMEA, RegionCode.EMEA.AsString() );
-      dictionary.Add( RegionCode.Default, RegionCode.Default.AsString());
-      dictionary.Add( RegionCode.AsiaPacific, RegionCode.AsiaPacific.AsString() );
+      regionNames.Add( RegionCode.Africa, RegionCode.Africa.AsString() );
+      regionNames.Add( RegionCode.Asia, RegionCode.Asia.AsString() );
+      regionNames.Add( RegionCode.Australasia, RegionCode.Australasia.AsString() );
+      regionNames.Add( RegionCode.Europe, RegionCode.Europe.AsString() );
+      regionNames.Add( RegionCode.MiddleEast, RegionCode.MiddleEast.AsString() );
+      regionNames.Add( RegionCode.NorthAmerica, RegionCode.NorthAmerica.AsString() );
+      regionNames.Add( RegionCode.SouthAmerica, RegionCode.SouthAmerica.AsString() );
+      regionNames.Add( RegionCode.Unknown, RegionCode.Unknown.AsString());
+      regionNames.Add( RegionCode.Global, RegionCode.Global.AsString() );
+      regionNames.Add( RegionCode.EMEA, RegionCode.EMEA.AsString() );
+      regionNames.Add( RegionCode.Default, RegionCode.Default.AsString());
+      regionNames.Add( RegionCode.AsiaPacific, RegionCode.AsiaPacific.AsString() );
     }
 
     private void okButton_Click(object sender, EventArgs e)
@@ -159,23 +159,23 @@ namespace ZALNERO.SuiteCommon.SuiteUi
       // nothing moves.
       if (listViewShownProtocols.SelectedIndices[0] == 0)
         return;
-      List<int> intList = new List<int>();
+      List<int> selectedIndices = new List<int>();
       foreach (int selectedIndex in listViewShownProtocols.SelectedIndices)
-        intList.Add(selectedIndex);
+        selectedIndices.Add(selectedIndex);
       // Ascending order moves a selected block up as a unit. With 2 and 3 selected, swapping 2↔1
       // and then 3↔2 puts old 2 and old 3 at 1 and 2, and old 1 at 3.
-      foreach (int num in intList)
+      foreach (int index in selectedIndices)
       {
-        string str = ShownProtocolList[num];
-        ShownProtocolList[num] = ShownProtocolList[num - 1];
-        ShownProtocolList[num - 1] = str;
+        string protocolName = ShownProtocolList[index];
+        ShownProtocolList[index] = ShownProtocolList[index - 1];
+        ShownProtocolList[index - 1] = protocolName;
       }
       // Reordering changes no membership, so the hidden list is not rebuilt.
       UpdateListViews(false);
       // Rebuilding the items drops the selection, so it is restored at the new positions.
       listViewShownProtocols.SelectedIndices.Clear();
-      foreach (int num in intList)
-        listViewShownProtocols.SelectedIndices.Add(num - 1);
+      foreach (int index in selectedIndices)
+        listViewShownProtocols.SelectedIndices.Add(index - 1);
     }
 
     private void buttonDown_Click(object sender, EventArgs e)
@@ -189,22 +189,22 @@ namespace ZALNERO.SuiteCommon.SuiteUi
         return;
       if (listViewShownProtocols.SelectedIndices[listViewShownProtocols.SelectedIndices.Count - 1] == listViewShownProtocols.Items.Count - 1)
         return;
-      List<int> intList = new List<int>();
+      List<int> selectedIndices = new List<int>();
       foreach (int selectedIndex in listViewShownProtocols.SelectedIndices)
-        intList.Add(selectedIndex);
+        selectedIndices.Add(selectedIndex);
       // Reversed so the highest index moves first. With 1 and 2 selected out of four items, 2↔3
       // and then 1↔2 keep the block together.
-      intList.Reverse();
-      foreach (int num in intList)
+      selectedIndices.Reverse();
+      foreach (int index in selectedIndices)
       {
-        string str = ShownProtocolList[num];
-        ShownProtocolList[num] = ShownProtocolList[num + 1];
-        ShownProtocolList[num + 1] = str;
+        string protocolName = ShownProtocolList[index];
+        ShownProtocolList[index] = ShownProtocolList[index + 1];
+        ShownProtocolList[index + 1] = protocolName;
       }
       UpdateListViews(false);
       listViewShownProtocols.SelectedIndices.Clear();
-      foreach (int num in intList)
-        listViewShownProtocols.SelectedIndices.Add(num + 1);
+      foreach (int index in selectedIndices)
+        listViewShownProtocols.SelectedIndices.Add(index + 1);
     }
 
     private void buttonShow_Click(object sender, EventArgs e)
@@ -258,7 +258,7 @@ namespace ZALNERO.SuiteCommon.SuiteUi
         listViewHiddenProtocols.Groups.Clear();
         foreach (KeyValuePair<RegionCode, SortedList<string, bool>> keyValuePair in totalProtocolList)
         {
-          ListViewGroup listViewGroup = new ListViewGroup(dictionary[keyValuePair.Key]);
+          ListViewGroup listViewGroup = new ListViewGroup(regionNames[keyValuePair.Key]);
           if (keyValuePair.Value.Count > 0)
           {
             listViewHiddenProtocols.Groups.Add(listViewGroup);
@@ -276,9 +276,9 @@ namespace ZALNERO.SuiteCommon.SuiteUi
       }
       listViewShownProtocols.Items.Clear();
       listViewShownProtocols.Groups.Clear();
-      foreach (string text in ShownProtocolList)
+      foreach (string protocolName in ShownProtocolList)
       {
-        ListViewItem listViewItem = new ListViewItem(text);
+        ListViewItem listViewItem = new ListViewItem(protocolName);
         listViewShownProtocols.Items.Add(listViewItem);
       }
     }
