@@ -83,9 +83,9 @@ namespace ZALNERO.SuiteCommon.SuiteUi
         {
             // Each tab occupies a 53 px row, so y = 110 gives index 2. No bounds check here: an
             // index past the list simply matches no drawn tab.
-            int y = e.Y / 53;
+            int row = e.Y / 53;
 
-            this.clickedIndex = y;
+            this.clickedIndex = row;
             this.Invalidate();
 
             base.OnMouseDown(e);
@@ -98,13 +98,13 @@ namespace ZALNERO.SuiteCommon.SuiteUi
         {
             this.clickedIndex = -1;
             
-            int y = e.Y / 53;
+            int row = e.Y / 53;
 
             // The module changes on release, using the release row, which may differ from the
             // pressed row; releases outside the rows do nothing.
-            if (y >= 0 && y < ModuleIds.Count)
+            if (row >= 0 && row < ModuleIds.Count)
             {
-                this.suiteLogic.ChangeModule(ModuleIds[y]);
+                this.suiteLogic.ChangeModule(ModuleIds[row]);
             }
 
             this.Invalidate();
@@ -129,14 +129,14 @@ namespace ZALNERO.SuiteCommon.SuiteUi
 
             int index = 0;
             
-            foreach (ModuleId ModuleId in this.ModuleIds)
+            foreach (ModuleId moduleId in this.ModuleIds)
             {
                 // Starting at 5 with 48 of 53 px used, each tab leaves a 5 px gap before the next.
                 Rectangle rect = new Rectangle(point, new Size(48, 12));
 
                 Color color;
                 Brush brush;
-                if (this.suiteLogic.SelectedModule != null && ModuleId == this.suiteLogic.SelectedModule.ModuleId)
+                if (this.suiteLogic.SelectedModule != null && moduleId == this.suiteLogic.SelectedModule.ModuleId)
                 {
                     brush = new SolidBrush(Color.White);
                     color = Color.Black;
@@ -164,7 +164,7 @@ namespace ZALNERO.SuiteCommon.SuiteUi
                 }
 
                 rect.Offset(0, -2);
-                Shapes.DrawText(g, rect, ModuleId.ToString(), this.font, HorizontalAlignment.Center, color, true, true);
+                Shapes.DrawText(g, rect, moduleId.ToString(), this.font, HorizontalAlignment.Center, color, true, true);
 
                 point.Offset(53, 0);
                 index++;
