@@ -251,7 +251,7 @@ namespace ZALNERO.SuiteCommon.SuiteUi
 			DragMouseMove?.Invoke(this, e);
 		}
 
-		private void menuGroupBox_Collapsed(MenuGroupBox x)
+		private void menuGroupBox_Collapsed(MenuGroupBox sender)
 		{
 			if (initializing || ignoreExpandEvents) return;
 			// 61 equals CollapsedSize + Marginal; below it the collapse is ignored.
@@ -265,7 +265,7 @@ namespace ZALNERO.SuiteCommon.SuiteUi
 			comboBox1.BringToFront();
 		}
 
-		private void menuGroupBox_Expanded(MenuGroupBox x)
+		private void menuGroupBox_Expanded(MenuGroupBox sender)
 		{
 			if (initializing || ignoreExpandEvents) return;
 

@@ -151,10 +151,10 @@ namespace ZALNERO.SuiteCommon.SuiteUi
 		/// </summary>
 		public int CompareTo(object obj)
 		{
-			// Throws for an argument that is not a SessionListItem, and for null when o.Text is
+			// Throws for an argument that is not a SessionListItem, and for null when other.Text is
 			// read.
-			SessionListItem o = (SessionListItem)obj;
-			if (Text == o.Text) return 0;
+			SessionListItem other = (SessionListItem)obj;
+			if (Text == other.Text) return 0;
 
 			return 1;
 		}
