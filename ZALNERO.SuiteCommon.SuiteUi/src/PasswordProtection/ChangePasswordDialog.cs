@@ -29,7 +29,7 @@ namespace ZALNERO.SuiteCommon.SuiteUi.PasswordProtection
         private TextBox textBoxOldPassword;
         private readonly string oldPassword = "";
 
-        public ChangePasswordDialog(string pass)
+        public ChangePasswordDialog(string oldPassword)
         {
             this.InitializeComponent();
             this.Text = Resources.ChangePasswordTitle;
@@ -38,10 +38,10 @@ namespace ZALNERO.SuiteCommon.SuiteUi.PasswordProtection
             this.confirmPasswordLabel.Text = Resources.ConfirmPasswordLabel;
             this.buttonOK.Text = Resources.OkButton;
             this.buttonCancel.Text = Resources.CancelButton;
-            this.oldPassword = pass;
+            this.oldPassword = oldPassword;
             // An empty string means there is no current password. The box stays blank and
             // disabled, so ExitOK's comparison with "" passes.
-            if (pass != null && pass.Length == 0)
+            if (oldPassword != null && oldPassword.Length == 0)
             {
                 this.textBoxOldPassword.Enabled = false;
                 this.textBoxPassword.Focus();
