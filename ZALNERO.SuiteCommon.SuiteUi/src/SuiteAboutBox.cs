@@ -192,7 +192,7 @@ namespace ZALNERO.SuiteCommon.SuiteUi
                     }
                 }
             }
-        } // Add_Button
+        } // AddButton
 
         /// <summary>
         /// Linear scan; two entries count as the same device only when all three fields match.
