@@ -254,8 +254,8 @@ namespace ZALNERO.SuiteCommon.SuiteUi
 		private void menuGroupBox_Collapsed(MenuGroupBox sender)
 		{
 			if (initializing || ignoreExpandEvents) return;
-			// 61 equals CollapsedSize + Marginal; below it the collapse is ignored.
-			if (menuGroupBox.ExpandedHeight < 61) return;
+			// Below CollapsedSize + Marginal the collapse is ignored.
+			if (menuGroupBox.ExpandedHeight < CollapsedSize + Marginal) return;
 
 			// Raised before the views swap, so SelectedIndex and GetItemCount still read the
 			// previous view inside handlers.
