@@ -19,7 +19,7 @@ namespace ZALNERO.SuiteCommon.SuiteUi
     /// Holds the display name for each region. Every RegionCode that GetGroupedProtocolList can
     /// return must be added in InitDictionary, or the indexer throws KeyNotFoundException.
     /// </summary>
-    private readonly Dictionary<RegionCode, string> dictionary = new Dictionary<RegionCode, string>(11);
+    private readonly Dictionary<RegionCode, string> regionNames = new Dictionary<RegionCode, string>(11);
 
     /// <summary>
     /// For Edit
@@ -38,8 +38,8 @@ namespace ZALNERO.SuiteCommon.SuiteUi
 
       buttonHide.Text = Resources.ButtonHide;
       buttonShow.Text = Resources.ButtonShow;
-      ((Control)groupBoxHiddenProtocols).Text = Resources.GroupboxHeaderHiddenProtocols;
-      ((Control)groupBoxShownProtocols).Text = Resources.GroupBoxHeaderShownProtocols;
+      groupBoxHiddenProtocols.Text = Resources.GroupboxHeaderHiddenProtocols;
+      groupBoxShownProtocols.Text = Resources.GroupBoxHeaderShownProtocols;
       cancelButton.Text = ZALNERO.Common.UI.Properties.Resources.Cancel;
       okButton.Text = ZALNERO.Common.UI.Properties.Resources.Ok;
     }
@@ -73,7 +73,7 @@ namespace ZALNERO.SuiteCommon.SuiteUi
 
       foreach (var item in protocolsGrouped)
       {
-        ListViewGroup listViewGroup = new ListViewGroup(dictionary[item.Key]);
+        ListViewGroup listViewGroup = new ListViewGroup(regionNames[item.Key]);
         // Kept for rebuilding the hidden list. Its bool flags are never changed afterwards, so
         // hidden membership is later derived from ShownProtocolList alone. Add throws if a region
         // repeats.
@@ -105,28 +105,28 @@ namespace ZALNERO.SuiteCommon.SuiteUi
       }
       // Names in the saved list that belong to no region stay shown. HiddenProtocolList stays
       // empty here and is filled only by UpdateListViews(true) or by OK.
-      foreach (string text in shownProtocolList)
+      foreach (string protocolName in shownProtocolList)
       {
-        ListViewItem listViewItem = new ListViewItem(text);
+        ListViewItem listViewItem = new ListViewItem(protocolName);
         listViewShownProtocols.Items.Add(listViewItem);
-        ShownProtocolList.Add(text);
+        ShownProtocolList.Add(protocolName);
       }
     }
 
     private void InitDictionary()
     {
-      dictionary.Add( RegionCode.Africa, RegionCode.Africa.AsString() );
-      dictionary.Add( RegionCode.Asia, RegionCode.Asia.AsString() );
-      dictionary.Add( RegionCode.Australasia, RegionCode.Australasia.AsString() );
-      dictionary.Add( RegionCode.Europe, RegionCode.Europe.AsString() );
-      dictionary.Add( RegionCode.MiddleEast, RegionCode.MiddleEast.AsString() );
-      dictionary.Add( RegionCode.NorthAmerica, RegionCode.NorthAmerica.AsString() );
-      dictionary.Add( RegionCode.SouthAmerica, RegionCode.SouthAmerica.AsString() );
-      dictionary.Add( RegionCode.Unknown, RegionCode.Unknown.AsString());
-      dictionary.Add( RegionCode.Global, RegionCode.Global.AsString() );
-      dictionary.Add( RegionCode.EMEA, RegionCode.EMEA.AsString() );
-      dictionary.Add( RegionCode.Default, RegionCode.Default.AsString());
-      dictionary.Add( RegionCode.AsiaPacific, RegionCode.AsiaPacific.AsString() );
+      regionNames.Add( RegionCode.Africa, RegionCode.Africa.AsString() );
+      regionNames.Add( RegionCode.Asia, RegionCode.Asia.AsString() );
+      regionNames.Add( RegionCode.Australasia, RegionCode.Australasia.AsString() );
+      regionNames.Add( RegionCode.Europe, RegionCode.Europe.AsString() );
+      regionNames.Add( RegionCode.MiddleEast, RegionCode.MiddleEast.AsString() );
+      regionNames.Add( RegionCode.NorthAmerica, RegionCode.NorthAmerica.AsString() );
+      regionNames.Add( RegionCode.SouthAmerica, RegionCode.SouthAmerica.AsString() );
+      regionNames.Add( RegionCode.Unknown, RegionCode.Unknown.AsString());
+      regionNames.Add( RegionCode.Global, RegionCode.Global.AsString() );
+      regionNames.Add( RegionCode.EMEA, RegionCode.EMEA.AsString() );
+      regionNames.Add( RegionCode.Default, RegionCode.Default.AsString());
+      regionNames.Add( RegionCode.AsiaPacific, RegionCode.AsiaPacific.AsString() );
     }
 
     private void okButton_Click(object sender, EventArgs e)
@@ -159,23 +159,23 @@ namespace ZALNERO.SuiteCommon.SuiteUi
       // nothing moves.
       if (listViewShownProtocols.SelectedIndices[0] == 0)
         return;
-      List<int> intList = new List<int>();
+      List<int> selectedIndices = new List<int>();
       foreach (int selectedIndex in listViewShownProtocols.SelectedIndices)
-        intList.Add(selectedIndex);
+        selectedIndices.Add(selectedIndex);
       // Ascending order moves a selected block up as a unit. With 2 and 3 selected, swapping 2↔1
       // and then 3↔2 puts old 2 and old 3 at 1 and 2, and old 1 at 3.
-      foreach (int num in intList)
+      foreach (int index in selectedIndices)
       {
-        string str = ShownProtocolList[num];
-        ShownProtocolList[num] = ShownProtocolList[num - 1];
-        ShownProtocolList[num - 1] = str;
+        string protocolName = ShownProtocolList[index];
+        ShownProtocolList[index] = ShownProtocolList[index - 1];
+        ShownProtocolList[index - 1] = protocolName;
       }
       // Reordering changes no membership, so the hidden list is not rebuilt.
       UpdateListViews(false);
       // Rebuilding the items drops the selection, so it is restored at the new positions.
       listViewShownProtocols.SelectedIndices.Clear();
-      foreach (int num in intList)
-        listViewShownProtocols.SelectedIndices.Add(num - 1);
+      foreach (int index in selectedIndices)
+        listViewShownProtocols.SelectedIndices.Add(index - 1);
     }
 
     private void buttonDown_Click(object sender, EventArgs e)
@@ -189,22 +189,22 @@ namespace ZALNERO.SuiteCommon.SuiteUi
         return;
       if (listViewShownProtocols.SelectedIndices[listViewShownProtocols.SelectedIndices.Count - 1] == listViewShownProtocols.Items.Count - 1)
         return;
-      List<int> intList = new List<int>();
+      List<int> selectedIndices = new List<int>();
       foreach (int selectedIndex in listViewShownProtocols.SelectedIndices)
-        intList.Add(selectedIndex);
+        selectedIndices.Add(selectedIndex);
       // Reversed so the highest index moves first. With 1 and 2 selected out of four items, 2↔3
       // and then 1↔2 keep the block together.
-      intList.Reverse();
-      foreach (int num in intList)
+      selectedIndices.Reverse();
+      foreach (int index in selectedIndices)
       {
-        string str = ShownProtocolList[num];
-        ShownProtocolList[num] = ShownProtocolList[num + 1];
-        ShownProtocolList[num + 1] = str;
+        string protocolName = ShownProtocolList[index];
+        ShownProtocolList[index] = ShownProtocolList[index + 1];
+        ShownProtocolList[index + 1] = protocolName;
       }
       UpdateListViews(false);
       listViewShownProtocols.SelectedIndices.Clear();
-      foreach (int num in intList)
-        listViewShownProtocols.SelectedIndices.Add(num + 1);
+      foreach (int index in selectedIndices)
+        listViewShownProtocols.SelectedIndices.Add(index + 1);
     }
 
     private void buttonShow_Click(object sender, EventArgs e)
@@ -258,7 +258,7 @@ namespace ZALNERO.SuiteCommon.SuiteUi
         listViewHiddenProtocols.Groups.Clear();
         foreach (KeyValuePair<RegionCode, SortedList<string, bool>> keyValuePair in totalProtocolList)
         {
-          ListViewGroup listViewGroup = new ListViewGroup(dictionary[keyValuePair.Key]);
+          ListViewGroup listViewGroup = new ListViewGroup(regionNames[keyValuePair.Key]);
           if (keyValuePair.Value.Count > 0)
           {
             listViewHiddenProtocols.Groups.Add(listViewGroup);
@@ -276,9 +276,9 @@ namespace ZALNERO.SuiteCommon.SuiteUi
       }
       listViewShownProtocols.Items.Clear();
       listViewShownProtocols.Groups.Clear();
-      foreach (string text in ShownProtocolList)
+      foreach (string protocolName in ShownProtocolList)
       {
-        ListViewItem listViewItem = new ListViewItem(text);
+        ListViewItem listViewItem = new ListViewItem(protocolName);
         listViewShownProtocols.Items.Add(listViewItem);
       }
     }
@@ -318,8 +318,8 @@ namespace ZALNERO.SuiteCommon.SuiteUi
       groupBoxShownProtocols = new ZALNERO.Common.UI.GroupBox();
       buttonDown = new ZALNERO.Common.UI.Button();
       buttonUp = new ZALNERO.Common.UI.Button();
-      ((Control)groupBoxHiddenProtocols).SuspendLayout();
-      ((Control)groupBoxShownProtocols).SuspendLayout();
+      groupBoxHiddenProtocols.SuspendLayout();
+      groupBoxShownProtocols.SuspendLayout();
       SuspendLayout();
       //
       // listViewHiddenProtocols
@@ -342,15 +342,15 @@ namespace ZALNERO.SuiteCommon.SuiteUi
       cancelButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
       cancelButton.ImageTransparentColor = System.Drawing.Color.Empty;
       resources.ApplyResources(cancelButton, "cancelButton");
-      ((Control)cancelButton).Name = "cancelButton";
+      cancelButton.Name = "cancelButton";
       //
       // okButton
       //
       okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
       okButton.ImageTransparentColor = System.Drawing.Color.Empty;
       resources.ApplyResources(okButton, "okButton");
-      ((Control)okButton).Name = "okButton";
-      ((Control)okButton).Click += new System.EventHandler(okButton_Click);
+      okButton.Name = "okButton";
+      okButton.Click += new System.EventHandler(okButton_Click);
       //
       // listViewShownProtocols
       //
@@ -371,51 +371,51 @@ namespace ZALNERO.SuiteCommon.SuiteUi
       //
       resources.ApplyResources(buttonHide, "buttonHide");
       buttonHide.ImageTransparentColor = System.Drawing.Color.Empty;
-      ((Control)buttonHide).Name = "buttonHide";
-      ((Control)buttonHide).Click += new System.EventHandler(buttonHide_Click);
+      buttonHide.Name = "buttonHide";
+      buttonHide.Click += new System.EventHandler(buttonHide_Click);
       //
       // buttonShow
       //
       resources.ApplyResources(buttonShow, "buttonShow");
       buttonShow.ImageTransparentColor = System.Drawing.Color.Empty;
-      ((Control)buttonShow).Name = "buttonShow";
-      ((Control)buttonShow).Click += new System.EventHandler(buttonShow_Click);
+      buttonShow.Name = "buttonShow";
+      buttonShow.Click += new System.EventHandler(buttonShow_Click);
       //
       // groupBoxHiddenProtocols
       //
       groupBoxHiddenProtocols.CaptionFormat = ZALNERO.Common.UI.Wrap.None;
       groupBoxHiddenProtocols.CaptionTextAlign = System.Windows.Forms.HorizontalAlignment.Left;
-      ((Control)groupBoxHiddenProtocols).Controls.Add(listViewHiddenProtocols);
+      groupBoxHiddenProtocols.Controls.Add(listViewHiddenProtocols);
       resources.ApplyResources(groupBoxHiddenProtocols, "groupBoxHiddenProtocols");
       groupBoxHiddenProtocols.MakeRoomForImage = false;
-      ((Control)groupBoxHiddenProtocols).Name = "groupBoxHiddenProtocols";
-      ((System.Windows.Forms.GroupBox)groupBoxHiddenProtocols).TabStop = false;
+      groupBoxHiddenProtocols.Name = "groupBoxHiddenProtocols";
+      groupBoxHiddenProtocols.TabStop = false;
       //
       // groupBoxShownProtocols
       //
       groupBoxShownProtocols.CaptionFormat = ZALNERO.Common.UI.Wrap.None;
       groupBoxShownProtocols.CaptionTextAlign = System.Windows.Forms.HorizontalAlignment.Left;
-      ((Control)groupBoxShownProtocols).Controls.Add(buttonDown);
-      ((Control)groupBoxShownProtocols).Controls.Add(buttonUp);
-      ((Control)groupBoxShownProtocols).Controls.Add(listViewShownProtocols);
+      groupBoxShownProtocols.Controls.Add(buttonDown);
+      groupBoxShownProtocols.Controls.Add(buttonUp);
+      groupBoxShownProtocols.Controls.Add(listViewShownProtocols);
       resources.ApplyResources(groupBoxShownProtocols, "groupBoxShownProtocols");
       groupBoxShownProtocols.MakeRoomForImage = false;
-      ((Control)groupBoxShownProtocols).Name = "groupBoxShownProtocols";
-      ((System.Windows.Forms.GroupBox)groupBoxShownProtocols).TabStop = false;
+      groupBoxShownProtocols.Name = "groupBoxShownProtocols";
+      groupBoxShownProtocols.TabStop = false;
       //
       // buttonDown
       //
       resources.ApplyResources(buttonDown, "buttonDown");
       buttonDown.ImageTransparentColor = System.Drawing.Color.Empty;
-      ((Control)buttonDown).Name = "buttonDown";
-      ((Control)buttonDown).Click += new System.EventHandler(buttonDown_Click);
+      buttonDown.Name = "buttonDown";
+      buttonDown.Click += new System.EventHandler(buttonDown_Click);
       //
       // buttonUp
       //
       resources.ApplyResources(buttonUp, "buttonUp");
       buttonUp.ImageTransparentColor = System.Drawing.Color.Empty;
-      ((Control)buttonUp).Name = "buttonUp";
-      ((Control)buttonUp).Click += new System.EventHandler(buttonUp_Click);
+      buttonUp.Name = "buttonUp";
+      buttonUp.Click += new System.EventHandler(buttonUp_Click);
       //
       // ShowHideProtocolsDialog
       //
@@ -433,8 +433,8 @@ namespace ZALNERO.SuiteCommon.SuiteUi
       MaximizeBox = false;
       MinimizeBox = false;
       Name = "ShowHideProtocolsDialog";
-      ((Control)groupBoxHiddenProtocols).ResumeLayout(false);
-      ((Control)groupBoxShownProtocols).ResumeLayout(false);
+      groupBoxHiddenProtocols.ResumeLayout(false);
+      groupBoxShownProtocols.ResumeLayout(false);
       ResumeLayout(false);
     }
 
