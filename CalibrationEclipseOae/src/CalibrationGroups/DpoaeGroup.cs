@@ -12,7 +12,7 @@ namespace Seldavex.EclipsePlatform.CalibrationEclipseOae.CalibrationGroups
 		/// <summary>
 		/// The group holds one transducer calibration control.
 		/// </summary>
-		public DpoaeGroup() : base(Resources.Dpoae, new ICalibrationControl[]{new TransducerCalibration((String)null, false, -25, 5)})
+		public DpoaeGroup() : base(Resources.Dpoae, new ICalibrationControl[]{new TransducerCalibration(null, false, -25, 5)})
 		{
 			// NameLookUp is static for EnumWrapper<OutputTransducer>, so constructing this group
 			// replaces it everywhere. ProbeIpsi maps to the Ch1 resource key; any other value gets

@@ -22,11 +22,11 @@ namespace Seldavex.EclipsePlatform.CalibrationEclipseOae.Views
 {
 	public partial class MainControl : UserControl, ICalibrationControl
 	{
+		private readonly HardwareModel hardwareModel;
 		/// <summary>
 		/// Captured at construction so the placeholders are still present; ReadValues formats from
 		/// these copies, so reading again after a reconnect does not lose the {0}/{1} slots.
 		/// </summary>
-		private readonly HardwareModel hardwareModel;
 		private readonly String hardwareVersionString;
 		private readonly String firmwareVersionString;
 		private MainView mainView;
@@ -90,7 +90,7 @@ namespace Seldavex.EclipsePlatform.CalibrationEclipseOae.Views
 		public void Save()
 		{
 			IMessageDialog dialog = MessageBoxMaster.CreateMessageDialog(Seldavex.Common.CalibrationUiWpf.Properties.Resources.SavingCalibrationPleaseWait, Seldavex.Common.CalibrationUiWpf.Properties.Resources.SavingCalibration, null, System.Windows.MessageBoxImage.Information);
-			Task loadNodeTask = new Task(() =>
+			Task saveTask = new Task(() =>
 			{
 				try
 				{
@@ -126,7 +126,7 @@ namespace Seldavex.EclipsePlatform.CalibrationEclipseOae.Views
 					dialog.Close();
 				}
 			});
-			loadNodeTask.Start();
+			saveTask.Start();
 			dialog.Show();
 		}
 
