@@ -157,10 +157,10 @@ namespace Seldavex.TitanPlatform.CalibrationLyra
                                 this.mainWindow.ValuesSaved();
                             });
                     }
-                    catch (CalibrationInvalidException ex1)
+                    catch (CalibrationInvalidException ex)
                     {
                         MessageBoxMaster.Show(
-                            Seldavex.Common.CalibrationUiWpf.Properties.Resources.ValidationErrorWhileSavingCalibration + ex1.Message,
+                            Seldavex.Common.CalibrationUiWpf.Properties.Resources.ValidationErrorWhileSavingCalibration + ex.Message,
                             Seldavex.Common.CalibrationUiWpf.Properties.Resources.OperationFailed,
                             MessageBoxButton.OK,
                             MessageBoxImage.Error);
@@ -431,15 +431,15 @@ namespace Seldavex.TitanPlatform.CalibrationLyra
 
         private void ReadValues()
         {
-            IVersionInfo hardwareInfo = this.hardware.GetInterface<IVersionInfo>();
-            if (hardwareInfo != null)
+            IVersionInfo versionInfo = this.hardware.GetInterface<IVersionInfo>();
+            if (versionInfo != null)
             {
-                string hardwareVersionString = VersionHelper.FormatVersion(hardwareInfo.HardwareVersion, "{0:#}.{1:00}.{2:0000}");
+                string versionText = VersionHelper.FormatVersion(versionInfo.HardwareVersion, "{0:#}.{1:00}.{2:0000}");
                 // The product name is passed as a second argument, but it appears only if the
                 // captured format text contains {1}. string.Format ignores unused arguments.
-                this.labelHardwareVersion.Content = string.Format(this.hardwareVersionString, hardwareVersionString, this.hardware.ProductName);
-                hardwareVersionString = VersionHelper.FormatVersion(hardwareInfo.FirmwareVersion, "{0:#}.{1:00}.{2:0000}.{3:0000}");
-                this.labelFirmwareVersion.Content = string.Format(this.firmwareVersionString, hardwareVersionString);
+                this.labelHardwareVersion.Content = string.Format(this.hardwareVersionString, versionText, this.hardware.ProductName);
+                versionText = VersionHelper.FormatVersion(versionInfo.FirmwareVersion, "{0:#}.{1:00}.{2:0000}.{3:0000}");
+                this.labelFirmwareVersion.Content = string.Format(this.firmwareVersionString, versionText);
             }
 
             // Either interface may be missing from the hardware. Its labels then keep their

@@ -33,7 +33,7 @@ namespace Seldavex.TitanPlatform.CalibrationLyra.ViewModels
             // Drops the null hardware slot left when not in service mode, so menu building and
             // indexing see only real groups.
             calibrationGroups = calibrationGroups.AllNotNull().ToArray();
-            GroupMenus = new ObservableCollectionWithCurrent<MainMenuItem>(calibrationGroups.Select(CreateGroup));
+            GroupMenus = new ObservableCollectionWithCurrent<MainMenuItem>(calibrationGroups.Select(CreateGroupMenu));
             GroupMenus.Selecting += OnSelecting;
         }
         #endregion
@@ -118,7 +118,7 @@ namespace Seldavex.TitanPlatform.CalibrationLyra.ViewModels
         }
         #endregion
 
-        static MainMenuItem CreateGroup(ICalibrationGroup calibrationGroup)
+        static MainMenuItem CreateGroupMenu(ICalibrationGroup calibrationGroup)
         {
             var groupMenuItem = new MainMenuItem
             {
