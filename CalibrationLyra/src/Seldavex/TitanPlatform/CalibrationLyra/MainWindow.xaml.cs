@@ -39,7 +39,7 @@ namespace Seldavex.TitanPlatform.CalibrationLyra
             this.InitializeComponent();
             MessageBoxMaster.DialogManager = DialogManager.Instance(this);
             this.hardware = LibraHardwareCreator.CreateHardware();
-            // An unplugged device is no longer taken out of calibration mode on close.
+            // After an unplug the window counts as disconnected, so closing does not send to the lost device.
             this.hardware.ConnectionLost += () => this.Dispatcher.BeginInvoke(() => this.ConnectionLost());
             this.mainViewModel = new MainViewModel { Hardware = this.hardware };
             this.mainViewModel.MainControl.MainWindow = this;

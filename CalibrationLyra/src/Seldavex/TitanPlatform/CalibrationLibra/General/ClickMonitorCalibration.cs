@@ -342,7 +342,7 @@ namespace Seldavex.TitanPlatform.CalibrationLibra.General
                 case ErrorRange.Above:
                     return Seldavex.Common.CalibrationUiWpf.Properties.Resources.WarningGainIsToHigh;
                 default:
-                    // Only ToLow and ToHigh have a message; any other value ends here, before a
+                    // Only Below and Above have a message; any other value ends here, before a
                     // message box is shown.
                     throw new ArgumentException();
             }
