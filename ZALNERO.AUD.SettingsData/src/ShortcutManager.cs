@@ -25,8 +25,8 @@ namespace ZALNERO.AUD.SettingsData
             Keys.D2,
             Keys.D3,
             Keys.D4,
-            Keys.LButton|Keys.ShiftKey|Keys.Control,
-            Keys.RButton|Keys.ShiftKey|Keys.Control,
+            Keys.ControlKey|Keys.Control,
+            Keys.Menu|Keys.Control,
             Keys.Space,
             Keys.Q|Keys.Shift,
         };
@@ -53,11 +53,11 @@ namespace ZALNERO.AUD.SettingsData
             var dict = new Dictionary<Keys, Command>();
             // Fills in missing defaults and drops stale entries before the dictionary is built.
             CheckIfAllShortKeyAreInTheList();
-            foreach (var k in functionKeyShortcuts.Where(q => q.KeyType == type).ToList())
+            foreach (var shortcut in functionKeyShortcuts.Where(q => q.KeyType == type).ToList())
             {
                 // Add throws ArgumentException if two shortcuts of this type share the same used
                 // key.
-                dict.Add(k.GetUsedShortcutKey, k.Keylist);
+                dict.Add(shortcut.GetUsedShortcutKey, shortcut.Keylist);
             }
             dictionarys.Add(type, dict);
             return dict;
@@ -92,9 +92,9 @@ namespace ZALNERO.AUD.SettingsData
             var dict = new Dictionary<Keys, CommandIds>();
             // Unlike GetShortcutDictionary, this does not reconcile the list with the defaults
             // first.
-            foreach (var k in functionKeyShortcuts.Where(q => q.KeyType == type).ToList())
+            foreach (var shortcut in functionKeyShortcuts.Where(q => q.KeyType == type).ToList())
             {
-                dict.Add(k.GetUsedShortcutKey, k.Key);
+                dict.Add(shortcut.GetUsedShortcutKey, shortcut.Key);
             }
             dictionarysIds.Add(type, dict);
             return dict;
@@ -136,19 +136,19 @@ namespace ZALNERO.AUD.SettingsData
         /// <summary>
         /// Change shortcut
         /// </summary>
-        /// <param name="t">Type of test that is selected</param>
-        /// <param name="k">keys</param>
-        /// <param name="c">command</param>
-        public void ChangeShortcuts(TestType t, Keys k, Command c)
+        /// <param name="testType">Type of test that is selected</param>
+        /// <param name="keys">keys</param>
+        /// <param name="command">command</param>
+        public void ChangeShortcuts(TestType testType, Keys keys, Command command)
         {
             // Only the cached dictionary changes; the master list and the saved XML keep the old
             // mapping, and the change is gone when the caches are next cleared.
-            if (GetShortcutDictionary(t).ContainsKey(k))
+            if (GetShortcutDictionary(testType).ContainsKey(keys))
             {
-                GetShortcutDictionary(t)[k] = c;
+                GetShortcutDictionary(testType)[keys] = command;
                 return;
             }
-            GetShortcutDictionary(t).Add(k, c);
+            GetShortcutDictionary(testType).Add(keys, command);
         }
 
         /// <summary>
@@ -186,8 +186,8 @@ namespace ZALNERO.AUD.SettingsData
         /// <param name="currentKeys">Current List</param>
         /// <param name="defaultKeys">User default List</param>
         /// <param name="somethingChanged">Boolean if something has changed</param>
-        /// <param name="T">Test</param>
-        private void CheckShortcut(List<ShortcutKey> currentKeys, List<ShortcutKey> defaultKeys, ref bool somethingChanged, TestType T)
+        /// <param name="testType">Test</param>
+        private void CheckShortcut(List<ShortcutKey> currentKeys, List<ShortcutKey> defaultKeys, ref bool somethingChanged, TestType testType)
         {
             // An entry is kept only if the defaults hold the same command with the same default
             // shortcut. currentKeys is a snapshot, so removing from the master list does not
@@ -212,17 +212,17 @@ namespace ZALNERO.AUD.SettingsData
 
             if (somethingChanged)
             {
-                var dchanged = new List<ShortcutKey>();
+                var clashing = new List<ShortcutKey>();
                 // After any change, shortcuts of this type whose used keys coincide get their
                 // custom value cleared. Every member of a clashing group is cleared, not just one.
-                var checkList = functionKeyShortcuts.Where(Q => Q.KeyType == T).ToList();
+                var checkList = functionKeyShortcuts.Where(Q => Q.KeyType == testType).ToList();
                 for (var i = 0; i < checkList.Count(); i++)
                 {
-                    if (functionKeyShortcuts.Where(Q => Q.KeyType == T && Q.GetUsedShortcutKey == checkList[i].GetUsedShortcutKey).Count() > 1) dchanged.Add(checkList[i]);
+                    if (functionKeyShortcuts.Where(Q => Q.KeyType == testType && Q.GetUsedShortcutKey == checkList[i].GetUsedShortcutKey).Count() > 1) clashing.Add(checkList[i]);
                 }
-                for (var i = 0; i < dchanged.Count; i++)
+                for (var i = 0; i < clashing.Count; i++)
                 {
-                    dchanged[i].CustomValue = "";
+                    clashing[i].CustomValue = "";
                 }
 
             }
@@ -300,8 +300,8 @@ namespace ZALNERO.AUD.SettingsData
         public bool CheckIfKeyValid(TestType testType, Keys keyData)
         {
             // For a specific type, a key is refused when it is restricted, used by a shortcut of
-            // type Any, or already used within that type. For Any, the key must be unused by every
-            // type, since an Any shortcut blocks the key for all other types.
+            // type Common, or already used within that type. For Common, the key must be unused by
+            // every type, since a Common shortcut blocks the key for all other types.
             if (restrictedKeys.Contains(keyData)) return false;
 
             if (testType != TestType.Common)
@@ -328,7 +328,7 @@ namespace ZALNERO.AUD.SettingsData
         {
             if (restrictedKeys.Contains(keyData)) return false;
 
-            // Unlike CheckIfKeyValid, shortcuts of type Any are not consulted here.
+            // Unlike CheckIfKeyValid, shortcuts of type Common are not consulted here.
             return functionKeyShortcuts.Count(Q => Q.KeyType == testType && Q.GetUsedShortcutKey == keyData) == 0;
         }
 
@@ -362,7 +362,7 @@ namespace ZALNERO.AUD.SettingsData
         /// <returns>Returns True or false</returns>
         public bool CheckIfKeyIsUsed(TestType testType, Keys keyData)
         {
-            // Only Any shortcuts are checked, so for type Any itself the answer is always false.
+            // Only Common shortcuts are checked, so for type Common itself the answer is always false.
             if (testType != TestType.Common)
             {
                 if (functionKeyShortcuts.Count(Q => Q.KeyType == TestType.Common && Q.GetUsedShortcutKey == keyData) != 0) return true;
@@ -395,10 +395,10 @@ namespace ZALNERO.AUD.SettingsData
             var xmlDoc = new XmlDocument();
             xmlDoc.Load(fileName);
             var generalSettingsElement = XmlHelper.SelectSingleNode(xmlDoc.DocumentElement, "main") as XmlElement;
-            var tmpList = LoadShortcutsToList(generalSettingsElement);
+            var importedShortcuts = LoadShortcutsToList(generalSettingsElement);
 
 
-            foreach (var item in tmpList)
+            foreach (var item in importedShortcuts)
             {
                 // Only custom values are taken over, and only for entries already present with the
                 // same type and command. File entries without such a match are ignored, and
