@@ -136,7 +136,7 @@ namespace ZALNERO.AUD.SettingsData {
             // WinForms reports Ctrl pressed on its own. D1 to D4 and Space carry no modifier.
             // Every entry is tagged Common. Two entries share TestSelectWindowClosed, so building
             // a map keyed by command id from this list would drop one of them.
-            var sk = new List<ShortcutKey> {
+            return new List<ShortcutKey> {
                 new ShortcutKey(System.Windows.Forms.Keys.D1, Enums.CommandIds.NR_cmd_left, Common.AudiogramSuiteAndModuleInterface.TestType.Common),
                 new ShortcutKey(System.Windows.Forms.Keys.D2, Enums.CommandIds.NR_cmd_step_left, Common.AudiogramSuiteAndModuleInterface.TestType.Common),
                 new ShortcutKey(System.Windows.Forms.Keys.D3, Enums.CommandIds.CommitChanges, Common.AudiogramSuiteAndModuleInterface.TestType.Common),
@@ -145,7 +145,6 @@ namespace ZALNERO.AUD.SettingsData {
                 new ShortcutKey(System.Windows.Forms.Keys.ControlKey | System.Windows.Forms.Keys.Control, Enums.CommandIds.TestSelectWindowClosed, Common.AudiogramSuiteAndModuleInterface.TestType.Common),
                 new ShortcutKey(System.Windows.Forms.Keys.Space, Enums.CommandIds.TestSelectWindowClosed, Common.AudiogramSuiteAndModuleInterface.TestType.Common)
             };
-            return sk; 
         }
 
         /// <summary>
@@ -204,18 +203,15 @@ namespace ZALNERO.AUD.SettingsData {
         }
 
         private static List<ShortcutKey> GetDefaultMLDShortcuts() {
-            // The two trigger entries are built from flag bits instead of named keys. LButton (1)
-            // | MButton (4) | Space (0x20) is 0x25, which is the value of Keys.Left, so the first
-            // entry is Shift+Left. Adding RButton (2) gives 0x27, which is Keys.Right, so the
-            // second is Shift+Right. They differ from the plain Left and Right slider entries
-            // above only by the Shift modifier.
+            // The two trigger entries, Shift+Left and Shift+Right, differ from the plain Left and
+            // Right slider entries only by the Shift modifier.
             return new List<ShortcutKey>
             {
                 new ShortcutKey(System.Windows.Forms.Keys.Left, Enums.CommandIds.SliderLeft,new KeyboardHandling.Command(Enums.CommandIds.SliderLeft),Common.AudiogramSuiteAndModuleInterface.TestType.MLD),
                 new ShortcutKey(System.Windows.Forms.Keys.Right, Enums.CommandIds.SliderRight, new KeyboardHandling.Command(Enums.CommandIds.SliderRight),Common.AudiogramSuiteAndModuleInterface.TestType.MLD),
                 new ShortcutKey(System.Windows.Forms.Keys.S, Enums.CommandIds.SetLeftRight, new KeyboardHandling.Command(Enums.CommandIds.SetLeftRight),Common.AudiogramSuiteAndModuleInterface.TestType.MLD),
-                new ShortcutKey(System.Windows.Forms.Keys.LButton | System.Windows.Forms.Keys.MButton | System.Windows.Forms.Keys.Space | System.Windows.Forms.Keys.Shift, Enums.CommandIds.TriggerMLDLeft, new KeyboardHandling.Command(Enums.CommandIds.TriggerMLDLeft),Common.AudiogramSuiteAndModuleInterface.TestType.MLD),
-                new ShortcutKey(System.Windows.Forms.Keys.LButton | System.Windows.Forms.Keys.RButton | System.Windows.Forms.Keys.MButton | System.Windows.Forms.Keys.Space | System.Windows.Forms.Keys.Shift, Enums.CommandIds.TriggerMLDRight, new KeyboardHandling.Command(Enums.CommandIds.TriggerMLDRight),Common.AudiogramSuiteAndModuleInterface.TestType.MLD)
+                new ShortcutKey(System.Windows.Forms.Keys.Left | System.Windows.Forms.Keys.Shift, Enums.CommandIds.TriggerMLDLeft, new KeyboardHandling.Command(Enums.CommandIds.TriggerMLDLeft),Common.AudiogramSuiteAndModuleInterface.TestType.MLD),
+                new ShortcutKey(System.Windows.Forms.Keys.Right | System.Windows.Forms.Keys.Shift, Enums.CommandIds.TriggerMLDRight, new KeyboardHandling.Command(Enums.CommandIds.TriggerMLDRight),Common.AudiogramSuiteAndModuleInterface.TestType.MLD)
 
             };
         }
@@ -251,8 +247,6 @@ namespace ZALNERO.AUD.SettingsData {
         }
 
         private static List<ShortcutKey> GetDefaultCommonShortcuts() {
-            // The TriggerMasker entry combines RButton (2), MButton (4), ShiftKey (0x10) and Space
-            // (0x20) into 0x36, the value of Keys.D6, plus the Shift modifier, so it is Shift+6.
             // Plain, Shift and Alt forms of one letter are three distinct values because the
             // modifier bits are part of the Keys value. E, E|Shift and E|Alt here are an example.
             // In this set Up maps to By10LevelDown and Down to By10LevelUp, and Prior maps to
@@ -286,7 +280,7 @@ namespace ZALNERO.AUD.SettingsData {
                     new ShortcutKey(System.Windows.Forms.Keys.Down, Enums.CommandIds.By10LevelUp, Common.AudiogramSuiteAndModuleInterface.TestType.Common),
                     new ShortcutKey(System.Windows.Forms.Keys.Prior, Enums.CommandIds.By5LevelUp, Common.AudiogramSuiteAndModuleInterface.TestType.Common),
                     new ShortcutKey(System.Windows.Forms.Keys.Next, Enums.CommandIds.By5LevelDown, Common.AudiogramSuiteAndModuleInterface.TestType.Common),
-                    new ShortcutKey(System.Windows.Forms.Keys.RButton | System.Windows.Forms.Keys.MButton | System.Windows.Forms.Keys.ShiftKey | System.Windows.Forms.Keys.Space | System.Windows.Forms.Keys.Shift, Enums.CommandIds.TriggerMasker, Common.AudiogramSuiteAndModuleInterface.TestType.Common),
+                    new ShortcutKey(System.Windows.Forms.Keys.D6 | System.Windows.Forms.Keys.Shift, Enums.CommandIds.TriggerMasker, Common.AudiogramSuiteAndModuleInterface.TestType.Common),
                     new ShortcutKey(System.Windows.Forms.Keys.E | System.Windows.Forms.Keys.Shift, Enums.CommandIds.TriggerLeft, Common.AudiogramSuiteAndModuleInterface.TestType.Common),
                     new ShortcutKey(System.Windows.Forms.Keys.N | System.Windows.Forms.Keys.Shift, Enums.CommandIds.TriggerNone, Common.AudiogramSuiteAndModuleInterface.TestType.Common),
                     new ShortcutKey(System.Windows.Forms.Keys.R | System.Windows.Forms.Keys.Shift, Enums.CommandIds.TriggerRight, Common.AudiogramSuiteAndModuleInterface.TestType.Common),
