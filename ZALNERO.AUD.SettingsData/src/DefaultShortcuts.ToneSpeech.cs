@@ -6,15 +6,14 @@ namespace ZALNERO.AUD.SettingsData {
     /// </summary>
     public static partial class DefaultShortcuts {
         /// <summary>
-        /// No file names keys of the tone test's own (the comments that tell where a key is
-        /// shared never name a tone set), so it has none.
+        /// The tone test has no default shortcuts of its own.
         /// </summary>
         private static List<ShortcutKey> GetDefaultToneShortcuts() {
             return new List<ShortcutKey>();
         }
 
         /// <summary>
-        /// No file names keys of the speech test's own, so it has none.
+        /// The speech test has no default shortcuts of its own.
         /// </summary>
         private static List<ShortcutKey> GetDefaultSpeechShortcuts() {
             return new List<ShortcutKey>();
