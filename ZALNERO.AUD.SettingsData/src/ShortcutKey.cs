@@ -54,17 +54,17 @@ namespace ZALNERO.AUD.SettingsData
                 // of null.
                 if (XmlHelper.SelectSingleNode(elm, "Commands") != null)
                 {
-                    var SubLevelElm = XmlHelper.SelectNodes(elm, "Commands/SubCommand");
+                    var subCommandNodes = XmlHelper.SelectNodes(elm, "Commands/SubCommand");
                     var commandList = new List<CommandIds>();
 
 
-                    foreach (XmlNode sublevel in SubLevelElm)
+                    foreach (XmlNode subCommand in subCommandNodes)
                     {
                         // Empty SubCommand entries are skipped because Enum.Parse throws on an
                         // empty string.
-                        if (sublevel.InnerText != "")
+                        if (subCommand.InnerText != "")
                         {
-                            commandList.Add((CommandIds)System.Enum.Parse(typeof(CommandIds), sublevel.InnerText));
+                            commandList.Add((CommandIds)System.Enum.Parse(typeof(CommandIds), subCommand.InnerText));
                         }
                     }
                          Keylist = new ZALNERO.AUD.SettingsData.KeyboardHandling.Command(Key, commandList.AsEnumerable());
@@ -107,9 +107,9 @@ namespace ZALNERO.AUD.SettingsData
 
             if (Keylist != null)
             {
-                foreach (var cm in Keylist.Iterators)
+                foreach (var iterator in Keylist.Iterators)
                 {
-                    XmlHelper.AddElement(subCommands, "SubCommand", cm.ToString());
+                    XmlHelper.AddElement(subCommands, "SubCommand", iterator.ToString());
                 }
             }
         }
@@ -118,15 +118,15 @@ namespace ZALNERO.AUD.SettingsData
 
     public static class Ext
     {
-        public static Keys GetKeys(this string s)
+        public static Keys GetKeys(this string keyName)
         {
             // A null or empty name means no shortcut, so it is not parsed.
-            if (string.IsNullOrEmpty(s))
+            if (string.IsNullOrEmpty(keyName))
             {
                 return Keys.None;
             }
             else
-                return (Keys)Keys.Parse(typeof(Keys), s);
+                return (Keys)System.Enum.Parse(typeof(Keys), keyName);
         }
     }
 }
