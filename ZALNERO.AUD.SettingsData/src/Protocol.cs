@@ -17,7 +17,7 @@ namespace ZALNERO.AUD.SettingsData
 
         private string printTemplateID = "";
 
-        private RegionCode market = unchecked((RegionCode)(-1)); //Not checked
+        private RegionCode market = (RegionCode)(-1); //Not checked
         private bool isVisible = true;
         public SpeechPerceptionInNoiseSetup SpeechPerceptionInNoiseSettings { get; set; }
 
@@ -41,9 +41,9 @@ namespace ZALNERO.AUD.SettingsData
             hls = new HLSSetup();
             mha = new MHASetup();
             knaster = new KnasterSetup();
-            wsss = new WaveSpeechSettingsSetup();
-            mfs = new MultifrequencySetup();
-            hfs = new HighfrequencySetup();
+            waveSpeech = new WaveSpeechSettingsSetup();
+            multifrequency = new MultifrequencySetup();
+            highfrequency = new HighfrequencySetup();
         }
 
         /// <summary>
@@ -338,45 +338,45 @@ namespace ZALNERO.AUD.SettingsData
             }
         }
 
-        private WaveSpeechSettingsSetup wsss;
+        private WaveSpeechSettingsSetup waveSpeech;
 
         public WaveSpeechSettingsSetup WaveSpeechSettings
         {
             get
             {
-                return wsss;
+                return waveSpeech;
             }
             set
             {
-                wsss = value;
+                waveSpeech = value;
             }
         }
 
-        private MultifrequencySetup mfs;
+        private MultifrequencySetup multifrequency;
 
         public MultifrequencySetup MultifrequencySettings
         {
             get
             {
-                return mfs;
+                return multifrequency;
             }
             set
             {
-                mfs = value;
+                multifrequency = value;
             }
         }
 
-        private HighfrequencySetup hfs;
+        private HighfrequencySetup highfrequency;
 
         public HighfrequencySetup HighfrequencySettings
         {
             get
             {
-                return hfs;
+                return highfrequency;
             }
             set
             {
-                hfs = value;
+                highfrequency = value;
             }
         }
 
@@ -487,8 +487,8 @@ namespace ZALNERO.AUD.SettingsData
 
             // ReadOnly must exist whenever Settings has content. bool.Parse accepts either case,
             // and a stored "false" never clears a Readonly flag that is already set.
-            bool ro = bool.Parse(XmlHelper.SelectSingleNode(parent, "Settings/ReadOnly").InnerText);
-            if (ro) this.Readonly = true;
+            bool readOnly = bool.Parse(XmlHelper.SelectSingleNode(parent, "Settings/ReadOnly").InnerText);
+            if (readOnly) this.Readonly = true;
 
         }
 
@@ -588,9 +588,9 @@ namespace ZALNERO.AUD.SettingsData
             clone.hls = (HLSSetup)this.hls.Clone();
             clone.mha = (MHASetup)this.mha.Clone();
             clone.knaster = (KnasterSetup)this.knaster.Clone();
-            clone.wsss = (WaveSpeechSettingsSetup)this.wsss.Clone();
-            clone.mfs = (MultifrequencySetup)this.mfs.Clone();
-            clone.hfs = (HighfrequencySetup)this.hfs.Clone();
+            clone.waveSpeech = (WaveSpeechSettingsSetup)this.waveSpeech.Clone();
+            clone.multifrequency = (MultifrequencySetup)this.multifrequency.Clone();
+            clone.highfrequency = (HighfrequencySetup)this.highfrequency.Clone();
 
             return clone;
         }
