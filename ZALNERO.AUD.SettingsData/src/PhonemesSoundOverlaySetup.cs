@@ -45,24 +45,24 @@ namespace ZALNERO.AUD.SettingsData
         {
             // With a null parent the defaults stay: font size 20, empty lists and all flags false.
             if (parent == null) return;
-            XmlAttributeCollection xmlAttributeCollection = parent.Attributes;
+            XmlAttributeCollection attributes = parent.Attributes;
             // If any attribute is present, ShowPhonemes, ShowSound and FontSize must all be
             // present. A missing one yields null and throws at InnerText.
-            if (xmlAttributeCollection.Count > 0)
+            if (attributes.Count > 0)
             {
                 // The shown flag and the saved ...Data flag start from the same attribute.
                 // SaveDataXML writes only the ...Data flags.
-                ShowPhonemes = showPhonemesData = Convert.ToBoolean(xmlAttributeCollection["ShowPhonemes"].InnerText);
-                ShowSound = showSoundData = Convert.ToBoolean(xmlAttributeCollection["ShowSound"].InnerText);
-                FontSize = Convert.ToInt32(xmlAttributeCollection["FontSize"].InnerText);
+                ShowPhonemes = showPhonemesData = Convert.ToBoolean(attributes["ShowPhonemes"].InnerText);
+                ShowSound = showSoundData = Convert.ToBoolean(attributes["ShowSound"].InnerText);
+                FontSize = Convert.ToInt32(attributes["FontSize"].InnerText);
             }
 
-            XmlNodeList xmlNodeList = parent.ChildNodes;
+            XmlNodeList itemNodes = parent.ChildNodes;
             // Every child must be an element with Hz, dB, Image and TextOnly attributes. A text or
             // comment node has null Attributes and makes the item constructor throw.
-            for (int i = 0; i < xmlNodeList.Count; i++)
+            for (int i = 0; i < itemNodes.Count; i++)
             {
-                PhonemesSoundOverlaySetupItem item = new PhonemesSoundOverlaySetupItem(xmlNodeList[i]);
+                PhonemesSoundOverlaySetupItem item = new PhonemesSoundOverlaySetupItem(itemNodes[i]);
                 // Items with an empty Image are dropped. Sound items saved with includeImages
                 // false are therefore lost on the next load.
                 if (!string.IsNullOrEmpty(item.imagestring))
@@ -147,14 +147,14 @@ namespace ZALNERO.AUD.SettingsData
         {
         }
 
-        public PhonemesSoundOverlaySetupItem(XmlNode parent)
+        public PhonemesSoundOverlaySetupItem(XmlNode itemNode)
         {
-            if (parent == null) return;
-            XmlAttributeCollection xmlAttributeCollection = parent.Attributes;
-            hz = Convert.ToInt32(xmlAttributeCollection["Hz"].InnerText);
-            db = Convert.ToInt32(xmlAttributeCollection["dB"].InnerText);
-            imagestring = xmlAttributeCollection["Image"].InnerText;
-            textOnly = Convert.ToBoolean(xmlAttributeCollection["TextOnly"].InnerText);
+            if (itemNode == null) return;
+            XmlAttributeCollection attributes = itemNode.Attributes;
+            hz = Convert.ToInt32(attributes["Hz"].InnerText);
+            db = Convert.ToInt32(attributes["dB"].InnerText);
+            imagestring = attributes["Image"].InnerText;
+            textOnly = Convert.ToBoolean(attributes["TextOnly"].InnerText);
         }
     }
 }
