@@ -42,8 +42,7 @@ namespace ZALNERO.Common.FirmwareUpdate.Libra
 		private const uint ExternalAddress = 0x8000_0000;
 
 		/// <summary>
-		/// Length of the per-region header that the checksum skips; CalculateCrc and Verify use the
-		/// literal 8 for it.
+		/// Length of the per-region header that the checksum skips.
 		/// </summary>
 		private const int HeaderLength = 8;
 
@@ -128,7 +127,7 @@ namespace ZALNERO.Common.FirmwareUpdate.Libra
 					// back at the same place, so edits to pidStruct, such as SetPid, reach the
 					// device.
 					pidStruct = MarshalHelper.ReadStructure<PidStruct>(internalBuffer, 256);
-					pidStruct.Pid = 0x15;
+					pidStruct.Pid = LibraHardware.ProductId;
 
 					FileFirmwareVersion = GetVersion(internalBuffer) ?? version;
 				}
@@ -251,9 +250,9 @@ namespace ZALNERO.Common.FirmwareUpdate.Libra
 			if (stream == null)
 				return new CrcStruct(0, 0);
 
-			stream.Position = 8;
+			stream.Position = HeaderLength;
 
-			return new CrcStruct((uint)stream.Length - 8, (uint)new Crc32().GetCrc32(stream));
+			return new CrcStruct((uint)stream.Length - HeaderLength, (uint)new Crc32().GetCrc32(stream));
 		}
 		/// <summary>
 		/// Treated as hex when the first 100 bytes (or the whole stream, if shorter) are all 7-bit
@@ -327,7 +326,7 @@ namespace ZALNERO.Common.FirmwareUpdate.Libra
 			extraTime = dataLength / 10;
 			communication.TimeoutHandler = TimeoutHandler;
 			// Command 0x0405 carries the code id and the range [address, address + length).
-			communication.SendCommand((ushort)0x0405, ref parameters);
+			communication.SendCommand((ushort)LibraHardware.Command.SetWriteMemoryInit, ref parameters);
 			communication.TimeoutHandler = null;
 
 			var dataInSize = communication.DataOutSize;
@@ -352,14 +351,14 @@ namespace ZALNERO.Common.FirmwareUpdate.Libra
 
 				parameters.Clear();
 
-				communication.SendCommand((ushort)0x8000, ref parameters, data, sizeData);
+				communication.SendCommand((ushort)LibraHardware.Command.SendWriteMemory, ref parameters, data, sizeData);
 			}
 
 			parameters.Clear();
 
 			extraTime = dataLength / 10;
 			communication.TimeoutHandler = TimeoutHandler;
-			communication.SendCommand((ushort)0x0406, ref parameters);
+			communication.SendCommand((ushort)LibraHardware.Command.SetWriteMemoryEnd, ref parameters);
 			communication.TimeoutHandler = null;
 
 			// The progress thread is released and joined only after programming, so the remaining
@@ -380,7 +379,7 @@ namespace ZALNERO.Common.FirmwareUpdate.Libra
 				tempAddress -= ExternalAddress;
 
 			parameters.Write((short)(external ? 1 : 0));
-			parameters.Write(tempAddress + 8);
+			parameters.Write(tempAddress + HeaderLength);
 			parameters.Write((long)crcStruct.Size);
 			// The device replies with the memory flag and the CRC of that range.
 			communication.SendCommand((ushort)LibraHardware.Command.CalculateCrc, ref parameters);
