@@ -265,11 +265,11 @@ namespace ZALNERO.Common.FirmwareUpdate.Libra
 			if (max > data.Length)
 				max = (int)data.Length;
 
-			var temp = new MemoryStream(max);
-			StreamTools.Copy(data, temp, max);
+			var head = new MemoryStream(max);
+			StreamTools.Copy(data, head, max);
 			data.Position = 0;
 
-			var buffer = temp.GetBuffer();
+			var buffer = head.GetBuffer();
 			for (var i = 0; i < max; i++)
 			{
 				if (buffer[i] > 127)
@@ -311,7 +311,7 @@ namespace ZALNERO.Common.FirmwareUpdate.Libra
 				}
 
 				doneEvent.WaitOne(300);
-				ProgressChanged((int)remainingLength);
+				ProgressChanged(remainingLength);
 			});
 
 			thread.Start();
@@ -329,24 +329,24 @@ namespace ZALNERO.Common.FirmwareUpdate.Libra
 			communication.SendCommand((ushort)LibraHardware.Command.SetWriteMemoryInit, ref parameters);
 			communication.TimeoutHandler = null;
 
-			var dataInSize = communication.DataOutSize;
+			var packetSize = communication.DataOutSize;
 
 			data.Position = 0;
-			var condition = false;
+			var lastPacket = false;
 
 			// Data goes in chunks of DataOutSize. The final chunk is whatever remains, even zero
 			// bytes, so at least one 0x8000 command is always sent.
-			while (!condition)
+			while (!lastPacket)
 			{
 				var sizeData = (int)(data.Length - data.Position);
 
-				if (sizeData > dataInSize)
+				if (sizeData > packetSize)
 				{
-					sizeData = dataInSize;
+					sizeData = packetSize;
 				}
 				else
 				{
-					condition = true;
+					lastPacket = true;
 				}
 
 				parameters.Clear();
@@ -369,17 +369,16 @@ namespace ZALNERO.Common.FirmwareUpdate.Libra
 		}
 		private bool Verify(uint address, CrcStruct crcStruct)
 		{
-			var tempAddress = address;
 			var parameters = new Parameters();
 			// Addresses at or above ExternalAddress select external memory (flag 1) and are
 			// rebased. The checked range starts after the 8-byte header.
-			var external = tempAddress >= ExternalAddress;
+			var external = address >= ExternalAddress;
 
 			if (external)
-				tempAddress -= ExternalAddress;
+				address -= ExternalAddress;
 
 			parameters.Write((short)(external ? 1 : 0));
-			parameters.Write(tempAddress + HeaderLength);
+			parameters.Write(address + HeaderLength);
 			parameters.Write((long)crcStruct.Size);
 			// The device replies with the memory flag and the CRC of that range.
 			communication.SendCommand((ushort)LibraHardware.Command.CalculateCrc, ref parameters);
