@@ -127,15 +127,15 @@ namespace ZALNERO.Common.FirmwareUpdate.Libra
 
 		#region ReadVersionFromString
 
-		internal static Version ReadVersionFromString(ushort hwv, ushort fwv, string dateString)
+		internal static Version ReadVersionFromString(ushort hardwareVersion, ushort firmwareVersion, string dateString)
 		{
 			// If the date text cannot be parsed, the version falls back to zero for both date and
 			// time.
 			if (!DateTime.TryParse(dateString, DateTimeFormatInfo.InvariantInfo, DateTimeStyles.AssumeLocal, out DateTime date))
 			{
-				return new Version(hwv, fwv, 0, 0);
+				return new Version(hardwareVersion, firmwareVersion, 0, 0);
 			}
-			return VersionHelper.GetVersionFromFirmware(hwv, fwv, date);
+			return VersionHelper.GetVersionFromFirmware(hardwareVersion, firmwareVersion, date);
 		}
 		#endregion
 
