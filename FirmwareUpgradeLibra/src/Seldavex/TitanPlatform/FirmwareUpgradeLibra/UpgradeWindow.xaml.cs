@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -32,7 +31,7 @@ namespace Seldavex.TitanPlatform.FirmwareUpgradeLibra
             devices.Items.Clear();
             try
             {
-                foreach (LibraHardware hardware in LibraHardware.FindDevices().Cast<LibraHardware>())
+                foreach (LibraHardware hardware in LibraHardware.FindDevices())
                 {
                     hardware.ProgressChanged += value => Dispatcher.BeginInvoke(new Action(() => progress.Value = value));
                     devices.Items.Add(new ComboBoxItem { Tag = hardware, Content = $"{hardware} {Format(hardware.HardwareFirmwareVersion, hardware.VersionFormat)}" });

@@ -4,7 +4,7 @@ using ZALNERO.Common.FirmwareUpdate.Interfaces;
 namespace ZALNERO.Common.FirmwareUpdate.Common
 {
 	/// <summary>
-	/// The identity that a device reports. It lives with IHardwareInformation in this assembly.
+	/// The identity that a device reports.
 	/// </summary>
 	public class HardwareInformation : IHardwareInformation
 	{
