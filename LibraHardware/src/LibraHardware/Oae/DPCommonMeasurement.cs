@@ -213,7 +213,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Oae
 
         /// <summary>
         /// Order follows AddMeasurePoint calls. Only the first point added is marked
-        /// FirstFrequency.
+        /// NewSequence.
         /// </summary>
         protected List<ExecutionPoint> ExecutionPoints { get; }
 

@@ -40,7 +40,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Oae
                 F2F1Ratio = F2F1Ratio,
                 SignalNoiseRelation = point.SignalNoiseRelation,
                 Stability = point.Stability,
-                TestSequence = ExecutionPoints.Count > 0 ? ExecutionPoint.Sequence.FollowingFrequency : ExecutionPoint.Sequence.FirstFrequency,
+                TestSequence = ExecutionPoints.Count > 0 ? ExecutionPoint.Sequence.AddPoint : ExecutionPoint.Sequence.NewSequence,
                 PointType = ExecutionPoint.Type.DPGram,
             };
 

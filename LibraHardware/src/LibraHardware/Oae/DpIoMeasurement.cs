@@ -35,7 +35,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Oae
                 ReliabilityToHardware = ReliabilityToHardware,
                 SignalNoiseRelation = point.SignalNoiseRelation,
                 Stability = point.Stability,
-                TestSequence = ExecutionPoints.Count > 0 ? ExecutionPoint.Sequence.FollowingFrequency : ExecutionPoint.Sequence.FirstFrequency,
+                TestSequence = ExecutionPoints.Count > 0 ? ExecutionPoint.Sequence.AddPoint : ExecutionPoint.Sequence.NewSequence,
                 PointType = ExecutionPoint.Type.DPIO,
             };
 

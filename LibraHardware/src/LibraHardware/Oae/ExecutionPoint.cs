@@ -21,10 +21,6 @@ namespace ZALNERO.Libra.Common.LibraHardware.Oae
 		{
 			NewSequence = 0,
 			AddPoint = 1,
-			FirstFrequency = NewSequence,
-			FollowingFrequency = AddPoint,
-			IsFirst = NewSequence,
-			IsLast = AddPoint,
 		}
 
 		public Type PointType { get; set; }

@@ -32,7 +32,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.DPOAE
                 F2F1Ratio = F2F1Ratio,
                 SignalNoiseRelation = point.SignalNoiseRelation,
                 Stability = point.Stability,
-                TestSequence = ExecutionPoints.Count > 0 ? ExecutionPoint.Sequence.IsLast : ExecutionPoint.Sequence.IsFirst,
+                TestSequence = ExecutionPoints.Count > 0 ? ExecutionPoint.Sequence.AddPoint : ExecutionPoint.Sequence.NewSequence,
                 PointType = ExecutionPoint.Type.DPGram,
                 DpBin = (int)((2 * (point.F2 / F2F1Ratio) - point.F2) / 5.383299827575684), // CorrectedF2 = 2*f1-f2, f1 = f2/f2f1Ratio
                 F1Bin = (int)(point.F2 / F2F1Ratio / 5.383299827575684),

@@ -32,7 +32,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.DPOAE
                 ReliabilityToHardware = ReliabilityToHardware,
                 SignalNoiseRelation = point.SignalNoiseRelation,
                 Stability = point.Stability,
-                TestSequence = ExecutionPoints.Count > 0 ? ExecutionPoint.Sequence.IsLast : ExecutionPoint.Sequence.IsFirst,
+                TestSequence = ExecutionPoints.Count > 0 ? ExecutionPoint.Sequence.AddPoint : ExecutionPoint.Sequence.NewSequence,
                 PointType = ExecutionPoint.Type.DPIO,
                 DpBin = (int)((2 * (F2 / F2F1Ratio) - F2) / 5.383299827575684),
                 F1Bin = (int)(F2 / F2F1Ratio / 5.383299827575684),
