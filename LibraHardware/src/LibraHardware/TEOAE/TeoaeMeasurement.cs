@@ -691,7 +691,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.TEOAE
                     Int16 totalOAE = parameters.ReadInt16();
                     // The raw value 32700 becomes NaN. Any other value is in tenths, so 123 gives
                     // 12.3.
-                    eventReadyData.totalOAEResponse = (totalOAE == 32700) ? double.NaN : 0.1 * totalOAE;
+                    eventReadyData.totalOAEResponse = (totalOAE == NoData) ? double.NaN : 0.1 * totalOAE;
                     eventReadyData.ABMean = 0.1 * (parameters.ReadInt16());
                     eventReadyData.okSweepPCT = parameters.ReadInt16();
                     eventReadyData.ABDiff = 0.1 * (parameters.ReadInt16()); // End of event data.
@@ -728,7 +728,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.TEOAE
                 Int16 totalOAE = parameters.ReadInt16();
                 // Same mapping as the running status: 32700 becomes NaN, and otherwise the value
                 // is in tenths.
-                eventEndResult.totalOAEResponse = (totalOAE == 32700) ? double.NaN : 0.1 * totalOAE;
+                eventEndResult.totalOAEResponse = (totalOAE == NoData) ? double.NaN : 0.1 * totalOAE;
                 eventEndResult.ABMean = 0.1 * parameters.ReadInt16();
                 eventEndResult.ABDiff = 0.1 * parameters.ReadInt16();
                 eventEndResult.fmp = parameters.ReadInt16();            // End of data
@@ -893,7 +893,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.TEOAE
             Parameters par = new Parameters();
 
             // Get latest serial numbers
-            ((LibraHardware)hardware).Communication.SendCommand((ushort)2002, ref par);
+            ((LibraHardware)hardware).Communication.SendCommand((ushort)Command.GetSerialNumber, ref par);
             probeserial = par.ReadUInt32();
             shoulderboxserial = par.ReadUInt32();
 

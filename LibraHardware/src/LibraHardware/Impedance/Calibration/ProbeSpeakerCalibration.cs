@@ -85,7 +85,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Impedance.Calibration
 
                 Parameters parameters = default(Parameters);
                 parameters.Write<short>(this.Frequency);
-                // All traffic here uses command 1845 with five shorts. This call writes 1 in the
+                // All traffic here uses one command with five shorts. This call writes 1 in the
                 // second field, where CalculateGain and Start write 0.
                 parameters.Write<short>((short)1);
                 // Convert.ToInt16 rounds to the nearest even integer and throws OverflowException
@@ -94,7 +94,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Impedance.Calibration
                 parameters.Write<short>((short)0);
                 parameters.Write<short>((short)1);
 
-                hardware.Communication.SendCommand(1845, ref parameters);
+                hardware.Communication.SendCommand((ushort)Command.SetProbeToneAndMicLevelCalibration, ref parameters);
 
                 // Below the norm minimum gives MinLimit, above the maximum gives MaxLimit,
                 // otherwise Ok with limit 0.
@@ -138,7 +138,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Impedance.Calibration
             parameters.Write<short>((short)1);
             parameters.Write<short>((short)1);
 
-            hardware.Communication.SendCommand(1845, ref parameters);
+            hardware.Communication.SendCommand((ushort)Command.SetProbeToneAndMicLevelCalibration, ref parameters);
             
             parameters.ReadInt16();
             parameters.ReadInt16();
@@ -213,7 +213,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Impedance.Calibration
             parameters.Write<short>((short)0);
             parameters.Write<short>((short)1);
 
-            comm.SendCommand(1845, ref parameters);
+            comm.SendCommand((ushort)Command.SetProbeToneAndMicLevelCalibration, ref parameters);
 
             parameters.ReadInt16();
             parameters.ReadInt16();
@@ -250,7 +250,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Impedance.Calibration
                 // Same layout as Start, with the last field 0 instead of 1.
                 parameters.Write<short>((short)0);
 
-                comm.SendCommand(1845, ref parameters);
+                comm.SendCommand((ushort)Command.SetProbeToneAndMicLevelCalibration, ref parameters);
             }
         }
 

@@ -225,7 +225,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Impedance.Calibration
         private Parameters GetParameters(bool throwException)
         {
             HwTransducerType hardwareTransducer = ImpedanceSetup.ToHardwareType(this.transducerType);
-            if ((short)hardwareTransducer == (short)0 || hardwareTransducer == HwTransducerType.Unknown)
+            if (hardwareTransducer == HwTransducerType.Undefined || hardwareTransducer == HwTransducerType.Unknown)
             {
                 if (throwException)
                 {
@@ -285,20 +285,20 @@ namespace ZALNERO.Libra.Common.LibraHardware.Impedance.Calibration
             {
                 case SignalType.On: 
                     {
-                        return 1842;
+                        return (ushort)Command.SetPureToneLevelCalibration;
                     }
 
                 case SignalType.Rms:
                     {
-                        return 1843;
+                        return (ushort)Command.SetNarrowBandNoiseLevelCalibration;
                     }
 
-                // These signals share command 1844 and are told apart only by the stimulus field.
+                // These signals share one command and are told apart only by the stimulus field.
                 case SignalType.Ntd:
                 case SignalType.Cailbretor:
                 case SignalType.Trigger:
                     {
-                        return 1844;
+                        return (ushort)Command.SetNoiseAndOtherStimulusLevelCalibration;
                     }
                 
                 default: 

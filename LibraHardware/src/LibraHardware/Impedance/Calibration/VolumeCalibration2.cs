@@ -52,7 +52,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Impedance.Calibration
                     Parameters parameters = default(Parameters);
                     parameters.WriteInt16Values(Frequency, this.cavitySize.Current, (short)1);
 
-                    hardware.Communication.SendCommand(1847, ref parameters);
+                    hardware.Communication.SendCommand((ushort)Command.SetVolumeCalibration, ref parameters);
                     // The leading part of the reply is skipped so that ReadSingle gets the measured
                     // value.
                     parameters.Skip(4);
@@ -71,7 +71,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Impedance.Calibration
                         // and NoError are reported.
                         parameters.WriteInt16Values(0, 0, (short)0);
 
-                        hardware.Communication.SendCommand(1847, ref parameters);
+                        hardware.Communication.SendCommand((ushort)Command.SetVolumeCalibration, ref parameters);
                         this.CalibrationComplete(CalibrationResult.Completed);
                         this.MeasurementEnded(ErrorCode.NoError);
                     }

@@ -221,7 +221,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Oae.Calibration
 		private Parameters GetParameters(bool throwException)
 		{
 			HwTransducerType hwTransducerType = DpoaeSetup.ToHardwareType(transducerType);
-			if ((short)hwTransducerType == 0 || hwTransducerType == HwTransducerType.Unknown)
+			if (hwTransducerType == HwTransducerType.Undefined || hwTransducerType == HwTransducerType.Unknown)
 			{
 				if (throwException)
 				{
