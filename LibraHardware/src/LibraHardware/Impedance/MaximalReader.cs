@@ -138,13 +138,13 @@ namespace ZALNERO.Libra.Common.LibraHardware.Impedance
 				parameters.ReadUInt16();
 				parameters.ReadUInt16();
 				// Levels arrive in tenths. Integer division truncates, so 1054 gives 105.
-				yield return new MaximalInfo(SignalType.PureTone, 500, (int)(parameters.ReadUInt16() / 10));
+				yield return new MaximalInfo(SignalType.PureTone, 500, parameters.ReadUInt16() / 10);
 				parameters.ReadUInt16();
-				yield return new MaximalInfo(SignalType.PureTone, 1000, (int)(parameters.ReadUInt16() / 10));
+				yield return new MaximalInfo(SignalType.PureTone, 1000, parameters.ReadUInt16() / 10);
 				parameters.ReadUInt16();
-				yield return new MaximalInfo(SignalType.PureTone, 2000, (int)(parameters.ReadUInt16() / 10));
-				yield return new MaximalInfo(SignalType.PureTone, 3000, (int)(parameters.ReadUInt16() / 10));
-				yield return new MaximalInfo(SignalType.PureTone, 4000, (int)(parameters.ReadUInt16() / 10));
+				yield return new MaximalInfo(SignalType.PureTone, 2000, parameters.ReadUInt16() / 10);
+				yield return new MaximalInfo(SignalType.PureTone, 3000, parameters.ReadUInt16() / 10);
+				yield return new MaximalInfo(SignalType.PureTone, 4000, parameters.ReadUInt16() / 10);
 				// The buffer is cleared before reuse so the next request does not carry the old
 				// response.
 				parameters.Clear();
@@ -153,21 +153,21 @@ namespace ZALNERO.Libra.Common.LibraHardware.Impedance
 				hardware.SendCommand(Command.GetMaxLevel, ref parameters, false);
 				parameters.ReadUInt16();
 				parameters.ReadUInt16();
-				yield return new MaximalInfo(SignalType.NBNoise, 500, (int)(parameters.ReadUInt16() / 10));
+				yield return new MaximalInfo(SignalType.NBNoise, 500, parameters.ReadUInt16() / 10);
 				parameters.ReadUInt16();
-				yield return new MaximalInfo(SignalType.NBNoise, 1000, (int)(parameters.ReadUInt16() / 10));
+				yield return new MaximalInfo(SignalType.NBNoise, 1000, parameters.ReadUInt16() / 10);
 				parameters.ReadUInt16();
-				yield return new MaximalInfo(SignalType.NBNoise, 2000, (int)(parameters.ReadUInt16() / 10));
-				yield return new MaximalInfo(SignalType.NBNoise, 3000, (int)(parameters.ReadUInt16() / 10));
-				yield return new MaximalInfo(SignalType.NBNoise, 4000, (int)(parameters.ReadUInt16() / 10));
+				yield return new MaximalInfo(SignalType.NBNoise, 2000, parameters.ReadUInt16() / 10);
+				yield return new MaximalInfo(SignalType.NBNoise, 3000, parameters.ReadUInt16() / 10);
+				yield return new MaximalInfo(SignalType.NBNoise, 4000, parameters.ReadUInt16() / 10);
 				parameters.Clear();
 				parameters.Write<short>(MaximalReader.MaximalOutputType.ProbeCh1Ipsi);
 				parameters.Write<short>(MaximalReader.MaximalStimulusType.OtherNoiseStim);
 				hardware.SendCommand(Command.GetMaxLevel, ref parameters, false);
 				// This response holds three levels in this order, each reported with frequency 0.
-				yield return new MaximalInfo(SignalType.EcklyedChirp, 0, (int)(parameters.ReadUInt16() / 10));
-				yield return new MaximalInfo(SignalType.WBR, 0, (int)(parameters.ReadUInt16() / 10));
-				yield return new MaximalInfo(SignalType.SoundFile, 0, (int)(parameters.ReadUInt16() / 10));
+				yield return new MaximalInfo(SignalType.EcklyedChirp, 0, parameters.ReadUInt16() / 10);
+				yield return new MaximalInfo(SignalType.WBR, 0, parameters.ReadUInt16() / 10);
+				yield return new MaximalInfo(SignalType.SoundFile, 0, parameters.ReadUInt16() / 10);
 				break;
 			case OutputType.ShoulderBox:
 				if (shoulderBoxDisconnected)
@@ -178,38 +178,38 @@ namespace ZALNERO.Libra.Common.LibraHardware.Impedance
 				parameters.Write<short>(MaximalReader.MaximalStimulusType.PureTone);
 				hardware.SendCommand(Command.GetMaxLevel, ref parameters, false);
 				parameters.ReadUInt16();
-				yield return new MaximalInfo(SignalType.PureTone, 250, (int)(parameters.ReadUInt16() / 10));
-				yield return new MaximalInfo(SignalType.PureTone, 500, (int)(parameters.ReadUInt16() / 10));
+				yield return new MaximalInfo(SignalType.PureTone, 250, parameters.ReadUInt16() / 10);
+				yield return new MaximalInfo(SignalType.PureTone, 500, parameters.ReadUInt16() / 10);
 				parameters.ReadUInt16();
-				yield return new MaximalInfo(SignalType.PureTone, 1000, (int)(parameters.ReadUInt16() / 10));
+				yield return new MaximalInfo(SignalType.PureTone, 1000, parameters.ReadUInt16() / 10);
 				parameters.ReadUInt16();
-				yield return new MaximalInfo(SignalType.PureTone, 2000, (int)(parameters.ReadUInt16() / 10));
-				yield return new MaximalInfo(SignalType.PureTone, 3000, (int)(parameters.ReadUInt16() / 10));
-				yield return new MaximalInfo(SignalType.PureTone, 4000, (int)(parameters.ReadUInt16() / 10));
-				yield return new MaximalInfo(SignalType.PureTone, 6000, (int)(parameters.ReadUInt16() / 10));
-				yield return new MaximalInfo(SignalType.PureTone, 8000, (int)(parameters.ReadUInt16() / 10));
+				yield return new MaximalInfo(SignalType.PureTone, 2000, parameters.ReadUInt16() / 10);
+				yield return new MaximalInfo(SignalType.PureTone, 3000, parameters.ReadUInt16() / 10);
+				yield return new MaximalInfo(SignalType.PureTone, 4000, parameters.ReadUInt16() / 10);
+				yield return new MaximalInfo(SignalType.PureTone, 6000, parameters.ReadUInt16() / 10);
+				yield return new MaximalInfo(SignalType.PureTone, 8000, parameters.ReadUInt16() / 10);
 				parameters.Clear();
 				parameters.Write<short>(MaximalReader.MaximalOutputType.ContraPhone1Default);
 				parameters.Write<short>(MaximalReader.MaximalStimulusType.NbNoise);
 				hardware.SendCommand(Command.GetMaxLevel, ref parameters, false);
 				parameters.ReadUInt16();
-				yield return new MaximalInfo(SignalType.NBNoise, 250, (int)(parameters.ReadUInt16() / 10));
-				yield return new MaximalInfo(SignalType.NBNoise, 500, (int)(parameters.ReadUInt16() / 10));
+				yield return new MaximalInfo(SignalType.NBNoise, 250, parameters.ReadUInt16() / 10);
+				yield return new MaximalInfo(SignalType.NBNoise, 500, parameters.ReadUInt16() / 10);
 				parameters.ReadUInt16();
-				yield return new MaximalInfo(SignalType.NBNoise, 1000, (int)(parameters.ReadUInt16() / 10));
+				yield return new MaximalInfo(SignalType.NBNoise, 1000, parameters.ReadUInt16() / 10);
 				parameters.ReadUInt16();
-				yield return new MaximalInfo(SignalType.NBNoise, 2000, (int)(parameters.ReadUInt16() / 10));
-				yield return new MaximalInfo(SignalType.NBNoise, 3000, (int)(parameters.ReadUInt16() / 10));
-				yield return new MaximalInfo(SignalType.NBNoise, 4000, (int)(parameters.ReadUInt16() / 10));
-				yield return new MaximalInfo(SignalType.NBNoise, 6000, (int)(parameters.ReadUInt16() / 10));
-				yield return new MaximalInfo(SignalType.NBNoise, 8000, (int)(parameters.ReadUInt16() / 10));
+				yield return new MaximalInfo(SignalType.NBNoise, 2000, parameters.ReadUInt16() / 10);
+				yield return new MaximalInfo(SignalType.NBNoise, 3000, parameters.ReadUInt16() / 10);
+				yield return new MaximalInfo(SignalType.NBNoise, 4000, parameters.ReadUInt16() / 10);
+				yield return new MaximalInfo(SignalType.NBNoise, 6000, parameters.ReadUInt16() / 10);
+				yield return new MaximalInfo(SignalType.NBNoise, 8000, parameters.ReadUInt16() / 10);
 				parameters.Clear();
 				parameters.Write<short>(MaximalReader.MaximalOutputType.ContraPhone1Default);
 				parameters.Write<short>(MaximalReader.MaximalStimulusType.OtherNoiseStim);
 				hardware.SendCommand(Command.GetMaxLevel, ref parameters, false);
-				yield return new MaximalInfo(SignalType.EcklyedChirp, 0, (int)(parameters.ReadUInt16() / 10));
-				yield return new MaximalInfo(SignalType.WBR, 0, (int)(parameters.ReadUInt16() / 10));
-				yield return new MaximalInfo(SignalType.SoundFile, 0, (int)(parameters.ReadUInt16() / 10));
+				yield return new MaximalInfo(SignalType.EcklyedChirp, 0, parameters.ReadUInt16() / 10);
+				yield return new MaximalInfo(SignalType.WBR, 0, parameters.ReadUInt16() / 10);
+				yield return new MaximalInfo(SignalType.SoundFile, 0, parameters.ReadUInt16() / 10);
 				break;
 			}
 		}

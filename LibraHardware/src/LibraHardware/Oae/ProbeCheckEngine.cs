@@ -89,7 +89,6 @@ namespace ZALNERO.Libra.Common.LibraHardware.Oae
 
 		public ProbeCheckEngine(IHardware hardware) : base(hardware)
 		{
-			var Hw = (IGeneralHardware)hardware;
 		}
 
 		void OnRawProbeDataReady()

@@ -832,8 +832,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.TEOAE
                                     {
                                         // Each A/B step is 0.016. For example, a raw -100 gives
                                         // -1.6.
-                                        double a = 0.016 * stream.ReadSByte();
-                                        eventBulkData.aBuffer[iA++] = a;
+                                        eventBulkData.aBuffer[iA++] = 0.016 * stream.ReadSByte();
                                     }
                                     else
                                         stream.ReadSByte();
@@ -842,8 +841,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.TEOAE
                                 {
                                     if (iB < eventBulkData.abBufSampCount)
                                     {
-                                        double b = 0.016 * stream.ReadSByte();
-                                        eventBulkData.bBuffer[iB++] = b;
+                                        eventBulkData.bBuffer[iB++] = 0.016 * stream.ReadSByte();
                                     }
                                     else
                                         stream.ReadSByte();
@@ -854,13 +852,11 @@ namespace ZALNERO.Libra.Common.LibraHardware.TEOAE
                                 }
                                 else if (i < 128 + 4 * 256) // OAE list
                                 {
-                                    int value = stream.ReadInt16();
-                                    eventBulkData.oaeList[iOAE++] = 0.1 * value;
+                                    eventBulkData.oaeList[iOAE++] = 0.1 * stream.ReadInt16();
                                 }
                                 else if (i < 128 + 5 * 256) // noise list
                                 {
-                                    int value = stream.ReadInt16();
-                                    eventBulkData.noiseList[iNoise++] = 0.1 * value;
+                                    eventBulkData.noiseList[iNoise++] = 0.1 * stream.ReadInt16();
                                 }
                                 else
                                 {

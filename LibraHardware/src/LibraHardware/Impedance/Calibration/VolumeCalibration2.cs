@@ -56,13 +56,13 @@ namespace ZALNERO.Libra.Common.LibraHardware.Impedance.Calibration
                     // The leading part of the reply is skipped so that ReadSingle gets the measured
                     // value.
                     parameters.Skip(4);
-                    this.VolumeCalibrationResult((double)this.cavitySize.Current / CavityScaling, Frequency, (double)parameters.ReadSingle());
+                    this.VolumeCalibrationResult(this.cavitySize.Current / CavityScaling, Frequency, parameters.ReadSingle());
 
                     // When MoveNext returns false the last cavity has just been measured, so the run
                     // ends instead of pausing.
                     if (this.cavitySize.MoveNext())
                     {
-                        this.CalibrationPaused((double)this.cavitySize.Current / CavityScaling);
+                        this.CalibrationPaused(this.cavitySize.Current / CavityScaling);
                     }
                     else
                     {

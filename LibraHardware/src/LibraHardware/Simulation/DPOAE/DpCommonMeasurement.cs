@@ -353,7 +353,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.DPOAE
                 {
                     // Later sweeps scale the previous DP level by a random 0.75 to 1.25, so the
                     // level wanders from sweep to sweep.
-                    data[point.DpBin] = GetDp((double)dpList[index], index);
+                    data[point.DpBin] = GetDp(dpList[index], index);
                 }
             }
 
