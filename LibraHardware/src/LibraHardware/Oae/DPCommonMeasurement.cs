@@ -409,15 +409,15 @@ namespace ZALNERO.Libra.Common.LibraHardware.Oae
 
             // Find returns the first match. If two points share the same F2 (or L1), every
             // spectrum goes to the earlier one.
-            ExecutionPoint dpGramPoint =
+            ExecutionPoint executionPoint =
                 (this is DpGramMeasurement)
                     ? ExecutionPoints.Find(p => p.F2 == l1F2)
                     : ExecutionPoints.Find(p => p.L1 == l1F2);
 
             // DpBin is filled by the test-point event. A point whose DpBin is still 0 is treated
             // as not yet set up by the hardware.
-            if (dpGramPoint == null ||
-                dpGramPoint.DpBin == 0)
+            if (executionPoint == null ||
+                executionPoint.DpBin == 0)
             {
                 throw new NullReferenceException("DPOAE - Test point not set from HW.");
             }
@@ -463,18 +463,18 @@ namespace ZALNERO.Libra.Common.LibraHardware.Oae
                 frequencyArray,
                 doubleArray,
                 presNoise/10f,
-                dpGramPoint.DpBin*dpGramPoint.BinWidth,
+                executionPoint.DpBin*executionPoint.BinWidth,
                 dpLevel/10f,
                 level1,
                 level2,
-                dpGramPoint.F1Bin*dpGramPoint.BinWidth,
-                dpGramPoint.F2Bin*dpGramPoint.BinWidth,
+                executionPoint.F1Bin*executionPoint.BinWidth,
+                executionPoint.F2Bin*executionPoint.BinWidth,
                 result.DpFound,
                 result.ResidualNoise,
                 false, // stableSignal, not used on TEOAE
                 result.PointTimeout,
                 snRelation,
-                dpGramPoint.Guid,
+                executionPoint.Guid,
                 rejectCount,
                 acceptCount - rejectCount,
                 Calibrating,
@@ -759,8 +759,8 @@ namespace ZALNERO.Libra.Common.LibraHardware.Oae
         /// </summary>
         public void SkipPoint()
         {
-            Parameters parametersSetDPGram = new Parameters();
-            LibraHardware.SendCommand(standardCommunication, Command.SetSkipPoint, ref parametersSetDPGram);
+            Parameters parameters = new Parameters();
+            LibraHardware.SendCommand(standardCommunication, Command.SetSkipPoint, ref parameters);
         }
         #endregion
     }

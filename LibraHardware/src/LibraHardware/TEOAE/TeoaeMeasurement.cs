@@ -93,33 +93,33 @@ namespace ZALNERO.Libra.Common.LibraHardware.TEOAE
                     return;
                 lock (LockObject)
                 {
-                    foreach (ThreadEventType i in eventList)
+                    foreach (ThreadEventType eventType in eventList)
                     {
-                        if (i == ThreadEventType.TeProbeStatus && onTEProbeStatus != null)
+                        if (eventType == ThreadEventType.TeProbeStatus && onTEProbeStatus != null)
                         {
                             // Only the low 16 bits count. A single set bit passes through
                             // unchanged, so 0x0008 gives (ProbeStatus)8, and 0 also gives
                             // (ProbeStatus)0. A value with several bits set, such as 0x000C, falls
                             // back to the default value.
                             int statusBits = eventProbeStatus & 0xFFFF;
-                            ProbeStatus x;
+                            ProbeStatus status;
                             // A single status bit maps onto the ProbeStatus value with the same number.
                             if ((statusBits & (statusBits - 1)) == 0)
-                                x = (ProbeStatus)statusBits;
+                                status = (ProbeStatus)statusBits;
                             else
-                                x = default(ProbeStatus);
-                            onTEProbeStatus(x);
+                                status = default(ProbeStatus);
+                            onTEProbeStatus(status);
                         }
-                        if (i == ThreadEventType.TeDataReady)
+                        if (eventType == ThreadEventType.TeDataReady)
                             if (onTEDataReady != null)
                                 onTEDataReady(eventReadyData);
-                        if (i == ThreadEventType.TeBulkData)
+                        if (eventType == ThreadEventType.TeBulkData)
                             if (onTEBulkData != null)
                                 onTEBulkData(eventBulkData);
-                        if (i == ThreadEventType.TeEndTest)
+                        if (eventType == ThreadEventType.TeEndTest)
                             if (onTEEndTest != null)
                                 onTEEndTest(eventEndResult);
-                        if (i == ThreadEventType.TeBandData)
+                        if (eventType == ThreadEventType.TeBandData)
                             if (onTEBandData != null)
                                 onTEBandData(eventBandData);
                     }
@@ -419,12 +419,12 @@ namespace ZALNERO.Libra.Common.LibraHardware.TEOAE
             lock (LockObject)
             {
                 Parameters par = new Parameters();
-                int vm = TEView == ViewMode.HiresData ? 1 : 0;
+                int hires = TEView == ViewMode.HiresData ? 1 : 0;
                 // The low byte is 0 for seconds and 1 otherwise, and the high byte is the hi-res
                 // flag. Counted duration with HiresData gives 0x0101.
-                int d = (DurationAsSeconds ? 0 : 1) | (vm << 8);
+                int durationAndHires = (DurationAsSeconds ? 0 : 1) | (hires << 8);
 
-                par.Write<ushort>((ushort)d);
+                par.Write<ushort>((ushort)durationAndHires);
                 // The low byte is PassReferEnabled and the high byte is set when SNR is not shown
                 // on the bar.
                 if (PassReferEnabled)
@@ -812,7 +812,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.TEOAE
                     {
                         int iOAE = 0, iNoise = 0, iMS = 0, iA = 0, iB = 0;
                         // Disposing this reader would also close data, so the reader is left open.
-                        BinaryReader stream = new BinaryReader(data);
+                        BinaryReader reader = new BinaryReader(data);
                         // A short or broken stream stops the read here. Entries not yet read stay
                         // zero, and the bulk event is still queued.
                         try
@@ -822,9 +822,9 @@ namespace ZALNERO.Libra.Common.LibraHardware.TEOAE
                                 if (i < 128)
                                 {
                                     if (i < eventBulkData.spikeSampCount)
-                                        eventBulkData.spikeTime[i] = 0.001 * stream.ReadInt16();
+                                        eventBulkData.spikeTime[i] = 0.001 * reader.ReadInt16();
                                     else
-                                        stream.ReadInt16();
+                                        reader.ReadInt16();
                                 }
                                 else if (i < 128 + 256)
                                 {
@@ -832,31 +832,31 @@ namespace ZALNERO.Libra.Common.LibraHardware.TEOAE
                                     {
                                         // Each A/B step is 0.016. For example, a raw -100 gives
                                         // -1.6.
-                                        eventBulkData.aBuffer[iA++] = 0.016 * stream.ReadSByte();
+                                        eventBulkData.aBuffer[iA++] = 0.016 * reader.ReadSByte();
                                     }
                                     else
-                                        stream.ReadSByte();
+                                        reader.ReadSByte();
                                 }
                                 else if (i < 128 + 2 * 256)
                                 {
                                     if (iB < eventBulkData.abBufSampCount)
                                     {
-                                        eventBulkData.bBuffer[iB++] = 0.016 * stream.ReadSByte();
+                                        eventBulkData.bBuffer[iB++] = 0.016 * reader.ReadSByte();
                                     }
                                     else
-                                        stream.ReadSByte();
+                                        reader.ReadSByte();
                                 }
                                 else if (i < 128 + 3 * 256) // movingSpike
                                 {
-                                    eventBulkData.movingSpike[iMS++] = 0.1 * stream.ReadInt16();
+                                    eventBulkData.movingSpike[iMS++] = 0.1 * reader.ReadInt16();
                                 }
                                 else if (i < 128 + 4 * 256) // OAE list
                                 {
-                                    eventBulkData.oaeList[iOAE++] = 0.1 * stream.ReadInt16();
+                                    eventBulkData.oaeList[iOAE++] = 0.1 * reader.ReadInt16();
                                 }
                                 else if (i < 128 + 5 * 256) // noise list
                                 {
-                                    eventBulkData.noiseList[iNoise++] = 0.1 * stream.ReadInt16();
+                                    eventBulkData.noiseList[iNoise++] = 0.1 * reader.ReadInt16();
                                 }
                                 else
                                 {

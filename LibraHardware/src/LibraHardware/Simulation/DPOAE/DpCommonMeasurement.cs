@@ -256,26 +256,26 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.DPOAE
             // Each resource line is one spectrum of comma-terminated integers in tenths, so
             // "-123," becomes -12.3. Text after the last comma is dropped. More than 2048 values
             // throws, and an empty field between commas throws FormatException.
-            var rdr = new StringReader(Resources.RawSimData);
+            var reader = new StringReader(Resources.RawSimData);
             string line;
-            while ((line = rdr.ReadLine()) != null)
+            while ((line = reader.ReadLine()) != null)
             {
-                var item = new double[2048];
-                string num = "";
+                var spectrum = new double[2048];
+                string digits = "";
                 int idx = 0;
                 foreach (char ch in line)
                 {
                     if (ch == ',')
                     {
-                        item[idx++] = 0.1 * Convert.ToInt16(num);
-                        num = "";
+                        spectrum[idx++] = 0.1 * Convert.ToInt16(digits);
+                        digits = "";
                     }
                     else
                     {
-                        num += ch;
+                        digits += ch;
                     }
                 }
-                rawData.Add(item);
+                rawData.Add(spectrum);
             }
         }
 
@@ -310,7 +310,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.DPOAE
             sweepcounter[index]++;
             // Erf(u/√2) with u in [0,1) lies in [0, 0.683), so this value falls between 50 and
             // about 84.1. It is sent as DataReady's reliability argument.
-            var tresnoise = SpecialFunctions.Erf(rand.NextDouble() / Math.Sqrt(2)) * 50 + 50;
+            var reliability = SpecialFunctions.Erf(rand.NextDouble() / Math.Sqrt(2)) * 50 + 50;
             totalTestTime = (int)(DateTime.Now - teststart).TotalSeconds;
            
             // When L1 is 0, the level comes from each execution point as in DP-IO. GetNoise is
@@ -322,23 +322,23 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.DPOAE
             {
                 throw new NullReferenceException("DPOAE - Test point not set from HW.");
             }
-            int tmplevel1 = 0, tmplevel2 = 0;
+            int level1 = 0, level2 = 0;
             if (!adjustLevel)
             {
                 // For example, L1 65 with L1L2Relation 10 writes 55 at the F2 bin and 65 at the F1
                 // bin.
                 data[point.F2Bin] = L1 - L1L2Relation;
-                tmplevel2 = L1 - L1L2Relation;
+                level2 = L1 - L1L2Relation;
                 data[point.F1Bin] = L1;
-                tmplevel1 = L1;
+                level1 = L1;
 
             }
             else
             {
                 data[point.F2Bin] = ExecutionPoints[index].L1 - L1L2Relation; //GENERAL
-                tmplevel2 = ExecutionPoints[index].L1 - L1L2Relation; //GENERAL
+                level2 = ExecutionPoints[index].L1 - L1L2Relation; //GENERAL
                 data[point.F1Bin] = ExecutionPoints[index].L1; //GENERAL
-                tmplevel1 = ExecutionPoints[index].L1; //GENERAL
+                level1 = ExecutionPoints[index].L1; //GENERAL
             }
 
             if (SimulationPass)
@@ -382,12 +382,12 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.DPOAE
             dpList[index] = (int)data[point.DpBin];
             // For example, snrel 3 against a required 6 gives 50. The value is capped at 100 but
             // has no floor, so a negative SNR gives a negative value.
-            var reliability = Math.Min(100f, 100f * snrel / point.SignalNoiseRelation);
+            var progressIndicator = Math.Min(100f, 100f * snrel / point.SignalNoiseRelation);
 
             InvokeUpdateTime(totalTestTime);
-            InvokeDataReady(frequencyArray, data, noise, point.DpBin * point.BinWidth, dpList[index], tmplevel1, tmplevel2, point.F1Bin * point.BinWidth, point.F2Bin * point.BinWidth,
+            InvokeDataReady(frequencyArray, data, noise, point.DpBin * point.BinWidth, dpList[index], level1, level2, point.F1Bin * point.BinWidth, point.F2Bin * point.BinWidth,
                             resultList[index].DpFound, resultList[index].ResidualNoise, false, resultList[index].PointTimeout, snrel, point.Guid, 0, sweepcounter[index],
-                            false, noise, false, reliability, resultList[index].FailedCriteria, 0, tresnoise);
+                            false, noise, false, progressIndicator, resultList[index].FailedCriteria, 0, reliability);
         }
 
         /// <summary>
@@ -420,8 +420,8 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.DPOAE
             {
                 return GetDp(index);
             }
-            double retVal = 1.0 + (rand.NextDouble() - 0.5) / (2);
-            return Convert.ToInt16(val * retVal);
+            double factor = 1.0 + (rand.NextDouble() - 0.5) / (2);
+            return Convert.ToInt16(val * factor);
         }
 
         /// <summary>
@@ -448,9 +448,9 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.DPOAE
 
                 }
                 // averaging
-                var tmpvalue = x <= 5 ? data[bin - x] : data[bin + x];
+                var neighbour = x <= 5 ? data[bin - x] : data[bin + x];
 
-                noise = (tmpvalue + noise * (x - 1)) / x;
+                noise = (neighbour + noise * (x - 1)) / x;
                 if ((x == 10) && (!SimulationPass) && (adjustLevel))
                 {
                     data[bin] = fluctuation * (noise - 2);
@@ -480,7 +480,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.DPOAE
 
             teststart = DateTime.Now;
             int noise = 0;
-            bool addL2Data = L1 == 0;
+            bool adjustLevel = L1 == 0;
 
             rawdataindex.Clear();
             dpList.Clear();
@@ -608,7 +608,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.DPOAE
                         // last point visited is what IsNoiseAboveMin compares against every point.
                         var data = (double[])rawData[rawdataindex[index]++].Clone();
                         var chancenter = ExecutionPoints[index].DpBin;
-                        noise = GetNoise(ref data, chancenter, addL2Data);
+                        noise = GetNoise(ref data, chancenter, adjustLevel);
                     }
                 }
 
