@@ -828,7 +828,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.DPOAE
         /// <summary>
         /// Hz per spectrum bin, so bin 100 is 538.33 Hz.
         /// </summary>
-        private const double BinWidth = 5.383299827575684;
+        protected const double BinWidth = 5.383299827575684;
         private int totalTestTime;
         /// <summary>
         /// SweepTestTime is in seconds and SweepPauseTime in milliseconds.

@@ -34,10 +34,10 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.DPOAE
                 Stability = point.Stability,
                 TestSequence = ExecutionPoints.Count > 0 ? ExecutionPoint.Sequence.AddPoint : ExecutionPoint.Sequence.NewSequence,
                 PointType = ExecutionPoint.Type.DPGram,
-                DpBin = (int)((2 * (point.F2 / F2F1Ratio) - point.F2) / 5.383299827575684), // CorrectedF2 = 2*f1-f2, f1 = f2/f2f1Ratio
-                F1Bin = (int)(point.F2 / F2F1Ratio / 5.383299827575684),
+                DpBin = (int)((2 * (point.F2 / F2F1Ratio) - point.F2) / BinWidth), // CorrectedF2 = 2*f1-f2, f1 = f2/f2f1Ratio
+                F1Bin = (int)(point.F2 / F2F1Ratio / BinWidth),
                 F2Bin = (int)(point.F2 / 5.3833f),
-                BinWidth = 5.383299827575684
+                BinWidth = BinWidth
             };
 
             ExecutionPoints.Add(ep);

@@ -34,10 +34,10 @@ namespace ZALNERO.Libra.Common.LibraHardware.Simulation.DPOAE
                 Stability = point.Stability,
                 TestSequence = ExecutionPoints.Count > 0 ? ExecutionPoint.Sequence.AddPoint : ExecutionPoint.Sequence.NewSequence,
                 PointType = ExecutionPoint.Type.DPIO,
-                DpBin = (int)((2 * (F2 / F2F1Ratio) - F2) / 5.383299827575684),
-                F1Bin = (int)(F2 / F2F1Ratio / 5.383299827575684),
+                DpBin = (int)((2 * (F2 / F2F1Ratio) - F2) / BinWidth),
+                F1Bin = (int)(F2 / F2F1Ratio / BinWidth),
                 F2Bin = (int)(F2 / 5.3833f),
-                BinWidth = 5.383299827575684
+                BinWidth = BinWidth
             };
             ExecutionPoints.Add(ep);
         }
