@@ -356,7 +356,7 @@ namespace ZALNERO.Libra.Common.LibraHardware {
                 default:
                     throw new NotSupportedException("DSP firmware not supported: " + measurementGroup);
             }
-            Communication.SendCommand((ushort)Command.SetControlSelect, ref parameters);
+            Communication.SendCommand((ushort)Command.BootDsp, ref parameters);
             SetModuleParameters();
             // Set only after the select command and the module setup both succeeded, so a failed
             // boot keeps the previous id.

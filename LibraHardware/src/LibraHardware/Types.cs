@@ -247,7 +247,6 @@ namespace ZALNERO.Libra.Common.LibraHardware
         SendWriteMemory = 0x8006,
         SetComplexDPGramPointSpectrum = 0x8601,
         SetComplexDPIOPointSpectrum = 0x8602,
-        SetControlSelect = BootDsp,
         SetTeoaeMaximalClickLevel = TEOAEClickLevel,
         SetLicense = IsFunctionLicensed,
         GetLicense = IsLicensed,

@@ -176,7 +176,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Auxiliary
         private Parameters SendCommand(bool setValue, bool calculateGain, bool turnOn)
         {
             // When no transducer is connected, only a plain on/off command is allowed.
-            if ((short) ToHardwareType(transducerType) == (short) HwTransducerType.Undefined && (setValue || calculateGain))
+            if (ToHardwareType(transducerType) == HwTransducerType.Undefined && (setValue || calculateGain))
                 throw new NotSupportedException();
 
             // The absolute level is the stored offset plus the fixed 95.0 reference.
@@ -185,12 +185,12 @@ namespace ZALNERO.Libra.Common.LibraHardware.Auxiliary
             Parameters parameters = new Parameters();
             // These six shorts form the command's wire layout, so their order must stay as it is.
             parameters.Write((short) (CalibrationLevel * 10.0));
-            parameters.Write(setValue ? (short) 1 : (short) 0);
+            parameters.Write(setValue ? Flags.Set : Flags.Get);
             // The cast truncates toward zero. For example, 125.37 becomes 1253.
             parameters.Write((short) (calibLevel * 10.0));
-            parameters.Write(calculateGain ? (short) 1 : (short) 0);
+            parameters.Write(calculateGain ? CalculateMicGain.On : CalculateMicGain.Off);
             parameters.Write(GetStimulusParameter());
-            parameters.Write(turnOn ? (short) 1 : (short) 0);
+            parameters.Write(turnOn ? Flags.On : Flags.Off);
 
             hardware.Communication.SendCommand((ushort) Command.SetClickProbetoneLevel, ref parameters);
 
@@ -206,9 +206,9 @@ namespace ZALNERO.Libra.Common.LibraHardware.Auxiliary
             switch (signal)
             {
                 case SignalType.ReferenceTone:
-                    return 0;
+                    return (short) CalibrationStimulusType.ReferenceTone1000;
                 case SignalType.Click:
-                    return 1;
+                    return (short) CalibrationStimulusType.MonitorClick;
                 default:
                     throw new ArgumentException();
             }

@@ -26,7 +26,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
                 var parameters = new Parameters();
                 try
                 {
-                    hardware.Communication.SendCommand(2003, ref parameters);
+                    hardware.Communication.SendCommand((ushort)Command.GetTimeOfCalibration, ref parameters);
                 }
                 catch (Exception)
                 {

@@ -37,16 +37,16 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
 
         public void Connect()
         {
-            // Booting waits for a status event before Load runs. The 5312 receiver must be
-            // registered before Save, or its wait always times out.
+            // Booting waits for a status event before Load runs. The CalibrationDataSaved receiver
+            // must be registered before Save, or its wait always times out.
             SetCalibrationMode(true);
             calibrationSetup.Load();
-            hardware.Communication.SetEventReceiver(5312, CalibrationDataSaved);
+            hardware.Communication.SetEventReceiver((ushort)Events.CalibrationDataSaved, CalibrationDataSaved);
         }
 
         public void Disconnect()
         {
-            hardware.Communication.RemoveEventReceiver(5312);
+            hardware.Communication.RemoveEventReceiver((ushort)Events.CalibrationDataSaved);
         }
 
         public void SetCalibrationMode(bool calibrationModeOn)
@@ -96,7 +96,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
         {
             var parameters = new Parameters();
 
-            hardware.Communication.SendCommand(1853, ref parameters);
+            hardware.Communication.SendCommand((ushort)Command.ReloadCalibrationData, ref parameters);
 
             calibrationSetup.Load();
         }
@@ -111,12 +111,12 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
             var parameters = new Parameters();
 
             parameters.Write(LibraHardware.WriteRawDate(DateTime.Now));
-            hardware.Communication.SendCommand(2001, ref parameters);
+            hardware.Communication.SendCommand((ushort)Command.SetTimeOfCalibration, ref parameters);
 
             parameters.Clear();
             parameters.Write((short)0);
             parameters.Write((short)1);
-            hardware.Communication.SendCommand(1840, ref parameters);
+            hardware.Communication.SendCommand((ushort)Command.SetCalibrationMode, ref parameters);
             // Released by CalibrationDataSaved, which also sets the error flags. If no event
             // arrives within 10 s, the wait just times out and Save throws only if flags were
             // already set.
@@ -125,7 +125,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
             // Sends the same 1, 0 pair that BootDspForCalibration sends after a boot.
             parameters.Write((short)1);
             parameters.Write((short)0);
-            hardware.Communication.SendCommand(1840, ref parameters);
+            hardware.Communication.SendCommand((ushort)Command.SetCalibrationMode, ref parameters);
 
             if (ErrorCodeSave != ErrorCodeSave.None)
             {
@@ -141,8 +141,8 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
         {
             bootDone = false;
             var parameters = new Parameters();
-            parameters.Write((byte)1);
-            hardware.Communication.SendCommand(1036, ref parameters);
+            parameters.Write((byte)BootProgram.Calibration);
+            hardware.Communication.SendCommand((ushort)Command.BootDsp, ref parameters);
 
             var timeout = DateTime.Now.AddSeconds(10);
             // bootDone is set by any probe/shoulder box status event. It is polled every 1 ms for
@@ -161,7 +161,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
             parameters = new Parameters();
             parameters.Write((short)1);
             parameters.Write((short)0);
-            hardware.Communication.SendCommand(1840, ref parameters);
+            hardware.Communication.SendCommand((ushort)Command.SetCalibrationMode, ref parameters);
         }
 
         private void BootDspForPowerSave()
@@ -170,7 +170,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
             var parameters = new Parameters();
             parameters.Write((byte)5);
             // Unlike calibration mode, this does not wait for a status event.
-            hardware.Communication.SendCommand(1036, ref parameters);
+            hardware.Communication.SendCommand((ushort)Command.BootDsp, ref parameters);
         }
 
         private void BootDone(bool probeStatusOn, bool shoulderBoxStatusOn)

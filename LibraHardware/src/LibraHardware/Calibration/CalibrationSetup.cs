@@ -45,7 +45,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
             // hold.
             try
             {
-                communication.SendCommand(1871, ref parameters);
+                communication.SendCommand((ushort)Command.GetHardwareConfig, ref parameters);
             }
             catch (Exception)
             {
@@ -61,7 +61,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
             outputTypes.Clear();
             LoadOutputTypes(false);
 
-            // Load leaves nothing pending, so Apply does not resend 1835 right after it.
+            // Load leaves nothing pending, so Apply does not resend SetTransducerType right after it.
             outputsChanged = false;
         }
 
@@ -114,7 +114,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
                 p.Write((short)(ushort)ZALNERO.Libra.Common.LibraHardware.Calibration.ImpedanceSetup.ConvertTransducerType(this[ZALNERO.Common.GeneralHardware.Common.OutputTransducer.ProbeMic]));
                 // Always sends OwaCable, whatever cableType holds.
                 p.Write((short)CableType.OwaCable);
-                hardware.Communication.SendCommand(1835, ref p);
+                hardware.Communication.SendCommand((ushort)Command.SetTransducerType, ref p);
             }
 
             // Runs even when no output changed.
@@ -163,14 +163,14 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
             // Throws NotSupportedException for any type other than Undefined or OwaProbe.
             parameters.Write((short)ConvertTransducerType(transducerType));
             parameters.Write((short)cableType);
-            hardware.Communication.SendCommand(1835, ref parameters);
+            hardware.Communication.SendCommand((ushort)Command.SetTransducerType, ref parameters);
 
             var p = new Parameters();
             // Requests the status at once and runs the reply through the event handler, so the
             // setup and all listeners update before this returns. The handler ignores data and
             // dataLength.
-            hardware.Communication.SendCommand(2011, ref p);
-            Event_ProbeShoulderBoxStatus(2011, p, null, 0);
+            hardware.Communication.SendCommand((ushort)Command.GetHardwareAndTransducerConfig, ref p);
+            Event_ProbeShoulderBoxStatus((ushort)Command.GetHardwareAndTransducerConfig, p, null, 0);
         }
 
         public void Connect(LibraHardware hardware)
@@ -258,7 +258,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
         private void LoadOutputTypes(bool probeOnly)
         {
             var parameters = new Parameters();
-            hardware.Communication.SendCommand(1870, ref parameters);
+            hardware.Communication.SendCommand((ushort)Command.GetTransducerTypes, ref parameters);
 
             // Reply layout: two skipped values, then the reference type shared by ProbeMic and
             // Ipsi, then Contra, one skipped type, and the external type shared by both external

@@ -144,21 +144,21 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
             foreach (CalibrationInfo calibrationInfo in calibrationInfos)
             {
                 Parameters parameters = GetStartParameters(output, transducer, calibrationInfo);
-                // Each info is sent with command 1836; with no infos only the stop command goes
-                // out.
-                this.hardware.Communication.SendCommand(1836, ref parameters);
+                // Each info is sent with SetDpPuretoneLevelCalibration; with no infos only the stop
+                // command goes out.
+                this.hardware.Communication.SendCommand((ushort)Command.SetDpPuretoneLevelCalibration, ref parameters);
             }
 
             // The stop command is always sent last, after every info.
             Parameters lastParameters = GetStopParameters(output);
-            this.hardware.Communication.SendCommand(1836, ref lastParameters);
+            this.hardware.Communication.SendCommand((ushort)Command.SetDpPuretoneLevelCalibration, ref lastParameters);
         }
 
         private static Parameters GetStartParameters(HwOutputTransducer output, HwTransducerType transducerType, CalibrationInfo calibrationInfo)
         {
             // The transducer is the same for every info, so an invalid type throws before the
             // first send.
-            if ((short)transducerType == (short)0 || transducerType == HwTransducerType.Unknown)
+            if (transducerType == HwTransducerType.Undefined || transducerType == HwTransducerType.Unknown)
             {
                 throw new NotSupportedException();
             }
