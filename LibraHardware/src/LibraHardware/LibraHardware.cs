@@ -340,15 +340,15 @@ namespace ZALNERO.Libra.Common.LibraHardware {
             AttemptDspBooted(measurementGroup);
 
             var parameters = new Parameters();
-            byte transaction;
+            byte bootProgram;
             switch (measurementGroup) {
                 case MeasurementGroup.OAE:
-                    transaction = (byte)BootProgram.OAE;
-                    parameters.Write(transaction);
+                    bootProgram = (byte)BootProgram.OAE;
+                    parameters.Write(bootProgram);
                     break;
                 case MeasurementGroup.TEOAE:
-                    transaction = (byte)BootProgram.TEOAE;
-                    parameters.Write(transaction);
+                    bootProgram = (byte)BootProgram.TEOAE;
+                    parameters.Write(bootProgram);
                     break;
                 case MeasurementGroup.NullGroup:
                     // NullGroup sends nothing and leaves BootedModuleId unchanged.
@@ -416,22 +416,22 @@ namespace ZALNERO.Libra.Common.LibraHardware {
             // MS-DOS date/time packing. Low 16 bits hold the date: years since 1980 in bits 9-15,
             // month in 5-8, day in 0-4. High 16 bits hold the time: hour in 11-15, minute in 5-10,
             // seconds divided by 2 in 0-4.
-            uint day = rawDate & 0xffff;
+            uint date = rawDate & 0xffff;
             int time = (int)(rawDate >> 16); // important that the right shift is unsigned. 
-            int year = (int)(day >> 9) + 1980;
-            int month = (int)(day >> 5) & 15;
-            int fDay = (int)(day & 31);
+            int year = (int)(date >> 9) + 1980;
+            int month = (int)(date >> 5) & 15;
+            int day = (int)(date & 31);
             int hour = time >> 11;
             int minute = (time >> 5) & 63;
             int second = ((time & 31) * 2);
 
             // A zero month or day gives default(DateTime). Other out-of-range fields, such as
             // month 13 or second 62, make the DateTime constructor throw.
-            if (year == 0 || month == 0 || fDay == 0) {
+            if (year == 0 || month == 0 || day == 0) {
                 return default(DateTime);
             }
 
-            return new DateTime(year, month, fDay, hour, minute, second);
+            return new DateTime(year, month, day, hour, minute, second);
         }
 
         internal static uint WriteRawDate(DateTime dateTime) {
@@ -503,13 +503,13 @@ namespace ZALNERO.Libra.Common.LibraHardware {
             for (int length = dataLength; length >= 32; length -= 32) {
                 data.Read(buffer, 0, 32);
 
-                var tempParams = new Parameters();
-                tempParams.CopyFrom(buffer, 2);
+                var eventParameters = new Parameters();
+                eventParameters.CopyFrom(buffer, 2);
 
                 var eventCode = BitConverter.ToUInt16(buffer, 0);
                 // Nested events reach their receivers with no stream and length 0; codes without a
                 // receiver are skipped.
-                Communication.GetEventReicever(eventCode)?.Invoke(eventCode, tempParams, null, 0);
+                Communication.GetEventReicever(eventCode)?.Invoke(eventCode, eventParameters, null, 0);
 
                 
             }

@@ -181,10 +181,10 @@ namespace ZALNERO.Libra.Common.LibraHardware {
             // Reads up to 512 signed 16-bit values in tenths of a dB: raw -123 becomes -12.3,
             // widened from float (about -12.3000002). A shorter stream ends the loop and leaves
             // the remaining bins at 0.
-            for (int x = 0; x < 512; x++) {
+            for (int bin = 0; bin < 512; bin++) {
                 try {
-                    int i = binaryReader.ReadInt16();
-                    channel1Fft[x] = i / 10f;
+                    int value = binaryReader.ReadInt16();
+                    channel1Fft[bin] = value / 10f;
                 } catch (EndOfStreamException) {
                     break;
                 }

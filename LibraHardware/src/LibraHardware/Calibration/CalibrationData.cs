@@ -151,18 +151,18 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
         /// </summary>
         private void Write(XmlDocument xmlDocument, UnitType unitType, Command command, Command endCommand)
         {
-            string serialNumber1 = serialNumber.GetSerialNumber(unitType);
-            XmlElement xmlData1 =
+            string unitSerialNumber = serialNumber.GetSerialNumber(unitType);
+            XmlElement xmlData =
                 XmlHelper.SelectSingleNode(xmlDocument.DocumentElement, string.Format("Data[@DataType='{0}']",
                     unitType));
-            if (xmlData1 == null)
+            if (xmlData == null)
                 return;
-            int num = Convert.ToInt32(xmlData1.GetAttribute("Length"));
+            int length = Convert.ToInt32(xmlData.GetAttribute("Length"));
             Parameters parameters = new Parameters();
             // The announced size is cast to ushort, so the Length attribute must not exceed 65535.
-            parameters.Write((ushort) num);
+            parameters.Write((ushort) length);
             hardware.Communication.SendCommand((ushort) command, ref parameters);
-            LoadMemoryBlock(xmlData1);
+            LoadMemoryBlock(xmlData);
             
             // Ping means "no end command". Every caller shown passes Ping, so no end command is
             // sent.
@@ -170,7 +170,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
                 parameters.Clear();
                 hardware.Communication.SendCommand((ushort) endCommand, ref parameters);
             }
-            serialNumber.SetSerialNumber(unitType, serialNumber1);
+            serialNumber.SetSerialNumber(unitType, unitSerialNumber);
         }
 
         /// <summary>

@@ -14,7 +14,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
 			int n = x.Length;
 			int i;
 			double p, qn, sig, un;
-			double[] newArr = new double[n];
+			double[] u = new double[n];
 			y2 = new double[n];
 			double lo = 1.0f;
 			double hi = 1.0f;
@@ -32,15 +32,15 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
 				hi = (x[1] - x[0]) / (x[2] - x[1]);
 			}
 
-			newArr[0] = 0;
+			u[0] = 0;
 			// Decomposition loop of tridiagonal algorithm
 			i = 1;
 			sig = (x[i] - x[i - 1]) / (x[i + 1] - x[i - 1]);
 			p = sig * y2[i - 1] + 2.0;
 			y2[i] = sig - 1 + hi * sig;
 			y2[i] /= p;
-			newArr[i] = (y[i+1] - y[i]) / (x[i + 1] - x[i]) - (y[i] - y[i-1]) / (x[i] - x[i-1]);
-			newArr[i] = (6.0 * newArr[i] / (x[i + 1] - x[i - 1]) - sig * newArr[i - 1]) / p;
+			u[i] = (y[i+1] - y[i]) / (x[i + 1] - x[i]) - (y[i] - y[i-1]) / (x[i] - x[i-1]);
+			u[i] = (6.0 * u[i] / (x[i + 1] - x[i - 1]) - sig * u[i - 1]) / p;
 
 			i = 2;
 			for (; i < n - 1; i++)
@@ -48,8 +48,8 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
 				sig = (x[i] - x[i - 1]) / (x[i + 1] - x[i - 1]);
 				p = sig * y2[i - 1] + 2.0;
 				y2[i] = (sig - 1) / p;
-				newArr[i] = (y[i + 1] - y[i]) / (x[i + 1] - x[i]) - (y[i] - y[i - 1]) / (x[i] - x[i - 1]);
-				newArr[i] = (6.0 * newArr[i] / (x[i + 1] - x[i - 1]) - sig * newArr[i - 1]) / p;
+				u[i] = (y[i + 1] - y[i]) / (x[i + 1] - x[i]) - (y[i] - y[i - 1]) / (x[i] - x[i - 1]);
+				u[i] = (6.0 * u[i] / (x[i + 1] - x[i - 1]) - sig * u[i - 1]) / p;
 			}
 			// BEZIER_NAK
 			i = n-1 ;
@@ -64,19 +64,19 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
               p = -(x[i]-x[i-2])/(x[i]-x[i-1]) + (lo*y2[i-2]);			  
 			}
 			
-			un = 0 - (lo*newArr[i-2]);
+			un = 0 - (lo*u[i-2]);
 
             qn = (x[i-1] - x[i-2])/(x[i] - x[i-1]) + (p * y2[i-1]);
-			un -= (p*newArr[i-1]);
+			un -= (p*u[i-1]);
 
             y2[i] = un / qn;
 			for (i = n-2; i >= 1; i--)
 			{
-				y2[i] = y2[i] * y2[i + 1] + newArr[i];
+				y2[i] = y2[i] * y2[i + 1] + u[i];
 			}
                   
 // BEZIER_NAK
- 			y2[0] = newArr[0] - hi * y2[2] + (y2[0] * y2[1]); 
+ 			y2[0] = u[0] - hi * y2[2] + (y2[0] * y2[1]); 
 			return 1;
 		}
 
