@@ -77,7 +77,7 @@ namespace ZALNERO.Libra.Common.LibraHardware
 			{
 				return (T)(object)license;
 			}
-			else if (typeof(T) == typeof(ISerialNumber))
+			else if (t == typeof(ISerialNumber))
 			{
 				return (T)(object)serialNumber;
 			}

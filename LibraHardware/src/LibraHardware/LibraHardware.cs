@@ -439,10 +439,9 @@ namespace ZALNERO.Libra.Common.LibraHardware {
             // (13<<11)+(45<<5)+15 = 28079 in the upper half. For hours of 16 and up the int sum
             // passes int.MaxValue. In an unchecked context it wraps, and the uint cast keeps the
             // intended bits.
-            uint timeAndDate = (uint)(0 + ((dateTime.Year - 1980) << 9) + (dateTime.Month << 5) +
+            return (uint)(0 + ((dateTime.Year - 1980) << 9) + (dateTime.Month << 5) +
                                       dateTime.Day + (dateTime.Hour << 27) + (dateTime.Minute << 21) +
                                       ((dateTime.Second / 2) << 16));
-            return timeAndDate;
         }
 
         internal void SetEventReceiver(Events eventId, NewEventDelegate eventReciever) {

@@ -225,8 +225,7 @@ namespace ZALNERO.Libra.Common.Simulated
 		{
 			get
 			{
-				IMeasurement m = RunningMeasurement;
-				return m;
+				return RunningMeasurement;
 			}
 		}
 		T IGeneralHardware.GetInterface<T>()

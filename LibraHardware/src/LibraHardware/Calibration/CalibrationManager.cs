@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using System.Xml;
@@ -57,8 +56,6 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
 
             IGeneralHardware generalHardware = hardware as IGeneralHardware;
 
-            var sw = new Stopwatch();
-            sw.Start();
             if (generalHardware != null && generalHardware.ConnectionType == ConnectionType.Serial)
             {
                 // Do not use calibration mode in serial connections.
@@ -73,8 +70,6 @@ namespace ZALNERO.Libra.Common.LibraHardware.Calibration
             {
                 BootDspForPowerSave();
             }
-
-            sw.Stop();
         }
 
         public void Import(XmlElement root, ImportExportOption options)
