@@ -252,7 +252,6 @@ namespace ZALNERO.Libra.Common.LibraHardware
         GetLicense = IsLicensed,
         SetControlNoiseCheck = SetProbeStatusMonitor,
         SetControlSigCheck = SetProbeCheckId,
-        TransducerCalibration = SetDpPuretoneLevelCalibration,
         
         
     }

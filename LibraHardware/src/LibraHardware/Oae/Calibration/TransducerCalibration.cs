@@ -101,7 +101,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Oae.Calibration
 			parameters.Write<short>((short)1);
 			parameters.Write<short>(this.max * 10);
 			parameters.Write<short>((short)1);
-			hardware.Communication.SendCommand((ushort)Command.TransducerCalibration, ref parameters);
+			hardware.Communication.SendCommand((ushort)Command.SetDpPuretoneLevelCalibration, ref parameters);
 
 			parameters.ReadInt16();
 			parameters.ReadInt16();
@@ -177,7 +177,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Oae.Calibration
 			CorrectCalibrationLevel();
 
 			Parameters parameters = GetParametersOnOff(1);
-			comm.SendCommand((ushort)Command.TransducerCalibration, ref parameters);
+			comm.SendCommand((ushort)Command.SetDpPuretoneLevelCalibration, ref parameters);
 			parameters.ReadInt16();
 			parameters.ReadInt16();
 			// Response words three to five are current level, maximum and gain, each in tenths of
@@ -215,7 +215,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Oae.Calibration
 			}
 			CorrectCalibrationLevel();
 			Parameters parameters = GetParametersOnOff(0);
-			comm.SendCommand((ushort)Command.TransducerCalibration, ref parameters);
+			comm.SendCommand((ushort)Command.SetDpPuretoneLevelCalibration, ref parameters);
 		}
 
 		private Parameters GetParameters(bool throwException)
@@ -259,7 +259,7 @@ namespace ZALNERO.Libra.Common.LibraHardware.Oae.Calibration
 			parameters.Write<short>((short)0);
 			parameters.Write<short>(max * 10);
 			parameters.Write<short>((short)1);
-			hardware.Communication.SendCommand((ushort)Command.TransducerCalibration, ref parameters);
+			hardware.Communication.SendCommand((ushort)Command.SetDpPuretoneLevelCalibration, ref parameters);
 		}
 
 		private void MicrophoneGainMeasured(
